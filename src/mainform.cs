@@ -1,0 +1,825 @@
+namespace imgmesh {
+	using System;
+	using System.Drawing;
+	using System.IO;
+	using System.Windows.Forms;
+
+
+	public partial class mainform :System.Windows.Forms.Form {
+
+		private void forSourceToolStripMenuItem_Click (object sender, EventArgs e) {
+			if (Module1.imgprsnm < Module1.imgmax) {
+				MeshDisplay q = new MeshDisplay();
+				int y,x;
+				q.type=0;
+				filedlgs tl=new filedlgs(q,1,MeshColor,tiles,tileOrder);
+				tl.ShowDialog();
+				if (tl.CancelResult == 0) {
+					dspwait();
+					q.makeimd();
+					q.Mesh = new MeshSession(tiles[1,0].Mesh.MeshData.Width,tiles[1,0].Mesh.MeshData.Height,0);
+				ImageBuffer ims=q.img;
+				q.Mesh.MeshData.mshini (ims.FloatWidth,ims.FloatHeight);
+				q.Mesh.MeshData.clrini();
+				q.Mesh.MeshData.average();
+				q.Mesh.MeshData.averagebox();
+				q.Mesh.ActiveSelection.resetsel();
+				q.Mesh.Analyzer.culmtrx (q.Mesh.MeshData);
+				q.Mesh.Analyzer.culclrca (q.Mesh.MeshData);
+				if (q.img.name != "") {
+					q.Mesh.MeshData.name = Path.GetFileNameWithoutExtension (q.img.name)
+					 + ".msh";
+				};
+q.Mesh.MeshData.comm = q.Mesh.MeshData.comm + "(" + q.img.safe + ")";
+					DeltaQ=0;DeltaP=0;
+					if (tiles[0,0] != null) {
+						do {DeltaP++;}while(tiles[DeltaQ,DeltaP] != null);
+					}
+					q.imgname = string.Format("[src{0,1}/org]",DeltaP) + q.img.safe;
+					q.imdname = string.Format("[src{0,1}/clr]",DeltaP) + q.Display.safe;
+					tiles[DeltaQ,DeltaP] = q;
+					x = (int)Math.Floor ((double)(q.img.FloatWidth*0.5f));
+					y = (int)Math.Floor ((double)(q.img.FloatHeight*0.5f));
+					imagePositions[DeltaQ,DeltaP] =new SizeF(x,y);
+					imageMagnifications[DeltaQ,DeltaP] = 1;
+					displayMagnification = 1.0f;
+					Module1.imgprsnm++;
+					y = Module1.imgprsnm*2+Module1.dstprsnm-1;
+					if (y >0) {
+						x = y-1;
+						do {
+							tileOrder[0,y] = tileOrder[0,x];
+							tileOrder[1,y] = tileOrder[1,x];
+							y--;
+							x--;
+						} while (y > 0);
+					}
+					tileOrder[0,(Module1.imgprsnm*2+Module1.dstprsnm)] = 2;
+					tileOrder[1,(Module1.imgprsnm*2+Module1.dstprsnm)] = DeltaP;
+					tileOrder[0,0] = 0;
+					tileOrder[1,0] = DeltaP;
+					DisplayData = q;
+					dspimg = q.Display;
+					DisplayMesh = q.Mesh.MeshData;
+					dspsel = q.Mesh.ActiveSelection;
+					DisplayMeshChange = q.Mesh.Analyzer;
+					((maincontroll)parentForm).transfrmca (q);
+					((maincontroll)parentForm).transfrma();
+					writecombo();
+					((maincontroll)parentForm).changeimage (DeltaQ,DeltaP,frameNumber,2);
+					switchcoordinate();
+					CommonMagnification = imageMagnifications[DeltaQ,DeltaP];
+					displayMagnification = decimal.ToSingle (CommonMagnification);
+					CommonMagnification = numericUpDownMgnf.Value;
+					if (displayMagnification < 0.5f) {
+						numericUpDownMgnf.Increment = increment02;
+					}else if(displayMagnification < 1.0f){
+						numericUpDownMgnf.Increment = increment05;
+					}else if(displayMagnification < 2.0f){
+						numericUpDownMgnf.Increment = increment10;
+					}else if (displayMagnification < 4.0f){
+						numericUpDownMgnf.Increment = increment20;
+					}else {
+						numericUpDownMgnf.Increment = increment40;
+					};
+					setimgsize(1);
+					setbufpos(1);
+					mshbufcul(1);
+					dspformimg(1,1,1);
+					trnsfenable();
+					ttypemenu(1);
+					clrmaxcom(2);
+					backupclr();
+				};
+				if (tl != null) tl.Dispose();
+			}
+		}
+
+		private void forReferenceToolStripMenuItem_Click (object sender, EventArgs e) {
+			if (Module1.dstprsnm < Module1.imgmax) {
+				MeshDisplay q = new MeshDisplay();
+				int y,x;
+				q.type = 2;
+				filedlgs tl=new filedlgs(q,1,MeshColor,tiles,tileOrder);
+				tl.ShowDialog();
+				if (tl.CancelResult == 0) {
+					dspwait();
+					q.makeimd(tiles[1,0].Display);
+					q.refmake();
+					q.Mesh = tiles[1,0].Mesh;
+					DeltaQ=1;DeltaP=1;
+					if (tiles[1,1] != null) {
+						do {DeltaP++;}while(tiles[DeltaQ,DeltaP] != null);
+					}
+					q.imdname = string.Format("[ref{0,1}]",DeltaP) + q.Display.safe;
+					tiles[DeltaQ,DeltaP] = q;
+					x = (int)Math.Floor ((double)(q.img.FloatWidth*0.5f));
+					y = (int)Math.Floor ((double)(q.img.FloatHeight*0.5f));
+					imagePositions[DeltaQ,DeltaP] =new SizeF(x,y);
+					imageMagnifications[DeltaQ,DeltaP] = 1;
+					displayMagnification = 1.0f;
+					Module1.dstprsnm++;
+					y = Module1.imgprsnm*2+Module1.dstprsnm;
+					if (y >0) {
+						x = y-1;
+						do {
+							tileOrder[0,y] = tileOrder[0,x];
+							tileOrder[1,y] = tileOrder[1,x];
+							y--;
+							x--;
+						} while (y > 0);
+					}
+					tileOrder[0,0] = 1;
+					tileOrder[1,0] = DeltaP;
+					DisplayData = q;
+					dspimg = q.Display;
+					DisplayMesh = q.Mesh.MeshData;
+					dspsel = q.Mesh.ActiveSelection;
+					DisplayMeshChange = q.Mesh.Analyzer;
+					((maincontroll)parentForm).transfrma();
+					writecombo();
+					backgroundmenusetting (1);
+					((maincontroll)parentForm).changeimage (DeltaQ,DeltaP,frameNumber,2);
+					switchcoordinate();
+					CommonMagnification = imageMagnifications[DeltaQ,DeltaP];
+					displayMagnification = decimal.ToSingle (CommonMagnification);
+					CommonMagnification = numericUpDownMgnf.Value;
+					if (displayMagnification < 0.5f) {
+						numericUpDownMgnf.Increment = increment02;
+					}else if(displayMagnification < 1.0f){
+						numericUpDownMgnf.Increment = increment05;
+					}else if(displayMagnification < 2.0f){
+						numericUpDownMgnf.Increment = increment10;
+					}else if (displayMagnification < 4.0f){
+						numericUpDownMgnf.Increment = increment20;
+					}else {
+						numericUpDownMgnf.Increment = increment40;
+					};
+					setimgsize(1);
+					setbufpos(1);
+					mshbufcul(1);
+					dspformimg(1,1,0);
+					trnsfenable();
+					ttypemenu(1);
+					clrmaxcom(0);
+					backupclr();
+				};
+				if (tl != null) tl.Dispose();
+			}
+		}
+
+		private void loadImageToolStripMenuItem_Click (object sender, EventArgs e) {
+			filedlgs tl=new filedlgs(DisplayData,2,MeshColor,tiles,tileOrder);
+			tl.ShowDialog();
+			if (tl.CancelResult == 0) {
+				dspwait();
+				switch (DisplayData.type) {
+				  case 2: {
+					DisplayData.makeimd(tiles[1,0].Display);
+					DisplayData.refmake();
+					dspimg = DisplayData.Display;
+					DisplayData.imdname = string.Format("[ref{0,1}]",DeltaP) + DisplayData.Display.safe;
+					}break;
+				  case 1: {
+					DisplayData.makeimd();
+					if (DisplayData.img.name != "") {
+					if (((DisplayData.Mesh.MeshData.name == "mesh.msh") || (DisplayData.Mesh.MeshData.name == ""))) {
+						DisplayData.Mesh.MeshData.name = Path.GetFileNameWithoutExtension(DisplayData.img.name) + ".msh";
+					}}
+					DisplayData.imgname = "[Backgrnd]" + DisplayData.img.safe;
+					DisplayData.imdname = "[Compsite]" + DisplayData.Display.safe;
+					if (tileOrder[0,0] <= 1) {
+						dspimg = DisplayData.Display;
+					}else{
+						dspimg = DisplayData.img;
+					};
+					for (int j=(1);j<Module1.imgmax;j++) {
+						if (tiles[1,j] !=null) {
+							tiles[1,j].makeimd(tiles[1,0].Display);
+							tiles[1,j].refmake();
+						}
+					}
+					}break;
+				  default: {
+					DisplayData.makeimd();
+					if (DisplayData.img.name != "") {
+						if (((DisplayData.Mesh.MeshData.name == "mesh.msh") || (DisplayData.Mesh.MeshData.name == ""))) {
+							DisplayData.Mesh.MeshData.name = Path.GetFileNameWithoutExtension(DisplayData.img.name) + ".msh";
+						}
+					};
+					DisplayData.Mesh.MeshData.comm = DisplayData.Mesh.MeshData.comm + "(" + DisplayData.img.safe + ")";
+					DisplayData.imgname = string.Format("[src{0,1}/org]",DeltaP) + DisplayData.img.safe;
+					DisplayData.imdname = string.Format("[src{0,1}/clr]",DeltaP) + DisplayData.Display.safe;
+					if (tileOrder[0,0] <= 1) {
+						dspimg = DisplayData.Display;
+					}else{
+						dspimg = DisplayData.img;
+					}}break;
+				}
+				if (DeltaQ == 0) {
+					((maincontroll)parentForm).transfrmca (DisplayData);
+				}
+				((maincontroll)parentForm).transfrma();
+				writecombo();
+				((maincontroll)parentForm).changeimage (DeltaQ,DeltaP,frameNumber,1);
+				setimgsize(1);
+				setbufpos(1);
+				mshbufcul(1);
+				dspformimg(1,1,1);
+				trnsfenable();
+				clrmaxcom(2);
+			} ;
+			if (tl != null) tl.Dispose();
+		}
+
+		private void saveImageToolStripMenuItem_Click (object sender, EventArgs e) {
+			filedlgs tl=new filedlgs(DisplayData,11,MeshColor,tiles,tileOrder);
+			tl.ShowDialog();
+			if (tl.CancelResult == 0) {
+				dspwait();
+				writecombo();
+				((maincontroll)parentForm).changeimage (DeltaQ,DeltaP,frameNumber,1);
+				setbufpos(1);
+				mshbufcul(1);
+				dspformimg(1,1,0);
+				trnsfenable();
+			};
+			if (tl != null) tl.Dispose();
+		}
+
+		private void deleteImageToolStripMenuItem_Click (object sender, EventArgs e) {
+			int q,x;
+			int oq = DeltaQ;
+			int em;
+			MeshDisplay am;
+			int rs;
+			int fg;
+			MeshDisplay gh;
+			string ll;
+			MeshDisplay lz,xc;
+			int bn;
+			int fg1 = oq;
+			fg = DeltaP;
+			int ds = fg;
+			ll = null;
+			if (fg > 0) {
+				switch (oq) {
+				 case 0:
+					ll = string.Format("[src{0,1}]",DeltaP) + tiles[0,fg].img.safe;
+					break;
+				 case 1:
+					ll = string.Format("[ref{0,1}]",DeltaP) + tiles[1,fg].img.safe;
+					break;
+				}
+				if (MessageBox.Show (this,
+					"Are you sure that you would dispose of "+ll+"?",
+					"Deleting",MessageBoxButtons.YesNo)
+					== DialogResult.Yes) {
+					dspwait();
+					rs = 0;
+					am = tiles[DeltaQ,DeltaP];
+					tiles[DeltaQ,DeltaP] = null;
+					for (int j = 0; j < Module1.imgmax; j++) {
+						if (tiles[0,j] != null) {
+							if (tiles[0,j].img == am.img) rs++;
+						}
+						if (tiles[1,j] != null) {
+							if (tiles[1,j].img == am.img) rs++;
+						}
+					}
+					if (rs > 0) {
+						am.img = null;
+					}
+					if (am != null) am.Dispose();
+					switch (oq) {
+					 case 0:
+						Module1.imgprsnm--;
+						break;
+					 default:
+						Module1.dstprsnm--;
+						break;
+					}
+					if (DeltaQ == 1) {
+						if (Module1.dstimgnm == DeltaP) {
+							Module1.dstimgnm = 0;
+						}
+					}
+					if (DeltaQ == 0) {
+						em = 0;
+						while ( !((tileOrder[0,em] == 2)&(tileOrder[1,em] == DeltaP))) {
+							em++;
+						}
+						if (em < (Module1.imgmax*3)) {
+							do {
+								tileOrder[0,em] = tileOrder[0,em+1];
+								tileOrder[1,em] = tileOrder[1,em+1];
+								em++;
+							}while (em < (Module1.imgmax*3));
+						}
+						
+					}
+					em = 0;
+					while ( !((tileOrder[0,em] == DeltaQ)&(tileOrder[1,em] == DeltaP))) {
+						em++;
+					}
+					if (em < (Module1.imgmax*3)) {
+						do {
+							tileOrder[0,em] = tileOrder[0,em+1];
+							tileOrder[1,em] = tileOrder[1,em+1];
+							em++;
+						}while (em < (Module1.imgmax*3));
+					}
+					DeltaQ = tileOrder[0,0];
+					x = tileOrder[1,0];
+					DeltaP = x;
+					q = DeltaQ;
+					switch (q) {
+					 case 0:
+						lz = tiles[q,x];
+						DisplayData = lz;
+						dspimg = lz.Display;
+						break;
+					 case 1:
+						lz = tiles[q,x];
+						DisplayData = lz;
+						dspimg = lz.Display;
+						break;
+					 default:
+						bn = q%2;
+						DeltaQ = bn;
+						xc = tiles[bn,x];
+						DisplayData = xc;
+						dspimg = xc.img;
+						break;
+					}
+					gh = DisplayData;
+					DisplayMesh = gh.Mesh.MeshData;
+					dspsel = gh.Mesh.ActiveSelection;
+					DisplayMeshChange = gh.Mesh.Analyzer;
+					((maincontroll)parentForm).transfrma();
+					writecombo();
+					backgroundmenusetting(1);
+					((maincontroll)parentForm).changeimage (fg1,ds,frameNumber,3);
+					CommonMagnification = imageMagnifications[DeltaQ,DeltaP];
+					displayMagnification = decimal.ToSingle (CommonMagnification);
+					CommonMagnification = numericUpDownMgnf.Value;
+					if (displayMagnification < 0.5f) {
+						numericUpDownMgnf.Increment = increment02;
+					}else if(displayMagnification < 1.0f){
+						numericUpDownMgnf.Increment = increment05;
+					}else if(displayMagnification < 2.0f){
+						numericUpDownMgnf.Increment = increment10;
+					}else if (displayMagnification < 4.0f){
+						numericUpDownMgnf.Increment = increment20;
+					}else {
+						numericUpDownMgnf.Increment = increment40;
+					};
+					setimgsize(1);
+					setbufpos(1);
+					mshbufcul(1);
+					dspformimg(1,1,2);
+					trnsfenable();
+					ttypemenu(1);
+					clrmaxcom(2);
+					backupclr();
+				}
+			}
+		}
+
+		private void loadMeshToolStripMenuItem_Click (object sender, EventArgs e) {
+			filedlgs tl=new filedlgs(DisplayData,21,MeshColor,tiles,tileOrder);
+			tl.ShowDialog();
+			if (tl.CancelResult == 0) {
+				dspwait();
+				MeshDisplay q=this.DisplayData;
+				DisplayMesh = q.Mesh.MeshData;
+				dspsel = q.Mesh.ActiveSelection;
+				DisplayMeshChange = q.Mesh.Analyzer;
+				if (oldmsh != null) oldmsh.Dispose();
+				MeshData w = DisplayMesh;
+				oldmsh = new MeshData(w.Width,w.Height,0);
+				backupclr();
+				int j=0;
+				if (j<Module1.imgmax) {
+					do {
+						if (tiles[0,j] != null)
+							((maincontroll)parentForm).transfrmca (tiles[0,j]);
+						j++;
+					}while(j<Module1.imgmax);
+				}
+				((maincontroll)parentForm).transfrma();
+				setbufpos(1);
+				mshbufcul(1);
+				dspformimg(1,1,2);
+				trnsfenable();
+				clrmaxcom(2);
+			}
+			if (tl != null) tl.Dispose();
+		}
+
+		private void saveMeshToolStripMenuItem_Click (object sender, EventArgs e) {
+			filedlgs tl =new filedlgs(DisplayData,31,MeshColor,tiles,tileOrder);
+			tl.ShowDialog();
+			if (tl != null) tl.Dispose();
+		}
+
+		private unsafe void selectAllToolStripMenuItem_Click (object sender, EventArgs e) {
+			int x;
+			byte* fg;
+			fg = (byte*)mshbuf + 24;
+			x = (meshBufferWidth+1) * (meshBufferHeight+1);
+			if (x >0) {
+				do {
+					*(int*)fg = 100;
+					fg += mshbufst * 8;
+					x--;
+				} while (x >0);
+			}
+			setbufpos(1);
+			mshbufcul(2);
+			dspformimg(1,1,1);
+			trnsfenable();
+		}
+
+		private unsafe void releaseAllToolStripMenuItem_Click (object sender, EventArgs e) {
+			int x;
+			byte* fg;
+			fg = (byte*)mshbuf + 24;
+			x = (meshBufferWidth+1) * (meshBufferHeight+1);
+			if (x >0) {
+				do {
+					*(int*)fg = 0;
+					fg += mshbufst * 8;
+					x--;
+				} while (x >0);
+			}
+			setbufpos(1);
+			mshbufcul(2);
+			dspformimg(1,1,1);
+			trnsfenable();
+		}
+
+		private unsafe void inversionToolStripMenuItem_Click (object sender, EventArgs e) {
+			int x;
+			byte* fg;
+			fg = (byte*)mshbuf + 24;
+			x = (meshBufferWidth+1) * (meshBufferHeight+1);
+			if (x >0) {
+				do {
+					*(int*)fg = 100-(*(int*)fg);
+					fg += mshbufst * 8;
+					x--;
+				} while (x >0);
+			}
+			setbufpos(1);
+			mshbufcul(2);
+			dspformimg(1,1,1);
+			trnsfenable();
+		}
+
+		private unsafe void invertionsqToolStripMenuItem_Click (object sender, EventArgs e) {
+			byte *n;
+			int j,i;
+			byte * q;
+			int w=meshBufferWidth;
+			int em= mshbufst * (w+1);
+			n = (byte*)mshbuf + 24;
+			q = dspsel.SquareMap;
+			for (j=0;j<=w;j++) {
+				*(int*)n = 0;
+				n += mshbufst * 8;
+			}
+			for (i = meshBufferHeight;i > 0;i--) {
+				*(int*)n = 0;
+				n += mshbufst * 8;
+				for (j = meshBufferWidth;j > 0;j--) {
+					if (*q < 4) {
+						*(int*)n = 100;
+						*(int*)(n - mshbufst * 8) = 100;
+						*(int*)(n - em * 8) = 100;
+						*(int*)(n - (em+mshbufst) * 8) = 100;
+					}else{
+						*(int*)n = 0;
+					}
+					n += mshbufst * 8;
+					q++;
+				}
+			}
+			setbufpos(1);
+			mshbufcul(2);
+			dspformimg(1,1,1);
+			trnsfenable();
+		}
+
+		private unsafe void unmaskedToolStripMenuItem_Click (object sender, EventArgs e) {
+			byte *n;
+			int j,i;
+			byte* r;
+			int w=meshBufferWidth;
+			int dfst = mshbufst;
+			int em= (w+1) * dfst;
+			int sizebk = em+dfst+2;
+			n = (byte*)mshbuf + 24;
+			for (j=0;j<=w;j++) {
+				*(int*)n = 0;
+				n += mshbufst * 8;
+			}
+			for (i = meshBufferHeight;i > 0;i--) {
+				*(int*)n = 0;
+				n += mshbufst * 8;
+				for (j = meshBufferWidth;j > 0;j--) {
+					r = n - sizebk * 8;
+					if ((*(int*)r == 15) && (*(int*)(r + 4) == 15)) {
+						*(int*)n = 0;
+					}else{
+						*(int*)n = 100;
+						*(int*)(n - mshbufst * 8) = 100;
+						*(int*)(n - em * 8) = 100;
+						*(int*)(n - (em+mshbufst) * 8) = 100;
+					}
+					n += mshbufst * 8;
+				}
+			}
+			setbufpos(1);
+			mshbufcul(2);
+			dspformimg(1,1,1);
+			trnsfenable();
+		}
+
+		private unsafe void leftadd (int n) {
+			int j,k,m;
+			byte *l;
+			int y = meshBufferHeight;
+			l = (byte*)mshbuf + (((meshBufferWidth+1)*(y+1))-1) * mshbufst * 8 + 24;
+			for (k=y;k>=0;k--) {
+				j = 0;
+				for (m=meshBufferWidth;m>=0;m--) {
+					if (*(int*)l > 0) {
+						j = n;
+					}
+					if (j > 0) {
+						*(int*)l = 100;
+						j--;
+					}
+					l -= mshbufst * 8;
+				}
+			}
+			setbufpos(1);
+			mshbufcul(2);
+			dspformimg(1,1,1);
+			trnsfenable();
+		}
+
+		private void leftallToolStripMenuItem_Click (object sender, EventArgs e) {
+			leftadd (30000);
+		}
+
+		private void left20ToolStripMenuItem_Click (object sender, EventArgs e) {
+			leftadd (21);
+		}
+
+		private void left05ToolStripMenuItem_Click (object sender, EventArgs e) {
+			leftadd (6);
+		}
+
+		private void left02toolStripMenuItem_Click (object sender, EventArgs e) {
+			leftadd (3);
+		}
+
+		private void left01ToolStripMenuItem_Click (object sender, EventArgs e) {
+			leftadd (2);
+		}
+
+		private unsafe void leftm1ToolStripMenuItem_Click (object sender, EventArgs e) {
+			int j;
+			byte *l;
+			int k;
+			int n;
+			l = (byte*)mshbuf + 24;
+			for (k=0;k<=meshBufferHeight;k++) {
+				j = 1;
+				for (n=0;n<=meshBufferWidth;n++) {
+					if (*(int*)l == 0) {
+						j = 2;
+					}
+					if (j > 0) {
+						*(int*)l = 0;
+						j--;
+					};
+					l += mshbufst * 8;
+				}
+			}
+			setbufpos(1);
+			mshbufcul(2);
+			dspformimg(1,1,1);
+			trnsfenable();
+		}
+
+		private unsafe void shiftL1ToolStripMenuItem_Click (object sender, EventArgs e) {
+			int j;
+			byte *l;
+			int k;
+			l = (byte*)mshbuf + 24;
+			for (k = meshBufferHeight;k>=0;k--) {
+				for (j = meshBufferWidth;j>=0;j--) {
+					if (j==0) {
+						*(int*)l = 0;
+					}else{
+						*(int*)l = *(int*)(l + mshbufst * 8);
+					}
+					l += mshbufst * 8;
+				}
+			}
+			setbufpos(1);
+			mshbufcul(2);
+			dspformimg(1,1,1);
+			trnsfenable();
+		}
+
+		private unsafe void rightadd (int n) {
+			int j,k,m;
+			byte *l;
+			l = (byte*)mshbuf + 24;
+			for (k=0;k<=meshBufferHeight;k++) {
+				j = 0;
+				for (m=0;m<=meshBufferWidth;m++) {
+					if (*(int*)l > 0) {
+						j = n;
+					};
+					if (j > 0) {
+						*(int*)l = 100;
+						j--;
+					}
+					l += mshbufst * 8;
+				}
+			}
+			setbufpos(1);
+			mshbufcul(2);
+			dspformimg(1,1,1);
+			trnsfenable();
+		}
+
+		private void rightallToolStripMenuItem_Click (object sender, EventArgs e) {
+			rightadd (30000);
+		}
+
+		private void right20ToolStripMenuItem_Click (object sender, EventArgs e) {
+			rightadd (21);
+		}
+
+		private void right05ToolStripMenuItem_Click (object sender, EventArgs e) {
+			rightadd (6);
+		}
+
+		private void right02toolStripMenuItem_Click (object sender, EventArgs e) {
+			rightadd (3);
+		}
+
+		private void right01ToolStripMenuItem_Click (object sender, EventArgs e) {
+			rightadd (2);
+		}
+
+		private unsafe void rightm1ToolStripMenuItem_Click (object sender, EventArgs e) {
+			int j;
+			byte *l;
+			int k;
+			int m;
+			int y = meshBufferHeight;
+			l = (byte*)mshbuf + (((meshBufferWidth+1)*(y+1))-1) * mshbufst * 8 + 24;
+			for (k=y;k>=0;k--) {
+				j = 1;
+				for (m=meshBufferWidth;m>=0;m--) {
+					if (*(int*)l == 0) {
+						j = 2;
+					}
+					if (j > 0) {
+						*(int*)l = 0;
+						j--;
+					};
+					l -= mshbufst * 8;
+				}
+			}
+			setbufpos(1);
+			mshbufcul(2);
+			dspformimg(1,1,1);
+			trnsfenable();
+		}
+
+		private unsafe void shiftR1ToolStripMenuItem1_Click (object sender, EventArgs e) {
+			int z;
+			int j;
+			byte* l;
+			int dfst = mshbufst;
+			l = (byte*)mshbuf + (((meshBufferWidth+1)*(meshBufferHeight+1))-1) * dfst * 8 + 24;
+			for (j = meshBufferHeight;j >= 0;j--) {
+				for (z=meshBufferWidth; z >= 0; z--) {
+					if (z==0) {
+						*(int*)l = 0;
+					}else{
+						*(int*)l = *(int*)(l - dfst * 8);
+					};
+					dfst = mshbufst;
+					l -= dfst * 8;
+				}
+			}
+			setbufpos(1);
+			mshbufcul(2);
+			dspformimg(1,1,1);
+			trnsfenable();
+		}
+
+		private unsafe void upsideadd (int n) {
+			int j,z,k,m;
+			byte *l;
+			m = mshbufst * (meshBufferWidth+1);
+			for (z=0;z<=meshBufferWidth;z++) {
+				j = 0;
+				l = (byte*)mshbuf + ((mshbufst*z) + (meshBufferHeight*m)) * 8 + 24;
+				for (k=meshBufferHeight;k>=0;k--) {
+					if (*(int*)l > 0) {
+						j = n;
+					}
+					if (j > 0) {
+						*(int*)l = 100;
+						j--;
+					}
+					l -= m * 8;
+				}
+			}
+			setbufpos(1);
+			mshbufcul(2);
+			dspformimg(1,1,1);
+			trnsfenable();
+		}
+
+		private void upsideallToolStripMenuItem_Click (object sender, EventArgs e) {
+			upsideadd (30000);
+		}
+
+		private void upside20ToolStripMenuItem_Click (object sender, EventArgs e) {
+			upsideadd (21);
+		}
+
+		private void upside05ToolStripMenuItem_Click (object sender, EventArgs e) {
+			upsideadd (6);
+		}
+
+		private void upside02toolStripMenuItem_Click (object sender, EventArgs e) {
+			upsideadd (3);
+		}
+
+		private void upside01ToolStripMenuItem_Click (object sender, EventArgs e) {
+			upsideadd (2);
+		}
+
+		private unsafe void upsidem1ToolStripMenuItem_Click (object sender, EventArgs e) {
+			int j;
+			byte *l;
+			int k;
+			int em = meshBufferWidth;
+			int en;
+			int mfst = mshbufst * (em+1);
+			for (k=0;k<=em;k++) {
+				j = 1;
+				l = (byte*)mshbuf + mshbufst * k * 8 + 24;
+				for (en=meshBufferHeight;en>=0;en--) {
+					if (*(int*)l == 0) {
+						j = 2;
+					}
+					if (j > 0) {
+						*(int*)l = 0;
+						j--;
+					};
+					l += mfst * 8;
+				}
+			}
+			setbufpos(1);
+			mshbufcul(2);
+			dspformimg(1,1,1);
+			trnsfenable();
+		}
+
+		private unsafe void shiftR1ToolStripMenuItem2_Click (object sender, EventArgs e) {
+			int h;
+			int j;
+			byte *l;
+			int mfst = (meshBufferWidth+1)*mshbufst;
+			l = (byte*)mshbuf + 24;
+			for (h = meshBufferHeight;h>=0;h--) {
+				for (j = meshBufferWidth;j>=0;j--) {
+					if (h==0) {
+						*(int*)l = 0;
+					}else{
+						*(int*)l = *(int*)(l + mfst * 8);
+					}
+					l += mshbufst * 8;
+				}
+			}
+			setbufpos(1);
+			mshbufcul(2);
+			dspformimg(1,1,1);
+			trnsfenable();
+		}
+	
+	}
+}

@@ -619,7 +619,7 @@ namespace imgmesh
             drawimg();
         }
 
-        private void textBoxMX1_TextChanged(object sender, EventArgs e)
+        private unsafe void textBoxMX1_TextChanged(object sender, EventArgs e)
         {
             if (flmode < 3 || flmode == 21)
             {
@@ -634,7 +634,7 @@ namespace imgmesh
         }
 
 
-        private void comboBoxBGC_SelectedIndexChanged(object sender, EventArgs e)
+        private unsafe void comboBoxBGC_SelectedIndexChanged(object sender, EventArgs e)
         {
             if (flmode == 21)
             {
@@ -646,7 +646,7 @@ namespace imgmesh
             }
         }
 
-        private void checkBoxMask_CheckedChanged(object sender, EventArgs e)
+        private unsafe void checkBoxMask_CheckedChanged(object sender, EventArgs e)
         {
             if (flmode == 21 && evtstp == 0 )
                        {

@@ -127,7 +127,7 @@ namespace imgmesh
         public void clrmaxcom(int ch)
         {
             if (ch > 0) dspsel.selclrmax(DisplayMeshChange);
-            if ((ch == 2) && (DeltaQ == 0)) tiles[1, 0].Mesh.sel.selclrmax(tiles[1, 0].Mesh.mch);
+            if ((ch == 2) && (DeltaQ == 0)) tiles[1, 0].Mesh.ActiveSelection.selclrmax(tiles[1, 0].Mesh.Analyzer);
             if ((DisplayData.type != 2) && (tileOrder[0, 0] != 3) && (dspsel.SquareSum != 0))
             {
                 unsafe
@@ -188,7 +188,7 @@ namespace imgmesh
                 else if (cl == 1) { if (q == 1) ch = 2; else { if (DeltaP == 0) ch = 1; } }
             if (c == 2 && ch == 2)
             {
-                DisplayData = tiles[cl, DeltaP]; if (tileOrder[0, 0] > 1) dspimg = DisplayData.img; else dspimg = DisplayData.Display; DisplayMesh = DisplayData.Mesh.msh; dspsel = DisplayData.Mesh.sel; DisplayMeshChange = DisplayData.Mesh.mch;
+                DisplayData = tiles[cl, DeltaP]; if (tileOrder[0, 0] > 1) dspimg = DisplayData.img; else dspimg = DisplayData.Display; DisplayMesh = DisplayData.Mesh.MeshData; dspsel = DisplayData.Mesh.ActiveSelection; DisplayMeshChange = DisplayData.Mesh.Analyzer;
             }
             else if (ch <= 0) return;
             setimgsize(1);
@@ -278,7 +278,7 @@ namespace imgmesh
             {
                 DisplayData = tiles[DeltaQ, DeltaP];
                 if (tileOrder[0, 0] > 1) dspimg = DisplayData.img; else dspimg = DisplayData.Display;
-                DisplayMesh = DisplayData.Mesh.msh; dspsel = DisplayData.Mesh.sel; DisplayMeshChange = DisplayData.Mesh.mch;
+                DisplayMesh = DisplayData.Mesh.MeshData; dspsel = DisplayData.Mesh.ActiveSelection; DisplayMeshChange = DisplayData.Mesh.Analyzer;
             }
             writecombo();
 
@@ -332,8 +332,8 @@ namespace imgmesh
                 for (u = 0; u < Module1.imgmax; u++) { if (tiles[0, u] != null) { tileOrder[0, p] = 2; tileOrder[1, p] = u; p++; } }
 
                 dtt = tiles[DeltaQ, DeltaP];
-                DisplayData = dtt; dspimg = dtt.Display; DisplayMesh = dtt.Mesh.msh; dspsel = dtt.Mesh.sel; DisplayMeshChange = dtt.Mesh.mch;
-                meshBufferWidth = dtt.Mesh.msh.Width; meshBufferHeight = dtt.Mesh.msh.Height;
+                DisplayData = dtt; dspimg = dtt.Display; DisplayMesh = dtt.Mesh.MeshData; dspsel = dtt.Mesh.ActiveSelection; DisplayMeshChange = dtt.Mesh.Analyzer;
+                meshBufferWidth = dtt.Mesh.MeshData.Width; meshBufferHeight = dtt.Mesh.MeshData.Height;
                 mshbuf = (posint*)Module1.ga((uint)((meshBufferWidth + 1) * mshbufst * (meshBufferHeight + 1) * sizeof(posint)));
                 oldmsh = new MeshData(meshBufferWidth, meshBufferHeight, 0);
                 *(ClickColor + 0) = 0.0f;
@@ -465,6 +465,7 @@ namespace imgmesh
         //=========================================================================================
         private void mainform_Resize(object sender, EventArgs e)
         {
+            if (dspimg == null) return;     // the layout's own resize, before Load
             int ch = 0, cl;
             Size sz1 = ClientSize;
 

@@ -251,9 +251,9 @@ namespace imgmesh {
             s = "mesh.msh";
             Color clr0 = Color.LawnGreen;
             dt[0, 0] = new MeshDisplay(makeinitialimage(clr0, 0), Module1.gmshx, Module1.gmshy, 0);
-            dt[0, 0].Mesh.msh.name = s;
+            dt[0, 0].Mesh.MeshData.name = s;
             s = "(Initial image)";
-            dt[0, 0].Mesh.msh.comm = s;
+            dt[0, 0].Mesh.MeshData.comm = s;
             dt[0, 0].imgname = "[src0/org]" + dt[0, 0].img.safe;
             dt[0, 0].imdname = "[src0/clr]" + dt[0, 0].Display.safe;
             Module1.imgprsnm++;
@@ -261,7 +261,7 @@ namespace imgmesh {
             Color clr1 = Color.Aquamarine;
             dt[1, 0] = new MeshDisplay(makeinitialimage(clr1, 1), Module1.gmshx, Module1.gmshy, 1);
             s = "(Destination)";
-            dt[1, 0].Mesh.msh.comm = s;
+            dt[1, 0].Mesh.MeshData.comm = s;
             dt[1, 0].imgname = "[Backgrnd]" + dt[1, 0].img.safe;
             dt[1, 0].imdname = "[Compsite]" + dt[1, 0].Display.safe;
             Module1.dstprsnm++;

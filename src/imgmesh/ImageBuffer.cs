@@ -105,6 +105,80 @@ namespace imgmesh
 			}
 		}
 
+		// a copy of im's picture (a = 1) or a blank one of its size (a = 0); b = 1 fills HsvRows too
+		public unsafe ImageBuffer(ImageBuffer im, int a, int b) : this(im.Width, im.Height, im.Background)
+		{
+			name = string.Copy(im.name);
+			safe = string.Copy(im.safe);
+			tmp = im.tmp;
+			if (a == 1)
+			{
+				Graphics.FromImage(img).DrawImageUnscaled(im.img, 0, 0);
+			}
+			if (b == 1)
+			{
+				img2hsv();
+			}
+		}
+
+		// bitmap -> HsvRows: V brightness, u = R - G/2 - B/2, v = sin60 * (G - B)
+		public unsafe void img2hsv()
+		{
+			AllocateHsv();
+			BitmapData bd = img.LockBits(new Rectangle(0, 0, Width, Height), ImageLockMode.ReadOnly, PixelFormat.Format32bppRgb);
+			try
+			{
+				for (int y = 0; y < Height; y++)
+				{
+					byte* s = (byte*)bd.Scan0 + y * bd.Stride;
+					HsvColor* h = HsvRows[y];
+					for (int x = 0; x < Width; x++, s += 4, h++)
+					{
+						float b = s[0], g = s[1], r = s[2];
+						h->V = (r + g + b) / 3f;
+						h->u = r - 0.5f * (g + b);
+						h->v = Module1.sn60 * (g - b);
+						h->w = 1f;
+					}
+				}
+			}
+			finally
+			{
+				img.UnlockBits(bd);
+			}
+		}
+
+		// HsvRows -> bitmap
+		public unsafe void hsv2img()
+		{
+			BitmapData bd = img.LockBits(new Rectangle(0, 0, Width, Height), ImageLockMode.WriteOnly, PixelFormat.Format32bppRgb);
+			try
+			{
+				for (int y = 0; y < Height; y++)
+				{
+					byte* s = (byte*)bd.Scan0 + y * bd.Stride;
+					HsvColor* h = HsvRows[y];
+					for (int x = 0; x < Width; x++, s += 4, h++)
+					{
+						float d = h->u / 3f, e = h->v / (2f * Module1.sn60);
+						s[2] = tobyte(h->V + 2f * d);
+						s[1] = tobyte(h->V - d + e);
+						s[0] = tobyte(h->V - d - e);
+						s[3] = 255;
+					}
+				}
+			}
+			finally
+			{
+				img.UnlockBits(bd);
+			}
+		}
+
+		private static byte tobyte(float f)
+		{
+			return f <= 0f ? (byte)0 : f >= 255f ? (byte)255 : (byte)(f + 0.5f);
+		}
+
 		private unsafe void ReleaseAll()
 		{
 			if (img != null)
@@ -156,7 +230,7 @@ namespace imgmesh
 			uint size;
 			if ((uint)rows <= 1073741823u)
 			{
-				size = (uint)(rows << 2);
+				size = (uint)(rows * sizeof(HsvColor*));
 			}
 			else
 			{
@@ -172,7 +246,7 @@ namespace imgmesh
 					uint rowSize;
 					if (columns <= 268435455u)
 					{
-						rowSize = columns * 16u;
+						rowSize = columns * (uint)sizeof(HsvColor);
 					}
 					else
 					{

@@ -689,7 +689,7 @@ namespace imgmesh
                 int transformType = this.trnsftype;
                 if (transformType < 8)
                 {
-                    byte* current = (byte*) (*((int*) ((((byte*) this.DisplayMesh.Channels) + (transformType * 4)) - 12)));
+                    byte* current = (byte*) this.DisplayMesh.Channels[transformType - 3];
                     byte* selected = this.dspsel.PointMap;
                     int rowSkip = (width * 8) - 8;
                     for (int row = height; row >= 0; row--)
@@ -748,12 +748,12 @@ namespace imgmesh
                 else if (transformType < 11)
                 {
                     selectedIndex = (selectedIndex - 2) / 4;
-                    int offset = (selectedIndex * 8) + 20;
+                    int offset = (selectedIndex * 2) + 5;
                     int remaining = 2;
                     int rowSkip = (width * 8) - 8;
                     do
                     {
-                        byte* current = (byte*) (*((int*) (((byte*) this.DisplayMesh.Channels) + offset)));
+                        byte* current = (byte*) this.DisplayMesh.Channels[offset];
                         byte* selected = this.dspsel.PointMap;
                         for (int row = height; row >= 0; row--)
                         {
@@ -806,7 +806,7 @@ namespace imgmesh
                             }
                             current += rowSkip;
                         }
-                        offset += 4;
+                        offset += 1;
                         remaining--;
                     }
                     while (remaining > 0);

@@ -178,7 +178,7 @@ namespace imgmesh
             int i;
             byte* p;
             posint* pi = (posint*)((byte*)mshbuf + 24);
-            p = tiles[tileOrder[0, 1] % 2, tileOrder[1, 1]].Mesh.sel.PointMap;
+            p = tiles[tileOrder[0, 1] % 2, tileOrder[1, 1]].Mesh.ActiveSelection.PointMap;
             i = (meshBufferWidth + 1) * (meshBufferHeight + 1);
             if (i > 0)
             {
@@ -770,9 +770,9 @@ namespace imgmesh
                 dspimg = d0.Display;
             }
             d = DisplayData;
-            DisplayMesh = d.Mesh.msh;
-            dspsel = d.Mesh.sel;
-            DisplayMeshChange = d.Mesh.mch;
+            DisplayMesh = d.Mesh.MeshData;
+            dspsel = d.Mesh.ActiveSelection;
+            DisplayMeshChange = d.Mesh.Analyzer;
 
             writecombo();
             switchcoordinate();

@@ -463,6 +463,7 @@ namespace imgmesh {
     }
 
     private void viewform_Resize(object sender, EventArgs e) {
+      if (dspimg == null) return;     // the layout's own resize, before Load
       int i = 0, j;
       Size wdt = base.ClientSize;
       if ((wdsz != wdt)) {

@@ -422,6 +422,99 @@ namespace imgmesh
             }
         }
 
+        // [0] the original picture, [1] the colour-edited one
+        unsafe public HsvColor* sclravg = (HsvColor*)MEMORY_ALLOC((uint)(2 * sizeof(HsvColor)));
+
+        // nothing selected
+        unsafe public void resetsel()
+        {
+            int np = (Width + 1) * (Height + 1), nc = Width * Height;
+            for (int k = 0; k < np; k++) { PointMap[k] = 0; TrailIndexMap[k] = 0; SquareIndexMap[k] = 0; }
+            for (int k = 0; k < nc; k++) { SquareMap[k] = 0; TrailMap[2 * k] = 0; TrailMap[2 * k + 1] = 0; ResultMap[2 * k] = 0; ResultMap[2 * k + 1] = 0; }
+            for (int k = 0; k <= Width; k++) PointSumX[k] = 0;
+            for (int k = 0; k <= Height; k++) PointSumY[k] = 0;
+            for (int k = 0; k < Width; k++) { TrailSumX[k] = 0; SquareSumX[k] = 0; }
+            for (int k = 0; k < Height; k++) { TrailSumY[k] = 0; SquareSumY[k] = 0; }
+            PointSumCount = 0; TrailSum = 0; SquareSum = 0; LineSum = 0; ColorSum = 0;
+            PointSumXOverflow = 0; PointSumYOverflow = 0;
+            PointIStart = 0; PointIEnd = -1; PointJStart = 0; PointJEnd = -1;
+        }
+
+        // recount the selected points (level > 0), the triangles (3 corners) and squares (4 corners) they make
+        unsafe public void checksel()
+        {
+            int w1 = Width + 1;
+            PointSumCount = 0; TrailSum = 0; SquareSum = 0;
+            PointIStart = Height + 1; PointIEnd = -1; PointJStart = Width + 1; PointJEnd = -1;
+            for (int k = 0; k <= Width; k++) PointSumX[k] = 0;
+            for (int k = 0; k < Width; k++) { TrailSumX[k] = 0; SquareSumX[k] = 0; }
+            for (int i = 0; i <= Height; i++)
+            {
+                PointSumY[i] = 0;
+                for (int j = 0; j <= Width; j++)
+                {
+                    if (PointMap[i * w1 + j] == 0) continue;
+                    PointSumY[i]++; PointSumX[j]++; PointSumCount++;
+                    PointIStart = Math.Min(PointIStart, i); PointIEnd = Math.Max(PointIEnd, i);
+                    PointJStart = Math.Min(PointJStart, j); PointJEnd = Math.Max(PointJEnd, j);
+                }
+            }
+            for (int i = 0; i < Height; i++)
+            {
+                TrailSumY[i] = 0; SquareSumY[i] = 0;
+                for (int j = 0; j < Width; j++)
+                {
+                    int a = PointMap[i * w1 + j] > 0 ? 1 : 0, b = PointMap[i * w1 + j + 1] > 0 ? 1 : 0;
+                    int c = PointMap[(i + 1) * w1 + j] > 0 ? 1 : 0, e = PointMap[(i + 1) * w1 + j + 1] > 0 ? 1 : 0;
+                    int k = i * Width + j;
+                    TrailMap[2 * k] = (byte)(a + b + c);
+                    TrailMap[2 * k + 1] = (byte)(e + c + b);
+                    SquareMap[k] = (byte)(a + b + c + e);
+                    ResultMap[2 * k] = (byte)(TrailMap[2 * k] == 3 ? 1 : 0);
+                    ResultMap[2 * k + 1] = (byte)(TrailMap[2 * k + 1] == 3 ? 1 : 0);
+                    int t = ResultMap[2 * k] + ResultMap[2 * k + 1];
+                    TrailSum += t; TrailSumX[j] += t; TrailSumY[i] += t;
+                    if (SquareMap[k] == 4) { SquareSum++; SquareSumX[j]++; SquareSumY[i]++; }
+                }
+            }
+        }
+
+        // colour statistics of the selected squares: mean and spread of V, u, v
+        unsafe public void selclrmax(MeshCells mc)
+        {
+            for (int q = 0; q < 2; q++)
+            {
+                double n = 0, V = 0, u = 0, v = 0, VV = 0, uu = 0, vv = 0;
+                for (int k = 0; k < Width * Height; k++)
+                {
+                    if (SquareMap[k] != 4) continue;
+                    HsvColor* c = mc.CellColors + 2 * k + q;
+                    n += c->w; V += c->V; u += c->u; v += c->v; VV += c->sVV; uu += c->suu; vv += c->svv;
+                }
+                HsvColor* r = sclravg + q;
+                if (n > 0) { V /= n; u /= n; v /= n; VV = VV / n - V * V; uu = uu / n - u * u; vv = vv / n - v * v; }
+                r->V = (float)V; r->u = (float)u; r->v = (float)v; r->w = (float)n;
+                r->sVV = (float)Math.Max(VV, 0); r->suu = (float)Math.Max(uu, 0); r->svv = (float)Math.Max(vv, 0); r->n = SquareSum;
+            }
+        }
+
+        // AverageBoxS, AverageBoxT: least and most x, y of the selected points, AverageBoxX their centre
+        unsafe public void selaveragebox(MeshData ms)
+        {
+            bool first = true;
+            for (int k = 0; k < (Width + 1) * (Height + 1); k++)
+            {
+                if (PointMap[k] == 0) continue;
+                posflt p = ms.Positions[k];
+                if (first) { *AverageBoxS = p; *AverageBoxT = p; first = false; }
+                AverageBoxS->fx = Math.Min(AverageBoxS->fx, p.fx); AverageBoxS->fy = Math.Min(AverageBoxS->fy, p.fy);
+                AverageBoxT->fx = Math.Max(AverageBoxT->fx, p.fx); AverageBoxT->fy = Math.Max(AverageBoxT->fy, p.fy);
+            }
+            if (first) { AverageBoxS->fx = AverageBoxS->fy = AverageBoxT->fx = AverageBoxT->fy = 0; }
+            AverageBoxX->fx = (AverageBoxS->fx + AverageBoxT->fx) * 0.5f;
+            AverageBoxX->fy = (AverageBoxS->fy + AverageBoxT->fy) * 0.5f;
+        }
+
         unsafe private void _definalize()
         {
 		    MEMORY_FREE(PointMap);

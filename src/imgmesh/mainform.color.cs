@@ -1,0 +1,14 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace imgmesh
+{
+    public unsafe partial class mainform : Form
+    {
+        private void pictureBoxCNTL_MouseClick(object sender, MouseEventArgs e) { }  // F: placeholder until the colour issue
+        private void buttonV3_Click(object sender, EventArgs e) { }                   // D, F
+        private void buttonV4_Click(object sender, EventArgs e) { }                   // D, F
+        private void buttonV5_Click(object sender, EventArgs e) { }                   // D, F
+    }
+}

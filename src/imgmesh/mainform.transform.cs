@@ -16,7 +16,12 @@ namespace imgmesh
         private void textBoxV2_TextChanged(object sender, EventArgs e) { }  // D, E
         private void textBoxV3_TextChanged(object sender, EventArgs e) { }  // D, E
         private void textBoxV4_TextChanged(object sender, EventArgs e) { }  // D, E
-        private void transfmsh() { }                                        // D, E
+        private void transfmsh()
+        {
+            if (trnsftype == 1) { gridmsh(); return; }
+            if (trnsftype == 2) { maskmsh(); return; }
+            // D: the Transform variants
+        }
         private void buttonV1_Click(object sender, EventArgs e) { }         // D
         private void trnsfend() { }                                         // D: end a transform (mosmd 0x13 -> 4)
         private void trnsfbutton(int b) { }                                 // D: buttonV3..V5 of Transform and replace Ref

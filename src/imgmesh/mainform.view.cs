@@ -190,7 +190,8 @@ namespace imgmesh
             textBoxV3.Enabled = en; textBoxV4.Enabled = en; textBoxV5.Enabled = en;
             buttonV1.Enabled = en; buttonV2.Enabled = en; buttonV3.Enabled = en;
             buttonV4.Enabled = en; buttonV5.Enabled = en;
-            pictureBoxCNTL.Enabled = en && trnsftype >= 3 && trnsftype < 11;
+            pictureBoxCNTL.Enabled = en;
+            pictureBoxCNTL.Visible = trnsftype >= 3 && trnsftype < 11 && !textBoxV0.Visible;   // the panel lies over boxes V0..V4
         }
 
         // the colour channels of DisplayMesh into oldmsh (resetclr restores from it)

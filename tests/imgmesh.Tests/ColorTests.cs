@@ -1,0 +1,105 @@
+using System.Windows.Forms;
+using imgmesh;
+using Xunit;
+using static imgmesh.Tests.Helpers;
+
+namespace imgmesh.Tests
+{
+    public unsafe class ColorTests
+    {
+        // window No.1 on [src0/clr], every point selected, colour type t, variant vr
+        static maincontroll open(int t, int vr, out MeshDisplay[,] dt, out mainform mf)
+        {
+            maincontroll mc = Start(out dt, out mf);
+            Call(mf, "switchimg", 1);
+            Selection s = Get<Selection>(mf, "dspsel");
+            for (int k = 0; k < (Module1.gmshx + 1) * (Module1.gmshy + 1); k++) s.PointMap[k] = 100;
+            Call(mf, "mshbufcul", 1);
+            Call(mf, "mshbufcul", 2);
+            Get<ComboBox>(mf, "comboBoxTransType").SelectedIndex = t;
+            Get<ComboBox>(mf, "comboBoxVr").SelectedIndex = vr;
+            return mc;
+        }
+
+        static void click(mainform mf, int x, int y)
+        {
+            Call(mf, "pictureBoxCNTL_MouseClick", null, new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
+        }
+
+        static void close(maincontroll mc, mainform mf)
+        {
+            mf.Dispose();
+            mc.Dispose();
+        }
+
+        [Fact]
+        public void BrightnessPlusBrightensTheColourEditedPicture()
+        {
+            maincontroll mc = open(5, 0, out MeshDisplay[,] dt, out mainform mf);
+            click(mf, 10, 4);                       // plus, top step: +60
+            Assert.Equal(60f, dt[0, 0].Mesh.MeshData.Channels[2][0]);
+            Assert.Equal(124 + 60, dt[0, 0].Display.img.GetPixel(10, 10).R);
+            Assert.Equal(124, dt[0, 0].img.img.GetPixel(10, 10).R);
+            Assert.StartsWith("B:+1", Get<Label>(mf, "labelVCOM0").Text);
+            close(mc, mf);
+        }
+
+        [Fact]
+        public void HillRaisesTheMiddleMoreThanTheEdge()
+        {
+            maincontroll mc = open(5, 0, out MeshDisplay[,] dt, out mainform mf);
+            click(mf, 40, 4);
+            float* c = dt[0, 0].Mesh.MeshData.Channels[2];
+            int w = Module1.gmshx;                  // point (6,8) is the middle: corner BR of cell (5,7)
+            Assert.Equal(60f, c[5 * 4 * w + 2 * w + 2 * 7 + 1], 3);
+            Assert.Equal(0f, c[0], 3);              // the box corner
+            close(mc, mf);
+        }
+
+        [Fact]
+        public void AssignConstSetsTheTypedCorners()
+        {
+            maincontroll mc = open(3, 3, out MeshDisplay[,] dt, out mainform mf);
+            Get<TextBox>(mf, "textBoxV0").Text = "100";
+            Get<TextBox>(mf, "textBoxV1").Text = "50";
+            Get<TextBox>(mf, "textBoxV2").Text = "20";
+            Get<TextBox>(mf, "textBoxV3").Text = "0";
+            click(mf, 10, 100);
+            float* c = dt[0, 0].Mesh.MeshData.Channels[0];
+            int w = Module1.gmshx;
+            Assert.Equal(1f, c[2], 4);
+            Assert.Equal(0.5f, c[3], 4);
+            Assert.Equal(0.2f, c[2 * w + 2], 4);
+            Assert.Equal(0f, c[2 * w + 3], 4);
+            close(mc, mf);
+        }
+
+        [Fact]
+        public void ResetRestoresTheChannelsKeptAtFix()
+        {
+            maincontroll mc = open(5, 0, out MeshDisplay[,] dt, out mainform mf);
+            click(mf, 10, 84);                      // minus, first step: -6
+            Call(mf, "buttonV4_Click", null, null);
+            click(mf, 10, 4);
+            Call(mf, "buttonV3_Click", null, null);
+            Assert.Equal(-6f, dt[0, 0].Mesh.MeshData.Channels[2][0], 4);
+            Assert.Equal(124 - 6, dt[0, 0].Display.img.GetPixel(10, 10).R);
+            Call(mf, "buttonV5_Click", null, null);
+            Assert.Equal("30", Get<TextBox>(mf, "textBoxV5").Text);
+            close(mc, mf);
+        }
+
+        [Fact]
+        public void RedCyanShiftsTheChromaTowardRed()
+        {
+            maincontroll mc = open(8, 0, out MeshDisplay[,] dt, out mainform mf);
+            click(mf, 10, 4);
+            MeshData m = dt[0, 0].Mesh.MeshData;
+            Assert.Equal(0.25f, m.Channels[5][0], 4);
+            Assert.Equal(0f, m.Channels[6][0], 4);
+            HsvColor* a = dt[0, 0].Mesh.ActiveSelection.sclravg;
+            Assert.Equal(a[0].u + 0.25f, a[1].u, 2);
+            close(mc, mf);
+        }
+    }
+}

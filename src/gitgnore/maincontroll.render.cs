@@ -56,8 +56,8 @@ namespace imgmesh {
                 HsvColor* o = im.HsvRows[y] + x, d = ds.HsvRows[y] + x;
                 float br = coef(cc + 2 * n + k, s, t), ct = coef(cc + 3 * n + k, s, t), ch = coef(cc + 4 * n + k, s, t);
                 d->V = (o->V - 128f) * ct + 128f + br + coef(cc + 7 * n + k, s, t) * o->u + coef(cc + 8 * n + k, s, t) * o->v;
-                d->u = o->u * ch + coef(cc + 5 * n + k, s, t);
-                d->v = o->v * ch + coef(cc + 6 * n + k, s, t);
+                d->u = o->u * ch + 255f * coef(cc + 5 * n + k, s, t);     // colour shift: 1 = the full scale
+                d->v = o->v * ch + 255f * coef(cc + 6 * n + k, s, t);
                 addclr(mc.CellColors + 2 * k, o);
                 addclr(mc.CellColors + 2 * k + 1, d);
             });

@@ -98,7 +98,7 @@ namespace imgmesh.Tests
             Assert.Equal(0.25f, m.Channels[5][0], 4);
             Assert.Equal(0f, m.Channels[6][0], 4);
             HsvColor* a = dt[0, 0].Mesh.ActiveSelection.sclravg;
-            Assert.Equal(a[0].u + 0.25f, a[1].u, 2);
+            Assert.Equal(a[0].u + 0.25f * 255f, a[1].u, 2);
             close(mc, mf);
         }
     }

@@ -22,7 +22,7 @@ namespace imgmesh {
                         int tr = 0;
                         if (!(s >= 0f && t >= 0f && s + t <= 1f)) {
                             s = m->s1 + m->sx1 * px + m->sy1 * py; t = m->t1 + m->tx1 * px + m->ty1 * py;
-                            if (!(s <= 1f && t <= 1f && s + t >= 1f)) continue;
+                            if (!(s <= 1.0001f && t <= 1.0001f && s + t >= 0.9999f)) continue;
                             tr = 1;
                         }
                         done[y * pw + x] = 1;

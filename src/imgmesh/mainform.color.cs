@@ -27,15 +27,6 @@ namespace imgmesh
             float* wt = (float*)Module1.ga((uint)(np * sizeof(float)));
             float* cv = stackalloc float[4];
             dspwait();
-            if (md == 3)
-            {
-                float nc = NumberColor[t];
-                cv[0] = clrnum(textBoxV0) / nc; cv[1] = clrnum(textBoxV1) / nc;
-                cv[2] = clrnum(textBoxV2) / nc; cv[3] = clrnum(textBoxV3) / nc;
-                clrcnr(m.Channels[c], wt, cv, 0, ax, 0, md);
-                if (t >= 8) clrcnr(m.Channels[c + 1], wt, cv, 0, ay, 0, md);
-            }
-            else
             {
                 clrshape(wt, md, sh);
                 if (t < 8 && vr == 5)                   // Add Avg: the selection's average plus the change
@@ -63,6 +54,24 @@ namespace imgmesh
             }
             Module1.gb(wt);
             DisplayMeshChange.culclrc(m, k);
+            clrshow();
+        }
+
+        // Assign Const, B-by-C Const: the four typed corner values to the corners of the selected squares
+        private void clrconst()
+        {
+            int t = trnsftype, vr = comboBoxVr.SelectedIndex;
+            if (vr != 3 && vr != 7) return;
+            int c = t < 8 ? t - 3 : (vr < 4 ? 5 : 7);
+            int k = t < 8 ? t - 3 : (vr < 4 ? 5 : 6);
+            float ax = t >= 8 ? ColorValues[(t - 8) * 2] : 1, ay = t >= 8 ? ColorValues[(t - 8) * 2 + 1] : 0;
+            float nc = NumberColor[t];
+            float* cv = stackalloc float[4];
+            cv[0] = clrnum(textBoxV0) / nc; cv[1] = clrnum(textBoxV1) / nc;
+            cv[2] = clrnum(textBoxV2) / nc; cv[3] = clrnum(textBoxV3) / nc;
+            clrcnr(DisplayMesh.Channels[c], null, cv, 0, ax, 0, 3);
+            if (t >= 8) clrcnr(DisplayMesh.Channels[c + 1], null, cv, 0, ay, 0, 3);
+            DisplayMeshChange.culclrc(DisplayMesh, k);
             clrshow();
         }
 
@@ -114,7 +123,7 @@ namespace imgmesh
                         int g = (i + (q >> 1)) * w1 + j + (q & 1);
                         if (md == 2 ? dspsel.PointMap[g] == 0 : dspsel.SquareMap[i * w + j] != 4) continue;
                         float* f = p + (q >> 1) * 2 * w + (q & 1);
-                        *f = *f * r + a * wt[g] + b * cv[q];
+                        *f = *f * r + (a != 0 ? a * wt[g] : 0) + b * cv[q];
                     }
                 }
             }

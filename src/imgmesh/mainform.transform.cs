@@ -38,6 +38,7 @@ namespace imgmesh
                 DisplayData.refmake();
                 dspformimg(1, 1, 1);
             }
+            else if (trnsftype >= 3 && trnsftype < 11) clrconst();
         }
 
         private void trnsfdsp(int b)

@@ -63,8 +63,9 @@ namespace imgmesh.Tests
             Get<TextBox>(mf, "textBoxV0").Text = "100";
             Get<TextBox>(mf, "textBoxV1").Text = "50";
             Get<TextBox>(mf, "textBoxV2").Text = "20";
-            Get<TextBox>(mf, "textBoxV3").Text = "0";
-            click(mf, 10, 100);
+            TextBox v3 = Get<TextBox>(mf, "textBoxV3");
+            v3.Focus();
+            v3.Text = "0";                          // typing a corner value assigns all four
             float* c = dt[0, 0].Mesh.MeshData.Channels[0];
             int w = Module1.gmshx;
             Assert.Equal(1f, c[2], 4);

@@ -832,6 +832,7 @@ namespace imgmesh
                 this.mshbufcul(1);
                 this.dspformimg(1, 0, 0);
             }
+            else if (this.textBoxV0.Focused && (this.trnsftype >= 3) && (this.trnsftype < 11)) this.clrconst();
         }
 
         private void textBoxV5_TextChanged(object sender, EventArgs e)

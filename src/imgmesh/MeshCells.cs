@@ -92,7 +92,9 @@ namespace imgmesh
 			float g = f > 0f ? -1f : 1f;
 			if (det == 0f)
 			{
+				// a flat triangle holds no pixel: s lies outside 0..1 everywhere
 				for (int k = 0; k < 6; k++) r[k] = 0f;
+				r[0] = f > 0f ? 2f : -1f;
 				return;
 			}
 			r[1] = g * by / det; r[2] = -g * bx / det;

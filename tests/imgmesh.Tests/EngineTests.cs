@@ -60,6 +60,10 @@ namespace imgmesh.Tests
             s = k->s0 + k->sx0 * 50f + k->sy0 * 50f;
             Assert.Equal(0.5f, s, 4);
             Assert.Equal(150f, k->maxx);
+            m.Positions[1].fx = 200f;   // top edge of cell (0,1) squeezed flat: its upper triangle holds no pixel
+            c.culmtrx(m);
+            k = c.mshset + 1;
+            Assert.True(k->s0 + k->sx0 * 190f + k->sy0 * 10f < 0f);
         }
 
         [Fact]

@@ -302,7 +302,7 @@ namespace imgmesh
 				{
 					float* coordinates = (float*)position;
 					byte* maskBytes = (byte*)mask;
-					streamWriter.WriteLine(" {0:F4}  {1:F4}  {2} ", coordinates[0], coordinates[1], maskBytes[1] * 16 + maskBytes[0]);
+					streamWriter.WriteLine(" {0:F4}  {1:F4}  {2} ", coordinates[0], coordinates[1], Mask == null ? 255 : maskBytes[1] * 16 + maskBytes[0]);
 					position = (posflt*)((byte*)position + 8);
 					mask = (posbyt*)((byte*)mask + 2);
 					num--;

@@ -186,5 +186,22 @@ namespace imgmesh.Tests
             mf.Dispose();
             mc.Dispose();
         }
+
+        [Fact]
+        public void DeleteImageAsksThenRemovesTheImageFromEveryWindow()
+        {
+            maincontroll mc = Start(out MeshDisplay[,] dt, out mainform mf);
+            Answer("filedlgs", f => { Call(f, "buttonTmpi_Click", null, null); Ok((filedlgs)f); });
+            Call(mf, "forSourceToolStripMenuItem_Click", null, null);
+            Assert.NotNull(dt[0, 1]);
+            Assert.Equal(6, Get<ComboBox>(mf, "comboBoxImg").Items.Count);
+            Answer("MessageBoxForm", f => f.DialogResult = DialogResult.Yes);
+            Call(mf, "deleteImageToolStripMenuItem_Click", null, null);
+            Assert.Null(dt[0, 1]);
+            Assert.Equal(1, Module1.imgprsnm);
+            Assert.Equal(4, Get<ComboBox>(mf, "comboBoxImg").Items.Count);
+            mf.Dispose();
+            mc.Dispose();
+        }
     }
 }

@@ -27,6 +27,23 @@ namespace imgmesh.Tests
             return o.GetType().GetMethod(name, All).Invoke(o, args);
         }
 
+        // answers the next modal window of the given type (filedlgs, MessageBoxForm) from inside its loop
+        public static void Answer(string type, System.Action<Form> act)
+        {
+            Timer t = new Timer { Interval = 100 };
+            t.Tick += (s, e) =>
+            {
+                foreach (Form f in new System.Collections.ArrayList(Application.OpenForms))
+                {
+                    if (f.GetType().Name != type || !f.Modal) continue;
+                    t.Stop();
+                    act(f);
+                    return;
+                }
+            };
+            t.Start();
+        }
+
         // starts the program as Main does and returns Main Control, its images and window No.1
         public static maincontroll Start(out MeshDisplay[,] dt, out mainform mf)
         {

@@ -42,6 +42,16 @@ namespace imgmesh {
             c->sVV += p->V * p->V; c->suu += p->u * p->u; c->svv += p->v * p->v;
         }
 
+        // pixel o through the colour channels of cell k (of n) at s, t into d (o may be d):
+        // brightness, contrast, bright by colour, chroma and colour shift
+        unsafe static void clrpix(ColorCoefficient* cc, int n, int k, float s, float t, HsvColor* o, HsvColor* d) {
+            float br = coef(cc + 2 * n + k, s, t), ct = coef(cc + 3 * n + k, s, t), ch = coef(cc + 4 * n + k, s, t);
+            float V = (o->V - 128f) * ct + 128f + br + coef(cc + 7 * n + k, s, t) * o->u + coef(cc + 8 * n + k, s, t) * o->v;
+            float u = o->u * ch + 255f * coef(cc + 5 * n + k, s, t);     // colour shift: 1 = the full scale
+            float v = o->v * ch + 255f * coef(cc + 6 * n + k, s, t);
+            d->V = V; d->u = u; d->v = v;
+        }
+
         // the source's colour-edited picture (Display) from its img and the colour channels of its mesh
         public unsafe void transfrmca(MeshDisplay src) {
             ImageBuffer im = src.img, ds = src.Display;
@@ -54,10 +64,7 @@ namespace imgmesh {
             ColorCoefficient* cc = mc.ColorCoefficients;
             rasterize(mc, im.Width, im.Height, (x, y, k, tr, s, t) => {
                 HsvColor* o = im.HsvRows[y] + x, d = ds.HsvRows[y] + x;
-                float br = coef(cc + 2 * n + k, s, t), ct = coef(cc + 3 * n + k, s, t), ch = coef(cc + 4 * n + k, s, t);
-                d->V = (o->V - 128f) * ct + 128f + br + coef(cc + 7 * n + k, s, t) * o->u + coef(cc + 8 * n + k, s, t) * o->v;
-                d->u = o->u * ch + 255f * coef(cc + 5 * n + k, s, t);     // colour shift: 1 = the full scale
-                d->v = o->v * ch + 255f * coef(cc + 6 * n + k, s, t);
+                clrpix(cc, n, k, s, t, o, d);
                 addclr(mc.CellColors + 2 * k, o);
                 addclr(mc.CellColors + 2 * k + 1, d);
             });
@@ -84,7 +91,7 @@ namespace imgmesh {
             return r;
         }
 
-        // the composite: the destination background, then every present source warped from its mesh onto the destination mesh
+        // the composite: the destination background, then every present source warped from its mesh onto the destination mesh, then the destination mesh's colour edits
         public unsafe void transfrma() {
             MeshDisplay dst = dt[1, 0];
             MeshDisplay bgd = dt[1, Module1.dstimgnm] ?? dst;
@@ -179,7 +186,9 @@ namespace imgmesh {
                 });
             }
             for (int k = 0; k < 2 * n; k++) dc.CellColors[k] = new HsvColor();
+            ColorCoefficient* dcf = dc.ColorCoefficients;
             rasterize(dc, pw, ph, (x, y, k, tr, s, t) => {
+                clrpix(dcf, n, k, s, t, out0.HsvRows[y] + x, out0.HsvRows[y] + x);   // the destination's own colour edits, over the sources
                 addclr(dc.CellColors + 2 * k, bg.HsvRows[Math.Min(y, bg.Height - 1)] + Math.Min(x, bg.Width - 1));
                 addclr(dc.CellColors + 2 * k + 1, out0.HsvRows[y] + x);
             });

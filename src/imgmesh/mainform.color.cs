@@ -7,14 +7,15 @@ namespace imgmesh
     public unsafe partial class mainform : Form
     {
         // panel: x < 28 plus/minus (flat), else hill/bowl (shaped); upper half raises, lower lowers;
-        // steps of 8 px, 10 at the top and bottom, 1 at the middle; a step n changes by ClickColor*n/10
+        // cells of 10 px as drawn in mainform_Load, 8 each half: 8 at the top and bottom, 1 next to the middle;
+        // a step n changes by ClickColor*n/8
         private void pictureBoxCNTL_MouseClick(object sender, MouseEventArgs e)
         {
             int t = trnsftype, vr = comboBoxVr.SelectedIndex;
             int sh = e.X < 28 ? 0 : 1;
-            int n = e.Y < 80 ? 10 - e.Y / 8 : (e.Y - 80) / 8 + 1;
+            int n = e.Y < 80 ? 8 - e.Y / 10 : (e.Y - 80) / 10 + 1;
             if (e.Y >= 160) return;
-            float d = ClickColor[t] * n / 10f;
+            float d = ClickColor[t] * n / 8f;
             if (e.Y >= 80) d = -d;
             int md = vr & 3;                            // 0 mesh-linear, 1 pixel-linear, 2 point-wise, 3 const
             if (t < 8 && vr >= 4) md = 0;               // Contrast 2, Add Avg: shaped as Mesh-Linear
@@ -46,8 +47,8 @@ namespace imgmesh
                     if (t == 6) { clrcnr(m.Channels[2], wt, cv, -(a->V - 128f) * d, 0, 1, md); DisplayMeshChange.culclrc(m, 2); }
                     else
                     {
-                        clrcnr(m.Channels[5], wt, cv, -a->u * d, 0, 1, md);
-                        clrcnr(m.Channels[6], wt, cv, -a->v * d, 0, 1, md);
+                        clrcnr(m.Channels[5], wt, cv, -a->u * d / 255f, 0, 1, md);   // colour shift: 1 = the full scale
+                        clrcnr(m.Channels[6], wt, cv, -a->v * d / 255f, 0, 1, md);
                         DisplayMeshChange.culclrc(m, 5);
                     }
                 }

@@ -7,11 +7,11 @@ namespace imgmesh.Tests
 {
     public unsafe class ColorTests
     {
-        // window No.1 on [src0/clr], every point selected, colour type t, variant vr
-        static maincontroll open(int t, int vr, out MeshDisplay[,] dt, out mainform mf)
+        // window No.1 on [src0/clr] (or, with comp, on the composite), every point selected, colour type t, variant vr
+        static maincontroll open(int t, int vr, out MeshDisplay[,] dt, out mainform mf, bool comp = false)
         {
             maincontroll mc = Start(out dt, out mf);
-            Call(mf, "switchimg", 1);
+            if (!comp) Call(mf, "switchimg", 1);
             Selection s = Get<Selection>(mf, "dspsel");
             for (int k = 0; k < (Module1.gmshx + 1) * (Module1.gmshy + 1); k++) s.PointMap[k] = 100;
             Call(mf, "mshbufcul", 1);
@@ -41,6 +41,31 @@ namespace imgmesh.Tests
             Assert.Equal(124 + 60, dt[0, 0].Display.img.GetPixel(10, 10).R);
             Assert.Equal(124, dt[0, 0].img.img.GetPixel(10, 10).R);
             Assert.StartsWith("B:+1", Get<Label>(mf, "labelVCOM0").Text);
+            close(mc, mf);
+        }
+
+        [Fact]
+        public void BrightnessPlusOnTheCompositeBrightensItAndStays()
+        {
+            maincontroll mc = open(5, 0, out MeshDisplay[,] dt, out mainform mf, true);
+            click(mf, 10, 4);
+            Assert.Equal(124 + 60, dt[1, 0].Display.img.GetPixel(320, 240).R);
+            mc.transfrma();                         // as every later edit warps again
+            Assert.Equal(124 + 60, dt[1, 0].Display.img.GetPixel(320, 240).R);
+            Assert.Equal(124, dt[0, 0].Display.img.GetPixel(320, 240).R);
+            close(mc, mf);
+        }
+
+        [Fact]
+        public void ChromaContrast2StepNextToTheMiddleIsSmall()
+        {
+            maincontroll mc = open(7, 4, out MeshDisplay[,] dt, out mainform mf);
+            click(mf, 10, 75);                      // plus, the cell next to the middle: 0.8 / 8
+            Assert.Equal(1.1f, dt[0, 0].Mesh.MeshData.Channels[4][0], 4);
+            System.Drawing.Color c = dt[0, 0].Display.img.GetPixel(10, 10);
+            Assert.InRange(c.R, 122, 126);          // one colour: the mean is kept, LawnGreen stays
+            Assert.InRange(c.G, 250, 254);
+            Assert.InRange(c.B, 0, 2);
             close(mc, mf);
         }
 
@@ -79,12 +104,12 @@ namespace imgmesh.Tests
         public void ResetRestoresTheChannelsKeptAtFix()
         {
             maincontroll mc = open(5, 0, out MeshDisplay[,] dt, out mainform mf);
-            click(mf, 10, 84);                      // minus, first step: -6
+            click(mf, 10, 95);                      // minus, second cell: -15
             Call(mf, "buttonV4_Click", null, null);
             click(mf, 10, 4);
             Call(mf, "buttonV3_Click", null, null);
-            Assert.Equal(-6f, dt[0, 0].Mesh.MeshData.Channels[2][0], 4);
-            Assert.Equal(124 - 6, dt[0, 0].Display.img.GetPixel(10, 10).R);
+            Assert.Equal(-15f, dt[0, 0].Mesh.MeshData.Channels[2][0], 4);
+            Assert.Equal(124 - 15, dt[0, 0].Display.img.GetPixel(10, 10).R);
             Call(mf, "buttonV5_Click", null, null);
             Assert.Equal("30", Get<TextBox>(mf, "textBoxV5").Text);
             close(mc, mf);

@@ -25,8 +25,8 @@ namespace imgmesh
         private void mainform_MouseDown(object sender, MouseEventArgs e)
         {
             if (e.Button != MouseButtons.Left || !WindowRectangle.Contains(e.Location)) return;
-            if (mosmd == 0x13) { trnsfend(); return; }
             Focus();   // the wheel goes to the focused window
+            if (mosmd == 0x13) { trnsfend(); return; }
             ClickPositionF[0] = imgpos(e.Location);
             ClickPositions[0].mort = e.X - WindowPoint.Width + BufferPoint.Width;   // buffer pixels
             ClickPositions[0].nort = e.Y - WindowPoint.Height + BufferPoint.Height;
@@ -47,7 +47,7 @@ namespace imgmesh
             CreateGraphics().DrawRectangle(new Pen(MeshColor.EndColor), boxrect());
         }
 
-        // select the points in the box (a click: the point under the cursor); Shift adds, Ctrl removes, none replaces
+        // select the points in the box (a click: the point under the cursor); the rest is released
         private void mainform_MouseUp(object sender, MouseEventArgs e)
         {
             if (mosmd != 6) return;
@@ -60,12 +60,10 @@ namespace imgmesh
             int n = (meshBufferWidth + 1) * (meshBufferHeight + 1), hit = 0;
             for (int k = 0; k < n; k++) if (r.Contains(mshbuf[k * mshbufst].mort, mshbuf[k * mshbufst].nort)) hit++;
             if (clk && hit == 0) { dspformimg(0, 0, 0); return; }
-            Keys md = Control.ModifierKeys;
             for (int k = 0; k < n; k++)
             {
                 posint* b = mshbuf + k * mshbufst;
-                if (r.Contains(b->mort, b->nort)) b[3].mort = (md & Keys.Control) != 0 ? 0 : 100;
-                else if ((md & (Keys.Shift | Keys.Control)) == 0) b[3].mort = 0;
+                b[3].mort = r.Contains(b->mort, b->nort) ? 100 : 0;
             }
             mshbufcul(2);
             dspformimg(1, 1, 1);

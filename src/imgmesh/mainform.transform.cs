@@ -50,12 +50,10 @@ namespace imgmesh
             dspformimg(1, 0, 0);
         }
 
-        // the number in a box; a box that is not a number turns pink
+        // the number in a box
         private bool boxnum(TextBox tb, out float v)
         {
-            bool g = float.TryParse(tb.Text, out v);
-            tb.BackColor = g ? SystemColors.Window : Color.Pink;
-            return g;
+            return float.TryParse(tb.Text, out v);
         }
 
         // the chosen variant with the boxes' values: selected points of oldmsh into DisplayMesh
@@ -78,7 +76,6 @@ namespace imgmesh
             {
                 // Copy from 2nd and Reflection read the typed box only (its fit, its rate)
                 if (vr >= 13 ? b == VectorClick : lb[b].Text != "") ok &= boxnum(tb[b], out v[b]);
-                else tb[b].BackColor = SystemColors.Window;
             }
             if (!ok) return;
             sl.selaveragebox(oldmsh);

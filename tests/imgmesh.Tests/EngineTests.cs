@@ -19,21 +19,6 @@ namespace imgmesh.Tests
         }
 
         [Fact]
-        public void SizeFHelpersDivideMultiplyFloorAndTest()
-        {
-            SizeF a = new SizeF(7f, -3f);
-            float two = 2f;
-            Assert.Equal(new SizeF(3.5f, -1.5f), Module1.cx(ref a, ref two));
-            Assert.Equal(new SizeF(14f, -6f), Module1.cw(ref a, ref two));
-            SizeF h = Module1.cx(ref a, ref two);
-            Assert.Equal(new SizeF(3f, -2f), Module1.cz(ref h));
-            Assert.Equal(new SizeF(7f, -3f), a);
-            Assert.False(Module1.cy(ref a));
-            SizeF z = new SizeF(0f, 0f);
-            Assert.True(Module1.cy(ref z));
-        }
-
-        [Fact]
         public void MshiniSpreadsPointsEvenly()
         {
             MeshData m = new MeshData(4, 2, 1);

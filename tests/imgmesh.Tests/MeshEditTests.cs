@@ -18,30 +18,30 @@ namespace imgmesh.Tests
             s.checksel();
             Get<ComboBox>(mf, "comboBoxTransType").SelectedIndex = type;
             Get<ComboBox>(mf, "comboBoxVr").SelectedIndex = vr;
-            Set(mf, "oldmsh", new MeshData(Get<MeshData>(mf, "DisplayMesh")));
-            Set(mf, "mosmd", (byte)0x13);
             return mc;
         }
 
-        static void Type(mainform mf, int box, string text, string method)
+        // focus the box (its Enter begins), then type the text (its TextChanged acts)
+        static void Type(mainform mf, int box, string text)
         {
-            Get<TextBox>(mf, "textBoxV" + box).Text = text;
-            Set(mf, "VectorClick", box);
-            Call(mf, method);
+            TextBox tb = Get<TextBox>(mf, "textBoxV" + box);
+            tb.Focus();
+            tb.Text = "";
+            tb.Text = text;
         }
 
         [Fact]
         public void JamAndPlowCrowdOrSpreadTheSelectedRowTowardLeft()
         {
             maincontroll mc = Begin(1, 0, 3, 3, 2, 10, out MeshDisplay[,] dt, out mainform mf);
-            Type(mf, 0, "1", "gridmsh");    // u^2: column 6 (u = 0.5) goes to u = 0.25, column 4
+            Type(mf, 0, "1");    // u^2: column 6 (u = 0.5) goes to u = 0.25, column 4
             Assert.Equal(160f, dt[1, 0].Mesh.MeshData.Positions[3 * 17 + 6].fx, 3);
             Assert.Equal(120f, dt[1, 0].Mesh.MeshData.Positions[3 * 17 + 6].fy, 3);
             Assert.Equal(240f, dt[1, 0].Mesh.MeshData.Positions[4 * 17 + 6].fx, 3);
             Get<ComboBox>(mf, "comboBoxVr").SelectedIndex = 1;
-            Type(mf, 0, "1", "gridmsh");    // u^0.5
+            Type(mf, 0, "1");    // u^0.5
             Assert.Equal(80f + 320f * 0.70710677f, dt[1, 0].Mesh.MeshData.Positions[3 * 17 + 6].fx, 2);
-            Type(mf, 0, "", "gridmsh");
+            Type(mf, 0, "");
             Assert.Equal(240f, dt[1, 0].Mesh.MeshData.Positions[3 * 17 + 6].fx, 3);
             mf.Dispose(); mc.Dispose();
         }
@@ -52,7 +52,7 @@ namespace imgmesh.Tests
             maincontroll mc = Begin(1, 2, 0, 0, 0, 0, out MeshDisplay[,] dt, out mainform mf);
             Call(mc, "addmain", 1);
             mainform mf2 = Get<mainform[]>(mc, "mflst")[1];
-            Type(mf, 1, "2", "gridmsh");
+            Type(mf, 1, "2");
             Assert.Equal(18, dt[0, 0].Mesh.MeshData.Width);
             Assert.Equal(18, dt[1, 0].Mesh.MeshData.Width);
             Assert.Equal(18, dt[1, 0].Mesh.ActiveSelection.Width);
@@ -60,10 +60,10 @@ namespace imgmesh.Tests
             Assert.Same(dt[1, 0].Mesh.MeshData, Get<MeshData>(mf, "DisplayMesh"));
             Assert.Equal(18, Get<int>(mf, "meshBufferWidth"));
             Assert.Equal(18, Get<int>(mf2, "meshBufferWidth"));
-            Type(mf, 1, "-1", "gridmsh");   // retyping replaces the first effect
+            Type(mf, 1, "-1");   // retyping replaces the first effect
             Assert.Equal(15, dt[0, 0].Mesh.MeshData.Width);
             Assert.Equal(15, Get<int>(mf2, "meshBufferWidth"));
-            Type(mf, 2, "-12", "gridmsh");  // no rows would be left
+            Type(mf, 2, "-12");  // no rows would be left
             Assert.Equal(12, dt[1, 0].Mesh.MeshData.Height);
             mf2.Dispose(); mf.Dispose(); mc.Dispose();
         }
@@ -72,7 +72,7 @@ namespace imgmesh.Tests
         public void InsertMeshAddsLinesInsideTheSelection()
         {
             maincontroll mc = Begin(1, 3, 2, 3, 0, 16, out MeshDisplay[,] dt, out mainform mf);
-            Type(mf, 0, "1", "gridmsh");
+            Type(mf, 0, "1");
             MeshData d = dt[1, 0].Mesh.MeshData;
             Assert.Equal(13, d.Height);
             Assert.Equal(13, dt[0, 0].Mesh.MeshData.Height);
@@ -89,12 +89,12 @@ namespace imgmesh.Tests
         public void DeleteMeshRemovesTheSelectedLinesOrColumns()
         {
             maincontroll mc = Begin(1, 4, 4, 5, 3, 3, out MeshDisplay[,] dt, out mainform mf);
-            Type(mf, 0, "1", "gridmsh");
+            Type(mf, 0, "1");
             Assert.Equal(10, dt[1, 0].Mesh.MeshData.Height);
             Assert.Equal(240f, dt[0, 0].Mesh.MeshData.Positions[4 * 17].fy, 3);
-            Type(mf, 0, "", "gridmsh");
+            Type(mf, 0, "");
             Assert.Equal(12, dt[1, 0].Mesh.MeshData.Height);
-            Type(mf, 2, "1", "gridmsh");
+            Type(mf, 2, "1");
             Assert.Equal(15, dt[1, 0].Mesh.MeshData.Width);
             Assert.Equal(10, dt[1, 0].Mesh.MeshData.Height);
             mf.Dispose(); mc.Dispose();
@@ -105,14 +105,16 @@ namespace imgmesh.Tests
         {
             maincontroll mc = Begin(2, 0, 5, 7, 7, 9, out MeshDisplay[,] dt, out mainform mf);
             Assert.Equal(Color.LawnGreen.ToArgb(), dt[1, 0].Display.img.GetPixel(320, 240).ToArgb());
-            Type(mf, 0, "15", "maskmsh");
+            Type(mf, 0, "15");
             Assert.Equal(0, dt[1, 0].Mesh.MeshData.Mask[5 * 17 + 7].m1 + 0);
             Assert.Equal(15, dt[1, 0].Mesh.MeshData.Mask[4 * 17 + 7].m1 + 0);
             Assert.Equal(dt[1, 0].img.img.GetPixel(320, 240).ToArgb(), dt[1, 0].Display.img.GetPixel(320, 240).ToArgb());
-            Type(mf, 2, "1", "maskmsh");    // invert of the levels at the start
+            Type(mf, 2, "1");    // invert of the levels at the start
             Assert.Equal(0, dt[1, 0].Mesh.MeshData.Mask[5 * 17 + 7].m1 + 0);
-            Set(mf, "oldmsh", new MeshData(Get<MeshData>(mf, "DisplayMesh")));
-            Type(mf, 2, "1", "maskmsh");
+            Rectangle r = Get<Rectangle>(mf, "WindowRectangle");   // a click on the picture ends the transform, typing begins anew
+            Message m = Message.Create(mf.Handle, 0x201, (System.IntPtr)1, (System.IntPtr)((r.Y + 5) << 16 | (r.X + 5)));   // WM_LBUTTONDOWN
+            Call(mf, "WndProc", m);
+            Type(mf, 2, "1");
             Assert.Equal(15, dt[1, 0].Mesh.MeshData.Mask[5 * 17 + 7].m1 + 0);
             Assert.Equal(Color.LawnGreen.ToArgb(), dt[1, 0].Display.img.GetPixel(320, 240).ToArgb());
             mf.Dispose(); mc.Dispose();

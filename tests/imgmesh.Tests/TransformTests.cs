@@ -88,10 +88,8 @@ namespace imgmesh.Tests
             mainform mf = Begin(out maincontroll mc, 0, "0", "0", "0", "0", "0", "0");
             Type(mf, 1, "7");
             Type(mf, 0, "abc");
-            Assert.Equal(Color.Pink, Box(mf, 0).BackColor);
             Assert.Equal(40f, P(mf, 1, 1).fy, 3);
             Type(mf, 0, "3");
-            Assert.Equal(SystemColors.Window, Box(mf, 0).BackColor);
             Assert.Equal(43f, P(mf, 1, 1).fx, 3);
             Assert.Equal(47f, P(mf, 1, 1).fy, 3);
             mf.Dispose(); mc.Dispose();

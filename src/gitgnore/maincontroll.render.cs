@@ -188,8 +188,8 @@ namespace imgmesh {
             for (int k = 0; k < 2 * n; k++) dc.CellColors[k] = new HsvColor();
             ColorCoefficient* dcf = dc.ColorCoefficients;
             rasterize(dc, pw, ph, (x, y, k, tr, s, t) => {
+                addclr(dc.CellColors + 2 * k, out0.HsvRows[y] + x);
                 clrpix(dcf, n, k, s, t, out0.HsvRows[y] + x, out0.HsvRows[y] + x);   // the destination's own colour edits, over the sources
-                addclr(dc.CellColors + 2 * k, bg.HsvRows[Math.Min(y, bg.Height - 1)] + Math.Min(x, bg.Width - 1));
                 addclr(dc.CellColors + 2 * k + 1, out0.HsvRows[y] + x);
             });
             out0.hsv2img();

@@ -12,13 +12,19 @@ namespace imgmesh.Tests
         {
             maincontroll mc = Start(out dt, out mf);
             if (!comp) Call(mf, "switchimg", 1);
+            select(mf, (Module1.gmshy + 1) * (Module1.gmshx + 1), t, vr);
+            return mc;
+        }
+
+        // the first m points selected, colour type t, variant vr
+        static void select(mainform mf, int m, int t, int vr)
+        {
             Selection s = Get<Selection>(mf, "dspsel");
-            for (int k = 0; k < (Module1.gmshx + 1) * (Module1.gmshy + 1); k++) s.PointMap[k] = 100;
+            for (int k = 0; k < (Module1.gmshx + 1) * (Module1.gmshy + 1); k++) s.PointMap[k] = (byte)(k < m ? 100 : 0);
             Call(mf, "mshbufcul", 1);
             Call(mf, "mshbufcul", 2);
             Get<ComboBox>(mf, "comboBoxTransType").SelectedIndex = t;
             Get<ComboBox>(mf, "comboBoxVr").SelectedIndex = vr;
-            return mc;
         }
 
         static void click(mainform mf, int x, int y)
@@ -53,6 +59,10 @@ namespace imgmesh.Tests
             mc.transfrma();                         // as every later edit warps again
             Assert.Equal(124 + 60, dt[1, 0].Display.img.GetPixel(320, 240).R);
             Assert.Equal(124, dt[0, 0].Display.img.GetPixel(320, 240).R);
+            System.Drawing.Color c = dt[1, 0].Display.img.GetPixel(320, 40);
+            select(mf, 4 * (Module1.gmshx + 1), 7, 4);     // the green squares above the words, over the aquamarine back
+            click(mf, 10, 4);                       // Chroma, Contrast 2: widen about the composite's mean
+            Assert.Equal(c, dt[1, 0].Display.img.GetPixel(320, 40));
             close(mc, mf);
         }
 

@@ -101,6 +101,8 @@ namespace imgmesh {
         }
         unsafe private void go() {
             if (img!=null) { img.Dispose(); }
+            if (Display!=null) { Display.Dispose(); }
+            if (Mask!=null) { Mask.Dispose(); }
             if(type==2) { Module1.delete(Bounds); }
         }
         unsafe private void gp() {

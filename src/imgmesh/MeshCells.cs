@@ -159,13 +159,14 @@ namespace imgmesh
 		private unsafe void ReleaseCells()
 		{
 			Module1.gb(mshset);
+			Module1.gb(CellMasks); Module1.gb(ColorCoefficients); Module1.gb(CellColors);
 		}
 
 		protected virtual unsafe void Dispose(bool disposing)
 		{
 			if (disposing)
 			{
-				Module1.gb(mshset);
+				ReleaseCells();
 				return;
 			}
 			ReleaseCells();

@@ -253,26 +253,28 @@ namespace imgmesh
 		{
 			if (type < 2)
 			{
-				Module1.gb(Channels[0]);
+				for (int k = 0; k < 9; k++) Module1.gb(Channels[k]);
 			}
 			if (type % 2 == 1)
 			{
 				Module1.gb(Mask);
 			}
 			Module1.gb(Positions);
+			Module1.gb(Channels); Module1.gb(Averages); Module1.gb(BoundingBox);
 		}
 
 		private unsafe void ReleaseNative()
 		{
 			if (type < 2)
 			{
-				Module1.gb(Channels[0]);
+				for (int k = 0; k < 9; k++) Module1.gb(Channels[k]);
 			}
 			if (type % 2 == 1)
 			{
 				Module1.gb(Mask);
 			}
 			Module1.gb(Positions);
+			Module1.gb(Channels); Module1.gb(Averages); Module1.gb(BoundingBox);
 		}
 
 		public unsafe void savemsh()

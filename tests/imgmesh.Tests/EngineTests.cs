@@ -65,5 +65,26 @@ namespace imgmesh.Tests
             im.hsv2img();
             Assert.Equal(Color.FromArgb(200, 40, 90).ToArgb(), im.img.GetPixel(0, 0).ToArgb());
         }
+
+        // the memory that 30 rounds of f keep, after two to settle
+        static long kept(System.Action f)
+        {
+            f(); f();
+            long a = System.Diagnostics.Process.GetCurrentProcess().WorkingSet64;
+            for (int k = 0; k < 30; k++) f();
+            return System.Diagnostics.Process.GetCurrentProcess().WorkingSet64 - a;
+        }
+
+        [Fact]
+        public void DisposeAndAssignGiveBackTheNativeBlocks()
+        {
+            const long mb = 1 << 20;
+            MeshData m = new MeshData(200, 200, 1);
+            Assert.InRange(kept(() => new MeshData(200, 200, 1).Dispose()), long.MinValue, 40 * mb);    // 8 channels of 0.6 MB
+            Assert.InRange(kept(() => new MeshCells(m).Dispose()), long.MinValue, 40 * mb);             // 8 MB of coefficients, colours, masks
+            Selection a = new Selection(1000, 1000), b = new Selection(1000, 1000);
+            Assert.InRange(kept(() => a.op_Assign(b)), long.MinValue, 40 * mb);                        // 7 MB of maps
+            Assert.InRange(kept(() => { Selection s = new Selection(1000, 1000); s.Dispose(); s.Dispose(); }), long.MinValue, 40 * mb);
+        }
     }
 }

@@ -195,11 +195,13 @@ namespace imgmesh.Tests
             Call(mf, "forSourceToolStripMenuItem_Click", null, null);
             Assert.NotNull(dt[0, 1]);
             Assert.Equal(6, Get<ComboBox>(mf, "comboBoxImg").Items.Count);
+            MeshDisplay d = dt[0, 1];
             Answer("MessageBoxForm", f => f.DialogResult = DialogResult.Yes);
             Call(mf, "deleteImageToolStripMenuItem_Click", null, null);
             Assert.Null(dt[0, 1]);
             Assert.Equal(1, Module1.imgprsnm);
             Assert.Equal(4, Get<ComboBox>(mf, "comboBoxImg").Items.Count);
+            Assert.Throws<System.ArgumentException>(() => d.Display.img.Width);     // its colour-edited picture is let go
             mf.Dispose();
             mc.Dispose();
         }

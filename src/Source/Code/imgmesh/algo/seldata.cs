@@ -517,7 +517,19 @@ namespace imgmesh
 
         unsafe private void _definalize()
         {
-		    MEMORY_FREE(PointMap);
+		    freemaps();
+            MEMORY_FREE(AverageColor); MEMORY_FREE(AverageMatrix); MEMORY_FREE(sclravg);
+            MEMORY_FREE(AverageBoxS); MEMORY_FREE(AverageBoxT); MEMORY_FREE(AverageBoxX);
+            AverageColor = sclravg = null; AverageMatrix = null; AverageBoxS = AverageBoxT = AverageBoxX = null;
+        }
+
+        // the maps and sums whose size the mesh sets; cleared, so that a second free frees nothing
+        unsafe private void freemaps()
+        {
+            MEMORY_FREE(PointMap); MEMORY_FREE(TrailMap); MEMORY_FREE(SquareMap); MEMORY_FREE(SquareIndexMap); MEMORY_FREE(ResultMap); MEMORY_FREE(TrailIndexMap);
+            MEMORY_FREE(PointSumX); MEMORY_FREE(PointSumY); MEMORY_FREE(TrailSumX); MEMORY_FREE(TrailSumY); MEMORY_FREE(SquareSumX); MEMORY_FREE(SquareSumY);
+            PointMap = TrailMap = SquareMap = SquareIndexMap = ResultMap = TrailIndexMap = null;
+            PointSumX = PointSumY = TrailSumX = TrailSumY = SquareSumX = SquareSumY = null;
         }
 
 
@@ -534,7 +546,7 @@ namespace imgmesh
             int i,j;
             if (this != d)
             {
-                MEMORY_FREE(PointMap);
+                freemaps();
 
                
 
@@ -738,7 +750,7 @@ namespace imgmesh
         {
             if(disposing)
             {
-                MEMORY_FREE(PointMap);
+                _definalize();
            
              
             }

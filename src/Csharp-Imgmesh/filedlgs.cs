@@ -502,7 +502,7 @@ namespace imgmesh
 
         private void drawimg()
         {
-            CreateGraphics().DrawImage(bmpbf , psx0 , psy0 , wdx0 , wdy0);
+            using (Graphics g = CreateGraphics()) g.DrawImage(bmpbf , psx0 , psy0 , wdx0 , wdy0);
         }
 
         private int labelsetting(int ch)

@@ -261,9 +261,11 @@ namespace imgmesh {
           clkp += 1; SizeF fdhdf = new SizeF((*clkp).fx, (*clkp).fy); SizeF fdhdc = fdhdf - cppt; System.Drawing.PointF a1afs1 = (PointF)Module1.cw(ref fdhdc, ref dspmg);
           clkp = clkpsd; fdhdf = new SizeF((*clkp).fx, (*clkp).fy); fdhdc = fdhdf - cppt; System.Drawing.PointF a2afs1 = (PointF)Module1.cw(ref fdhdc, ref dspmg);
           dg.DrawLine(pen, a2afs1, a1afs1);
+          pen.Dispose();
         }
+        dg.Dispose();
       }
-      this.CreateGraphics().DrawImage(bmpbf, wdrc, bfrc, GraphicsUnit.Pixel);
+      using (Graphics wg = this.CreateGraphics()) wg.DrawImage(bmpbf, wdrc, bfrc, GraphicsUnit.Pixel);
     }
 
     public void redraweach(int q, int p, int c) {

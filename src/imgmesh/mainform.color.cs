@@ -103,7 +103,7 @@ namespace imgmesh
                     int g = i * w1 + j;
                     if (sh == 0) { wt[g] = 1; continue; }
                     float x = md == 1 ? m.Positions[g].fx - ox : j - ox, y = md == 1 ? m.Positions[g].fy - oy : i - oy;
-                    float u = (x * cs + y * sn) / hx, v = (y * cs - x * sn) / hy;
+                    float u = hx != 0 ? (x * cs + y * sn) / hx : 0, v = hy != 0 ? (y * cs - x * sn) / hy : 0;   // no fall-off along an axis the box has no extent in
                     wt[g] = 1 - (u * u + v * v) * 0.5f;
                 }
             }

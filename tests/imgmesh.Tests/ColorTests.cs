@@ -88,6 +88,12 @@ namespace imgmesh.Tests
             int w = Module1.gmshx;                  // point (6,8) is the middle: corner BR of cell (5,7)
             Assert.Equal(60f, c[5 * 4 * w + 2 * w + 2 * 7 + 1], 3);
             Assert.Equal(0f, c[0], 3);              // the box corner
+            MeshData m = dt[0, 0].Mesh.MeshData;
+            for (int j = 0; j <= w; j++) m.Positions[w + 1 + j].fy = m.Positions[j].fy;
+            select(mf, 2 * (w + 1), 5, 1);          // the top row of squares squeezed flat, Pixel-Linear: no height to fall off over
+            click(mf, 40, 4);
+            Assert.Equal(30f + 60f, c[2 * 8], 3);   // point (0,8), the middle
+            Assert.Equal(0f + 30f, c[0], 3);
             close(mc, mf);
         }
 

@@ -46,6 +46,16 @@ namespace imgmesh.Tests
             Assert.Equal(Color.Red.ToArgb(), im.img.GetPixel(40, 10).ToArgb());
             Assert.True(im.HsvRows != null);
             Assert.Equal("fl_in.png", im.safe);
+            Answer("filedlgs", g => { Call(g, "buttonTmpi_Click", null, null); Ok((filedlgs)g); });
+            Call(mf, "forReferenceToolStripMenuItem_Click", null, null);
+            Call(mc, "addview", 0);
+            viewform vf = Get<viewform[]>(mc, "vflst")[0];
+            Get<ComboBox>(vf, "comboBoxImg").SelectedIndex = 2;         // [ref1] in the Image Only window
+            Get<ComboBox>(mf, "comboBoxImg").SelectedIndex = 1;         // [Compsite]: a new background remakes every reference
+            Answer("filedlgs", g => { Call(g, "buttonTmpi_Click", null, null); Ok((filedlgs)g); });
+            Call(mf, "loadImageToolStripMenuItem_Click", null, null);
+            Assert.Same(dt[1, 1].Display, Get<ImageBuffer>(vf, "dspimg"));
+            vf.Dispose();
             mf.Dispose();
             mc.Dispose();
         }
@@ -205,5 +215,6 @@ namespace imgmesh.Tests
             mf.Dispose();
             mc.Dispose();
         }
+
     }
 }

@@ -292,7 +292,7 @@ namespace imgmesh {
         if (dq == q && dp == p) {
           j = 0;
         }
-        else if (dq == 1 && dp == 0) j = 0;
+        else if (dq == 1 && (dp == 0 || q == 1)) j = 0;
       }
       else if (c == 2) {
         j = (int)(Module1.imgprsnm * 2 + Module1.dstprsnm);

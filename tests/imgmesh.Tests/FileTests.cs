@@ -215,6 +215,5 @@ namespace imgmesh.Tests
             mf.Dispose();
             mc.Dispose();
         }
-
     }
 }

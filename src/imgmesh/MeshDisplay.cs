@@ -30,8 +30,7 @@ namespace imgmesh {
                 Mesh.ActiveSelection.resetsel();
                 if (im.name!="") {
                     if (Mesh.MeshData.name==""||object.Equals(Mesh.MeshData.name, "mesh.msh")) { 
-                        string kk = System.IO.Path.GetFileNameWithoutExtension(im.name);
-                        Mesh.MeshData.name = kk + ".msh";
+                        Mesh.MeshData.name = System.IO.Path.GetFileNameWithoutExtension(im.name) + ".msh";
                     }
                 }
                 Mesh.MeshData.comm += ("(" + im.safe + ")");
@@ -39,14 +38,13 @@ namespace imgmesh {
             else {
                 img = im;
                 if (im.tmp<100) {
-                    Bounds = (magnfd*)@new(16);
+                    Bounds = (magnfd*)@new((uint)sizeof(magnfd));
                     try {
-                        if (Bounds!=(magnfd*)0) {
-                            ImageBuffer k = this.img;
-                            *(float*)Bounds = (float)(0.0);
-                            *(float*)((nint)Bounds+4) = (float)(0.0);
-                            *(float*)((nint)Bounds+8) = (float)k.FloatWidth;
-                            *(float*)((nint)Bounds+12) = (float)k.FloatHeight;
+                        if (Bounds!=null) {
+                            Bounds->x = 0f;
+                            Bounds->y = 0f;
+                            Bounds->w = img.FloatWidth;
+                            Bounds->h = img.FloatHeight;
                         }
                     }
                     catch {
@@ -75,19 +73,17 @@ namespace imgmesh {
                 Mesh.ActiveSelection.resetsel();
                 if (im.name!="") {
                     if (Mesh.MeshData.name==""||object.Equals(Mesh.MeshData.name,"mesh.msh")) {
-                        string kk = System.IO.Path.GetFileNameWithoutExtension(im.name);
-                        Mesh.MeshData.name = kk + ".msh";
+                        Mesh.MeshData.name = System.IO.Path.GetFileNameWithoutExtension(im.name) + ".msh";
                     }
                 }
                 Mesh.MeshData.comm += ("("+Display.safe+")");
             } else {
                 img = im;
                 if (im.tmp<100) {
-                    Bounds = (magnfd*)@new(16u);
+                    Bounds = (magnfd*)@new((uint)sizeof(magnfd));
                     try {
-                        if (Bounds!=(magnfd*)0) {
-                            ImageBuffer k = this.img;
-                            Bounds = cg(Bounds, 0f, 0f, k.FloatWidth, k.FloatHeight);
+                        if (Bounds!=null) {
+                            Bounds = cg(Bounds, 0f, 0f, img.FloatWidth, img.FloatHeight);
                         }
                     }
                     catch {
@@ -99,13 +95,13 @@ namespace imgmesh {
         }
         public MeshDisplay() {
         }
-        unsafe private void go() {
+        unsafe private void ReleaseAll() {
             if (img!=null) { img.Dispose(); }
             if (Display!=null) { Display.Dispose(); }
             if (Mask!=null) { Mask.Dispose(); }
             if(type==2) { Module1.delete(Bounds); }
         }
-        unsafe private void gp() {
+        unsafe private void ReleaseNative() {
             if (type==2) { Module1.delete(Bounds); }
         }
         public void makeimd(ImageBuffer d) {
@@ -122,15 +118,15 @@ namespace imgmesh {
         unsafe public void refmake() {
             Graphics gf = Graphics.FromImage(this.Display.img);
             gf.Clear(Display.Background);
-            gf.DrawImage(this.img.img, (int)(double)roundf(*(float*)Bounds),
-                         (int)(double)roundf(*(float*)((nint)Bounds+4)),
-                         (int)(double)roundf(*(float*)((nint)Bounds+8)),
-                         (int)(double)roundf(*(float*)((nint)Bounds+12)));
+            gf.DrawImage(this.img.img, (int)roundf(Bounds->x),
+                         (int)roundf(Bounds->y),
+                         (int)roundf(Bounds->w),
+                         (int)roundf(Bounds->h));
             Display.img2hsv();
         }
         protected virtual void Dispose(bool disposing) {
-            if (disposing) { go(); }
-            else { gp(); }
+            if (disposing) { ReleaseAll(); }
+            else { ReleaseNative(); }
         }
         public void Dispose() {
             Dispose(true);

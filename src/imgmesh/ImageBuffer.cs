@@ -194,12 +194,12 @@ namespace imgmesh
 			{
 				do
 				{
-					Module1.gb(HsvRows[row]);
+					Module1.free(HsvRows[row]);
 					row++;
 				}
 				while (row < Height);
 			}
-			Module1.gb(HsvRows);
+			Module1.free(HsvRows);
 		}
 
 		private unsafe void ReleaseRows()
@@ -211,12 +211,12 @@ namespace imgmesh
 				{
 					do
 					{
-						Module1.gb(HsvRows[row]);
+						Module1.free(HsvRows[row]);
 						row++;
 					}
 					while (row < Height);
 				}
-				Module1.gb(HsvRows);
+				Module1.free(HsvRows);
 			}
 		}
 
@@ -236,7 +236,7 @@ namespace imgmesh
 			{
 				size = uint.MaxValue;
 			}
-			HsvRows = (HsvColor**)Module1.ga(size);
+			HsvRows = (HsvColor**)Module1.alloc(size);
 			int row = 0;
 			if (0 < Height)
 			{
@@ -252,7 +252,7 @@ namespace imgmesh
 					{
 						rowSize = uint.MaxValue;
 					}
-					HsvRows[row] = (HsvColor*)Module1.ga(rowSize);
+					HsvRows[row] = (HsvColor*)Module1.alloc(rowSize);
 					row++;
 				}
 				while (row < Height);

@@ -29,10 +29,10 @@ namespace imgmesh
 			Height = d.Height;
 			type = d.type;
 			int n = Width * Height;
-			mshset = (mshcel*)Module1.ga((uint)(n * sizeof(mshcel)));
-			if (type % 2 == 1) CellMasks = (mshcem*)Module1.ga((uint)(n * sizeof(mshcem)));
-			if (type < 2) ColorCoefficients = (ColorCoefficient*)Module1.ga((uint)(9 * n * sizeof(ColorCoefficient)));
-			CellColors = (HsvColor*)Module1.ga((uint)(2 * n * sizeof(HsvColor)));
+			mshset = (mshcel*)Module1.alloc((uint)(n * sizeof(mshcel)));
+			if (type % 2 == 1) CellMasks = (mshcem*)Module1.alloc((uint)(n * sizeof(mshcem)));
+			if (type < 2) ColorCoefficients = (ColorCoefficient*)Module1.alloc((uint)(9 * n * sizeof(ColorCoefficient)));
+			CellColors = (HsvColor*)Module1.alloc((uint)(2 * n * sizeof(HsvColor)));
 		}
 
 		public unsafe MeshCells(MeshCells c)
@@ -41,8 +41,8 @@ namespace imgmesh
 			Height = c.Height;
 			type = c.type;
 			int n = Width * Height;
-			mshset = (mshcel*)Module1.ga((uint)(n * sizeof(mshcel)));
-			CellColors = (HsvColor*)Module1.ga((uint)(2 * n * sizeof(HsvColor)));
+			mshset = (mshcel*)Module1.alloc((uint)(n * sizeof(mshcel)));
+			CellColors = (HsvColor*)Module1.alloc((uint)(2 * n * sizeof(HsvColor)));
 			for (int i = 0; i < n; i++)
 			{
 				mshset[i] = c.mshset[i];
@@ -51,12 +51,12 @@ namespace imgmesh
 			}
 			if (c.CellMasks != null)
 			{
-				CellMasks = (mshcem*)Module1.ga((uint)(n * sizeof(mshcem)));
+				CellMasks = (mshcem*)Module1.alloc((uint)(n * sizeof(mshcem)));
 				for (int i = 0; i < n; i++) CellMasks[i] = c.CellMasks[i];
 			}
 			if (c.ColorCoefficients != null)
 			{
-				ColorCoefficients = (ColorCoefficient*)Module1.ga((uint)(9 * n * sizeof(ColorCoefficient)));
+				ColorCoefficients = (ColorCoefficient*)Module1.alloc((uint)(9 * n * sizeof(ColorCoefficient)));
 				for (int i = 0; i < 9 * n; i++) ColorCoefficients[i] = c.ColorCoefficients[i];
 			}
 		}
@@ -158,8 +158,8 @@ namespace imgmesh
 
 		private unsafe void ReleaseCells()
 		{
-			Module1.gb(mshset);
-			Module1.gb(CellMasks); Module1.gb(ColorCoefficients); Module1.gb(CellColors);
+			Module1.free(mshset);
+			Module1.free(CellMasks); Module1.free(ColorCoefficients); Module1.free(CellColors);
 		}
 
 		protected virtual unsafe void Dispose(bool disposing)

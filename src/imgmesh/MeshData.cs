@@ -34,9 +34,9 @@ namespace imgmesh
 			type = t;
 			name = "mesh.msh";
 			comm = string.Empty;
-			Averages = (MatrixData*)Module1.ga(56u);
-			BoundingBox = (posflt*)Module1.ga(32u);
-			Channels = (float**)Module1.ga((uint)(9 * sizeof(float*)));
+			Averages = (MatrixData*)Module1.alloc(56u);
+			BoundingBox = (posflt*)Module1.alloc(32u);
+			Channels = (float**)Module1.alloc((uint)(9 * sizeof(float*)));
 			if (Width * Height != 0)
 			{
 				uint points = (uint)((Width + 1) * (Height + 1));
@@ -49,7 +49,7 @@ namespace imgmesh
 				{
 					size = uint.MaxValue;
 				}
-				Positions = (posflt*)Module1.ga(size);
+				Positions = (posflt*)Module1.alloc(size);
 				if (type % 2 == 1)
 				{
 					uint maskPoints = (uint)((Height + 1) * (Width + 1));
@@ -62,7 +62,7 @@ namespace imgmesh
 					{
 						maskSize = uint.MaxValue;
 					}
-					Mask = (posbyt*)Module1.ga(maskSize);
+					Mask = (posbyt*)Module1.alloc(maskSize);
 				}
 				else
 				{
@@ -71,23 +71,23 @@ namespace imgmesh
 				if (type < 2)
 				{
 					uint count0 = (uint)(Height * Width << 2);
-					Channels[0] = (float*)Module1.ga(count0 <= 1073741823u ? count0 << 2 : uint.MaxValue);
+					Channels[0] = (float*)Module1.alloc(count0 <= 1073741823u ? count0 << 2 : uint.MaxValue);
 					uint count1 = (uint)(Height * Width << 2);
-					Channels[1] = (float*)Module1.ga(count1 <= 1073741823u ? count1 << 2 : uint.MaxValue);
+					Channels[1] = (float*)Module1.alloc(count1 <= 1073741823u ? count1 << 2 : uint.MaxValue);
 					uint count2 = (uint)(Height * Width << 2);
-					Channels[2] = (float*)Module1.ga(count2 <= 1073741823u ? count2 << 2 : uint.MaxValue);
+					Channels[2] = (float*)Module1.alloc(count2 <= 1073741823u ? count2 << 2 : uint.MaxValue);
 					uint count3 = (uint)(Height * Width << 2);
-					Channels[3] = (float*)Module1.ga(count3 <= 1073741823u ? count3 << 2 : uint.MaxValue);
+					Channels[3] = (float*)Module1.alloc(count3 <= 1073741823u ? count3 << 2 : uint.MaxValue);
 					uint count4 = (uint)(Height * Width << 2);
-					Channels[4] = (float*)Module1.ga(count4 <= 1073741823u ? count4 << 2 : uint.MaxValue);
+					Channels[4] = (float*)Module1.alloc(count4 <= 1073741823u ? count4 << 2 : uint.MaxValue);
 					uint count5 = (uint)(Height * Width << 2);
-					Channels[5] = (float*)Module1.ga(count5 <= 1073741823u ? count5 << 2 : uint.MaxValue);
+					Channels[5] = (float*)Module1.alloc(count5 <= 1073741823u ? count5 << 2 : uint.MaxValue);
 					uint count6 = (uint)(Height * Width << 2);
-					Channels[6] = (float*)Module1.ga(count6 <= 1073741823u ? count6 << 2 : uint.MaxValue);
+					Channels[6] = (float*)Module1.alloc(count6 <= 1073741823u ? count6 << 2 : uint.MaxValue);
 					uint count7 = (uint)(Height * Width << 2);
-					Channels[7] = (float*)Module1.ga(count7 <= 1073741823u ? count7 << 2 : uint.MaxValue);
+					Channels[7] = (float*)Module1.alloc(count7 <= 1073741823u ? count7 << 2 : uint.MaxValue);
 					uint count8 = (uint)(Height * Width << 2);
-					Channels[8] = (float*)Module1.ga(count8 <= 1073741823u ? count8 << 2 : uint.MaxValue);
+					Channels[8] = (float*)Module1.alloc(count8 <= 1073741823u ? count8 << 2 : uint.MaxValue);
 				}
 				else
 				{
@@ -253,28 +253,28 @@ namespace imgmesh
 		{
 			if (type < 2)
 			{
-				for (int k = 0; k < 9; k++) Module1.gb(Channels[k]);
+				for (int k = 0; k < 9; k++) Module1.free(Channels[k]);
 			}
 			if (type % 2 == 1)
 			{
-				Module1.gb(Mask);
+				Module1.free(Mask);
 			}
-			Module1.gb(Positions);
-			Module1.gb(Channels); Module1.gb(Averages); Module1.gb(BoundingBox);
+			Module1.free(Positions);
+			Module1.free(Channels); Module1.free(Averages); Module1.free(BoundingBox);
 		}
 
 		private unsafe void ReleaseNative()
 		{
 			if (type < 2)
 			{
-				for (int k = 0; k < 9; k++) Module1.gb(Channels[k]);
+				for (int k = 0; k < 9; k++) Module1.free(Channels[k]);
 			}
 			if (type % 2 == 1)
 			{
-				Module1.gb(Mask);
+				Module1.free(Mask);
 			}
-			Module1.gb(Positions);
-			Module1.gb(Channels); Module1.gb(Averages); Module1.gb(BoundingBox);
+			Module1.free(Positions);
+			Module1.free(Channels); Module1.free(Averages); Module1.free(BoundingBox);
 		}
 
 		public unsafe void savemsh()

@@ -38,7 +38,7 @@ namespace imgmesh {
             else {
                 img = im;
                 if (im.tmp<100) {
-                    Bounds = (magnfd*)@new((uint)sizeof(magnfd));
+                    Bounds = (magnfd*)alloc((uint)sizeof(magnfd));
                     try {
                         if (Bounds!=null) {
                             Bounds->x = 0f;
@@ -48,7 +48,7 @@ namespace imgmesh {
                         }
                     }
                     catch {
-                        delete(Bounds);
+                        free(Bounds);
                         throw;
                     }
                 }
@@ -80,14 +80,14 @@ namespace imgmesh {
             } else {
                 img = im;
                 if (im.tmp<100) {
-                    Bounds = (magnfd*)@new((uint)sizeof(magnfd));
+                    Bounds = (magnfd*)alloc((uint)sizeof(magnfd));
                     try {
                         if (Bounds!=null) {
-                            Bounds = cg(Bounds, 0f, 0f, img.FloatWidth, img.FloatHeight);
+                            Bounds = setmagnfd(Bounds, 0f, 0f, img.FloatWidth, img.FloatHeight);
                         }
                     }
                     catch {
-                        delete(Bounds);
+                        free(Bounds);
                         throw;
                     }
                 }
@@ -99,10 +99,10 @@ namespace imgmesh {
             if (img!=null) { img.Dispose(); }
             if (Display!=null) { Display.Dispose(); }
             if (Mask!=null) { Mask.Dispose(); }
-            if(type==2) { Module1.delete(Bounds); }
+            if(type==2) { Module1.free(Bounds); }
         }
         unsafe private void ReleaseNative() {
-            if (type==2) { Module1.delete(Bounds); }
+            if (type==2) { Module1.free(Bounds); }
         }
         public void makeimd(ImageBuffer d) {
             Display = new ImageBuffer(d.Width, d.Height, this.img.Background);

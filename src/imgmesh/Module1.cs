@@ -18,55 +18,40 @@ namespace imgmesh
 
 		private static readonly string[] huename = { "Red", "Yellow", "Green", "Cyan", "Blue", "Magenta" };
 
-		public static unsafe void* ga(uint size)
+		public static unsafe void* alloc(uint size)
 		{
 			byte* p = (byte*)Marshal.AllocHGlobal(new IntPtr((long)size)).ToPointer();
 			for (uint i = 0; i < size; i++) p[i] = 0;
 			return p;
 		}
 
-		public static unsafe void gb(void* p)
+		public static unsafe void free(void* p)
 		{
 			if (p != null) Marshal.FreeHGlobal(new IntPtr(p));
 		}
 
-		public static unsafe void gb(void* p, int size)
-		{
-			gb(p);
-		}
-
-		public static unsafe void* @new(uint size)
-		{
-			return ga(size);
-		}
-
-		public static unsafe void delete(void* p)
-		{
-			gb(p);
-		}
-
-		public static unsafe magnfd* cg(magnfd* m, float x, float y, float w, float h)
+		public static unsafe magnfd* setmagnfd(magnfd* m, float x, float y, float w, float h)
 		{
 			m->x = x; m->y = y; m->w = w; m->h = h;
 			return m;
 		}
 
-		public static SizeF cx(ref SizeF a, ref float b)
+		public static SizeF sizediv(ref SizeF a, ref float b)
 		{
 			return new SizeF(a.Width / b, a.Height / b);
 		}
 
-		public static SizeF cw(ref SizeF a, ref float b)
+		public static SizeF sizemul(ref SizeF a, ref float b)
 		{
 			return new SizeF(a.Width * b, a.Height * b);
 		}
 
-		public static SizeF cz(ref SizeF a)
+		public static SizeF sizefloor(ref SizeF a)
 		{
 			return new SizeF((float)Math.Floor(a.Width), (float)Math.Floor(a.Height));
 		}
 
-		public static bool cy(ref SizeF a)
+		public static bool sizenonneg(ref SizeF a)
 		{
 			return a.Width >= 0 && a.Height >= 0;
 		}
@@ -76,13 +61,8 @@ namespace imgmesh
 			return (float)Math.Floor(a + 0.5f);
 		}
 
-		public static float round(float a)
-		{
-			return (float)Math.Floor(a + 0.5f);
-		}
-
 		// hue of a colour: nearest named hue and the offset in degrees
-		public static unsafe string dd(HsvColor* c)
+		public static unsafe string huetext(HsvColor* c)
 		{
 			if (c->u * c->u + c->v * c->v < 1e-6f) return "Hue:--";
 			int deg = (int)roundf((float)(Math.Atan2(c->v, c->u) * 180.0 / Math.PI));

@@ -133,7 +133,7 @@ namespace imgmesh
                 dm.img = im;
                 if (dm.type == 2)
                 {
-                    if (dm.Bounds == null) dm.Bounds = Module1.cg((magnfd*)Module1.@new(16), 0f, 0f, 0f, 0f);
+                    if (dm.Bounds == null) dm.Bounds = Module1.setmagnfd((magnfd*)Module1.alloc((uint)sizeof(magnfd)), 0f, 0f, 0f, 0f);
                     dm.Bounds->w = im.FloatWidth; dm.Bounds->h = im.FloatHeight;
                 }
             }

@@ -441,7 +441,7 @@ namespace imgmesh {
             }
         }
         public int GetMaskWidthValue() {
-            return (int)Module1.round(mskwd);
+            return (int)Module1.roundf(mskwd);
         }
         public void maskwidth(int c, int nm) {
             mainform mf;

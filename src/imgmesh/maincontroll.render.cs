@@ -111,7 +111,7 @@ namespace imgmesh {
             rasterize(dc, pw, ph, (x, y, k, tr, s, t) => {
                 msk.HsvRows[y][x].w = tr == 0 ? dc.CellMasks[k].m0 : dc.CellMasks[k].m1;
             });
-            int r = (int)Module1.round(mskwd);
+            int r = (int)Module1.roundf(mskwd);
             if (r > 0) {
                 float[] line = new float[Math.Max(pw, ph)];
                 for (int y = 0; y < ph; y++) {

@@ -25,7 +25,7 @@ namespace imgmesh
             if (t >= 8) { ax = ColorValues[(t - 8) * 2]; ay = ColorValues[(t - 8) * 2 + 1]; }
             MeshData m = DisplayMesh;
             int w1 = m.Width + 1, np = w1 * (m.Height + 1);
-            float* wt = (float*)Module1.ga((uint)(np * sizeof(float)));
+            float* wt = (float*)Module1.alloc((uint)(np * sizeof(float)));
             float* cv = stackalloc float[4];
             dspwait();
             {
@@ -53,7 +53,7 @@ namespace imgmesh
                     }
                 }
             }
-            Module1.gb(wt);
+            Module1.free(wt);
             DisplayMeshChange.culclrc(m, k);
             clrshow();
         }

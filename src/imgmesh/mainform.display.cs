@@ -738,9 +738,9 @@ namespace imgmesh
             int m;
             SizeF xc1, xc1_0, xc2, wd2, ydf, wd1, pts;
             float gg1 = 2;
-            wd1 = Module1.cx(ref dporg, ref gg1);
+            wd1 = Module1.sizediv(ref dporg, ref gg1);
             pts = DisplayPoint + wd1;
-            ydf = Module1.cz(ref pts);
+            ydf = Module1.sizefloor(ref pts);
             imagePositions[DeltaQ, DeltaP] = ydf;
             DeltaQ = tileOrder[0, ch];
             DeltaP = tileOrder[1, ch];
@@ -778,9 +778,9 @@ namespace imgmesh
             switchcoordinate();
             gg1 = 2;
             xc2 = (SizeF)WindowSpacing;
-            wd2 = Module1.cx(ref xc2, ref displayMagnification);
-            xc1 = Module1.cx(ref wd2, ref gg1);
-            xc1_0 = Module1.cz(ref xc1);
+            wd2 = Module1.sizediv(ref xc2, ref displayMagnification);
+            xc1 = Module1.sizediv(ref wd2, ref gg1);
+            xc1_0 = Module1.sizefloor(ref xc1);
             xc1 = imagePositions[DeltaQ, DeltaP] - xc1_0;
             DisplayPoint = xc1;
             CommonMagnification = imageMagnifications[DeltaQ, DeltaP];

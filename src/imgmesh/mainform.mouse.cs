@@ -89,9 +89,9 @@ namespace imgmesh
             posflt p = imgpos(e.Location);
             float mg = (float)dm, two = 2f;
             SizeF c = new SizeF(e.X - WindowPoint.Width, e.Y - WindowPoint.Height), hf = WindowSpacing;
-            SizeF dp = new SizeF(p.fx, p.fy) - Module1.cx(ref c, ref mg);   // the view start that keeps p under the cursor
-            hf = Module1.cx(ref hf, ref mg); hf = Module1.cz(ref hf); hf = Module1.cx(ref hf, ref two);
-            imagePositions[DeltaQ, DeltaP] = dp + Module1.cz(ref hf);
+            SizeF dp = new SizeF(p.fx, p.fy) - Module1.sizediv(ref c, ref mg);   // the view start that keeps p under the cursor
+            hf = Module1.sizediv(ref hf, ref mg); hf = Module1.sizefloor(ref hf); hf = Module1.sizediv(ref hf, ref two);
+            imagePositions[DeltaQ, DeltaP] = dp + Module1.sizefloor(ref hf);
             numericUpDownMgnf.Value = dm;
         }
 
@@ -103,8 +103,8 @@ namespace imgmesh
             if (md <= 0) return;
             MeshDisplay o = tiles[tileOrder[0, 1] % 2, tileOrder[1, 1]];
             float two = 2f;
-            SizeF hf = Module1.cx(ref dporg, ref two);
-            SizeF ct = DisplayPoint + Module1.cz(ref hf);
+            SizeF hf = Module1.sizediv(ref dporg, ref two);
+            SizeF ct = DisplayPoint + Module1.sizefloor(ref hf);
             posflt v; v.fx = ct.Width; v.fy = ct.Height;
             if (md == 2) { crdswitch(o, DisplayData, ClickPositionF); crdswitch(o, DisplayData, &v); }
             imagePositions[DeltaQ, DeltaP] = new SizeF((float)Math.Floor(v.fx), (float)Math.Floor(v.fy));
@@ -116,12 +116,12 @@ namespace imgmesh
             float mx, my;
             if (md == 2 && mshcrd(d.Mesh.Analyzer, p.fx, p.fy, out mx, out my)) lc.Text = string.Format("({0,5:F2},{1,5:F2})", mx, my);
             else lc.Text = string.Format("({0,5},{1,5})", (int)Math.Floor(p.fx), (int)Math.Floor(p.fy));
-            ld.Text = string.Format("<{0:+0000;-0000},{1:+0000;-0000}>", Module1.round(p.fx - c->fx), Module1.round(p.fy - c->fy));
+            ld.Text = string.Format("<{0:+0000;-0000},{1:+0000;-0000}>", Module1.roundf(p.fx - c->fx), Module1.roundf(p.fy - c->fy));
             MeshData m = d.Mesh.MeshData;
             int k = mshnear(m, p.fx, p.fy), w1 = m.Width + 1;
             lg.Text = string.Format("[{0,5},{1,5}]", k % w1, k / w1);
             int x = (int)Math.Floor(p.fx), y = (int)Math.Floor(p.fy);
-            lh.Text = im.HsvRows != null && x >= 0 && y >= 0 && x < im.Width && y < im.Height ? Module1.dd(im.HsvRows[y] + x) : "";
+            lh.Text = im.HsvRows != null && x >= 0 && y >= 0 && x < im.Width && y < im.Height ? Module1.huetext(im.HsvRows[y] + x) : "";
         }
 
         // the grid point nearest to (x, y)

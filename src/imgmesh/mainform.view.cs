@@ -16,15 +16,15 @@ namespace imgmesh
             imagePositions = new SizeF[2, Module1.imgmax];
             imageMagnifications = new decimal[2, Module1.imgmax];
             increment02 = 0.02M; increment05 = 0.05M; increment10 = 0.1M; increment20 = 0.2M; increment40 = 0.4M;
-            ClickColor = (float*)Module1.ga(11 * sizeof(float));
-            NumberColor = (float*)Module1.ga(11 * sizeof(float));
-            ColorValues = (float*)Module1.ga(6 * sizeof(float));
-            PreviousMagnification = (magnfd*)Module1.ga((uint)sizeof(magnfd));
-            ClickPositionF = (posflt*)Module1.ga((uint)(2 * sizeof(posflt)));
-            ClickPositions = (posint*)Module1.ga((uint)(2 * sizeof(posint)));
-            arrow = (posflt*)Module1.ga((uint)(2 * sizeof(posflt)));
-            boxps = (posint*)Module1.ga((uint)(2 * sizeof(posint)));
-            GridSizes = (posint*)Module1.ga((uint)(2 * sizeof(posint)));
+            ClickColor = (float*)Module1.alloc(11 * sizeof(float));
+            NumberColor = (float*)Module1.alloc(11 * sizeof(float));
+            ColorValues = (float*)Module1.alloc(6 * sizeof(float));
+            PreviousMagnification = (magnfd*)Module1.alloc((uint)sizeof(magnfd));
+            ClickPositionF = (posflt*)Module1.alloc((uint)(2 * sizeof(posflt)));
+            ClickPositions = (posint*)Module1.alloc((uint)(2 * sizeof(posint)));
+            arrow = (posflt*)Module1.alloc((uint)(2 * sizeof(posflt)));
+            boxps = (posint*)Module1.alloc((uint)(2 * sizeof(posint)));
+            GridSizes = (posint*)Module1.alloc((uint)(2 * sizeof(posint)));
             mshbufst = 4;   // a grid point: [0] buffer position, [1] masks of its cell, [2] spare, [3] selection level (mort)
             GridSizeFactor = 5;
             WheelStep = 1f;
@@ -37,18 +37,18 @@ namespace imgmesh
         {
             float two = 2.0F;
             SizeF bfsf = BufferSize - new Size(4, 4);
-            SizeF bfdv = Module1.cx(ref bfsf, ref displayMagnification);
-            cporg = Module1.cz(ref bfdv);
+            SizeF bfdv = Module1.sizediv(ref bfsf, ref displayMagnification);
+            cporg = Module1.sizefloor(ref bfdv);
             if (dspimg.FloatWidth <= cporg.Width) cporg.Width = dspimg.FloatWidth;
             if (dspimg.FloatHeight <= cporg.Height) cporg.Height = dspimg.FloatHeight;
-            BufferRectangle = new RectangleF(new PointF(0.0F, 0.0F), Module1.cw(ref cporg, ref displayMagnification));
+            BufferRectangle = new RectangleF(new PointF(0.0F, 0.0F), Module1.sizemul(ref cporg, ref displayMagnification));
             SizeF wdsf = WindowSpacing;
-            SizeF wddv = Module1.cx(ref wdsf, ref displayMagnification);
-            dporg = Module1.cz(ref wddv);
+            SizeF wddv = Module1.sizediv(ref wdsf, ref displayMagnification);
+            dporg = Module1.sizefloor(ref wddv);
             if (ch != 0)
             {
-                SizeF dphf = Module1.cx(ref dporg, ref two);
-                DisplayPoint = imagePositions[DeltaQ, DeltaP] - Module1.cz(ref dphf);
+                SizeF dphf = Module1.sizediv(ref dporg, ref two);
+                DisplayPoint = imagePositions[DeltaQ, DeltaP] - Module1.sizefloor(ref dphf);
             }
             if (dspimg.FloatWidth <= dporg.Width)
             {
@@ -90,8 +90,8 @@ namespace imgmesh
             }
             if (ch != 2)
             {
-                SizeF dphf = Module1.cx(ref dporg, ref two);
-                imagePositions[DeltaQ, DeltaP] = DisplayPoint + Module1.cz(ref dphf);
+                SizeF dphf = Module1.sizediv(ref dporg, ref two);
+                imagePositions[DeltaQ, DeltaP] = DisplayPoint + Module1.sizefloor(ref dphf);
             }
             WheelStep = dporg.Height / 120 / 10;
             GridSize1 = GridSizeFactor;
@@ -106,9 +106,9 @@ namespace imgmesh
             int w1 = m.Width + 1, n = w1 * (m.Height + 1);
             if (m.Width != meshBufferWidth || m.Height != meshBufferHeight)
             {
-                Module1.gb(mshbuf);
+                Module1.free(mshbuf);
                 meshBufferWidth = m.Width; meshBufferHeight = m.Height;
-                mshbuf = (posint*)Module1.ga((uint)(n * mshbufst * sizeof(posint)));
+                mshbuf = (posint*)Module1.alloc((uint)(n * mshbufst * sizeof(posint)));
                 c = 1;
             }
             posbyt* mk = tiles[1, 0].Mesh.MeshData.Mask;

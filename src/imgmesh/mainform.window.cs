@@ -59,8 +59,8 @@ namespace imgmesh
                 if (DisplayPoint.Height > max) DisplayPoint.Height = max; else if (DisplayPoint.Height < 0) DisplayPoint.Height = 0;
                 vScrollBar1.Value = (int)(DisplayPoint.Height);
             }
-            dppta = Module1.cx(ref dporg, ref two);
-            dppta = Module1.cz(ref dppta);
+            dppta = Module1.sizediv(ref dporg, ref two);
+            dppta = Module1.sizefloor(ref dppta);
             imagePositions[DeltaQ, DeltaP] = DisplayPoint + dppta;
         }
         public int setbufpos(int c1)	//c1=0 after move img1 or img2; =1 after change bufsz; =2 after change magnf; =3 after move img0 or wdv0; rtn=1 if bufpos moved
@@ -68,15 +68,15 @@ namespace imgmesh
             int rtn = 0;
             float two = 2f;
             SizeF half = cporg - dporg;
-            half = Module1.cx(ref half, ref two);
-            half = Module1.cz(ref half);
+            half = Module1.sizediv(ref half, ref two);
+            half = Module1.sizefloor(ref half);
             SizeF dif, rest;
             if (c1 == 1) rtn = 1;
             else if (c1 == 0)
             {
                 dif = DisplayPoint - ControlPoint;
                 rest = ControlPoint + cporg - DisplayPoint - dporg;
-                if (!Module1.cy(ref dif) || !Module1.cy(ref rest)) rtn = 1;
+                if (!Module1.sizenonneg(ref dif) || !Module1.sizenonneg(ref rest)) rtn = 1;
             }
             else if ((c1 == 2) && (ControlPoint + half != DisplayPoint)) rtn = 1;
             if (rtn == 1)
@@ -88,7 +88,7 @@ namespace imgmesh
                 else if (ControlPoint.Height + cporg.Height > dspimg.FloatHeight) ControlPoint.Height = dspimg.FloatHeight - cporg.Height;
             }
             dif = DisplayPoint - ControlPoint;
-            BufferPoint = Size.Round(Module1.cw(ref dif, ref displayMagnification));
+            BufferPoint = Size.Round(Module1.sizemul(ref dif, ref displayMagnification));
             BufferBounds = new Rectangle((Point)BufferPoint, WindowSpacing);
             return rtn;
         }
@@ -111,11 +111,11 @@ namespace imgmesh
                 else if (temp.Height < DisplayPoint.Height) DisplayPoint.Height = temp.Height;
                 vScrollBar1.Value = (int)(DisplayPoint.Height);
             }
-            half = Module1.cx(ref dporg, ref two);
-            half = Module1.cz(ref half);
+            half = Module1.sizediv(ref dporg, ref two);
+            half = Module1.sizefloor(ref half);
             imagePositions[DeltaQ, DeltaP] = DisplayPoint + half;
             SizeF dif = DisplayPoint - ControlPoint;
-            BufferPoint = Size.Round(Module1.cw(ref dif, ref displayMagnification));
+            BufferPoint = Size.Round(Module1.sizemul(ref dif, ref displayMagnification));
             BufferBounds = new Rectangle((Point)BufferPoint, WindowSpacing);
         }
         public void dspformimg(int c1, int c3, int c4)	//c1=1 if makenewbuf
@@ -139,7 +139,7 @@ namespace imgmesh
                         labelVCOM0.Text = string.Format("B:{0:+###0;-###0},sd:{1:###0}", Module1.roundf(clr->V), (float)Math.Sqrt(clr->sVV));
                         clr = dspsel.sclravg;
                         labelVCOM1.Text = string.Format("C:{0:F2},sd:{1:F2}", (float)Math.Sqrt((clr->u * clr->u) + (clr->v * clr->v)), (float)Math.Sqrt(clr->suu + clr->svv));
-                        labelVCOM2.Text = Module1.dd(dspsel.sclravg);
+                        labelVCOM2.Text = Module1.huetext(dspsel.sclravg);
                     }
                     else
                     {
@@ -148,7 +148,7 @@ namespace imgmesh
                         labelVCOM0.Text = string.Format("B:{0:+###0;-###0},sd:{1:###0}", (int)Module1.roundf(clr->V), (float)Math.Sqrt(clr->sVV));
                         clr = (HsvColor*)((byte*)dspsel.sclravg + 32);
                         labelVCOM1.Text = string.Format("C:{0:F2},sd:{1:F2}", (float)Math.Sqrt((clr->u * clr->u) + (clr->v * clr->v)), (float)Math.Sqrt(clr->suu + clr->svv));
-                        labelVCOM2.Text = Module1.dd(clr);
+                        labelVCOM2.Text = Module1.huetext(clr);
                     }
                 }
             }
@@ -261,9 +261,9 @@ namespace imgmesh
                     DeltaQ = tileOrder[0, 0] % 2;
                     DeltaP = tileOrder[1, 0];
                     headppt = (SizeF)WindowSpacing;
-                    headppt = Module1.cx(ref headppt, ref displayMagnification);
-                    headppt = Module1.cx(ref headppt, ref two);
-                    headppt = Module1.cz(ref headppt);
+                    headppt = Module1.sizediv(ref headppt, ref displayMagnification);
+                    headppt = Module1.sizediv(ref headppt, ref two);
+                    headppt = Module1.sizefloor(ref headppt);
                     DisplayPoint = imagePositions[DeltaQ, DeltaP] - headppt;
                     CommonMagnification = imageMagnifications[DeltaQ, DeltaP]; displayMagnification = (float)CommonMagnification;
                     numericUpDownMgnf.Value = CommonMagnification;
@@ -334,7 +334,7 @@ namespace imgmesh
                 dtt = tiles[DeltaQ, DeltaP];
                 DisplayData = dtt; dspimg = dtt.Display; DisplayMesh = dtt.Mesh.MeshData; dspsel = dtt.Mesh.ActiveSelection; DisplayMeshChange = dtt.Mesh.Analyzer;
                 meshBufferWidth = dtt.Mesh.MeshData.Width; meshBufferHeight = dtt.Mesh.MeshData.Height;
-                mshbuf = (posint*)Module1.ga((uint)((meshBufferWidth + 1) * mshbufst * (meshBufferHeight + 1) * sizeof(posint)));
+                mshbuf = (posint*)Module1.alloc((uint)((meshBufferWidth + 1) * mshbufst * (meshBufferHeight + 1) * sizeof(posint)));
                 oldmsh = new MeshData(meshBufferWidth, meshBufferHeight, 0);
                 *(ClickColor + 0) = 0.0f;
                 *(ClickColor + 1) = 0.0f;
@@ -430,7 +430,7 @@ namespace imgmesh
         private void mainform_FormClosed(object sender, FormClosedEventArgs e)
         {
             unsafe
-            { Module1.gb((void*)PreviousMagnification); }
+            { Module1.free((void*)PreviousMagnification); }
             tileOrder = null;
             if (BufferBitmap != null) BufferBitmap.Dispose();
             ((maincontroll)parentForm).deletemain(frameNumber);
@@ -546,8 +546,8 @@ namespace imgmesh
                 DisplayPoint.Width = e.NewValue;
                 float two = 2f;
                 SizeF half = dporg;
-                half = Module1.cx(ref half, ref two);
-                half = Module1.cz(ref half);
+                half = Module1.sizediv(ref half, ref two);
+                half = Module1.sizefloor(ref half);
                 imagePositions[DeltaQ, DeltaP] = DisplayPoint + half;
                 ck = setbufpos(0);
                 mshbufcul(ck);
@@ -563,8 +563,8 @@ namespace imgmesh
                 DisplayPoint.Height = e.NewValue;
                 float two = 2f;
                 SizeF half = dporg;
-                half = Module1.cx(ref half, ref two);
-                half = Module1.cz(ref half);
+                half = Module1.sizediv(ref half, ref two);
+                half = Module1.sizefloor(ref half);
                 imagePositions[DeltaQ, DeltaP] = DisplayPoint + half;
                 ck = setbufpos(0);
                 mshbufcul(ck);

@@ -47,28 +47,8 @@ namespace imgmesh {
         dt = d;
         frmnm = nm;
         pfrm = cn;
-        posflt* g = (posflt*)(Module1.ga((UInt32)16));
-        bool rg = false;
-        try {
-          clkpsd = g;
-          rg = true;
-        }
-        finally {
-          if (!rg) {
-            Module1.gb(g , 16);
-          }
-        }
-        posint* f = (posint*)(Module1.ga((UInt32)16));
-        bool rf = false;
-        try {
-          clkps = f;
-          rf = true;
-        }
-        finally {
-          if (!rf) {
-            Module1.gb(f , 16);
-          }
-        }
+        clkpsd = (posflt*)Module1.alloc((uint)(2 * sizeof(posflt)));
+        clkps = (posint*)Module1.alloc((uint)(2 * sizeof(posint)));
         dtlst = new Int32[2, Module1.imgmax * 3 + 1];
         StartPosition = FormStartPosition.CenterParent;
         r = true;
@@ -132,17 +112,17 @@ namespace imgmesh {
     public void setimgsize(Int32 ch) {
       float two = 2.0F;
       SizeF bfsf = this.bfsz - new Size(4, 4);
-      SizeF bfdv = Module1.cx(ref bfsf, ref dspmg);
-      this.cporg = Module1.cz(ref bfdv);
+      SizeF bfdv = Module1.sizediv(ref bfsf, ref dspmg);
+      this.cporg = Module1.sizefloor(ref bfdv);
       if (dspimg.FloatWidth <= cporg.Width) cporg.Width = dspimg.FloatWidth;
       if (dspimg.FloatHeight <= cporg.Height) cporg.Height = dspimg.FloatHeight;
-      bdrc = new RectangleF(new PointF(0.0F, 0.0F), Module1.cw(ref cporg, ref dspmg));
+      bdrc = new RectangleF(new PointF(0.0F, 0.0F), Module1.sizemul(ref cporg, ref dspmg));
       SizeF wdsf = wdsp;
-      SizeF wddv = Module1.cx(ref wdsf, ref dspmg);
-      this.dporg = Module1.cz(ref wddv);
+      SizeF wddv = Module1.sizediv(ref wdsf, ref dspmg);
+      this.dporg = Module1.sizefloor(ref wddv);
       if (ch != 0) {
-        SizeF dphf = Module1.cx(ref dporg, ref two);
-        dppt = imgps[dq, dp] - Module1.cz(ref dphf);
+        SizeF dphf = Module1.sizediv(ref dporg, ref two);
+        dppt = imgps[dq, dp] - Module1.sizefloor(ref dphf);
       }
       if (dspimg.FloatWidth <= dporg.Width) {
         dporg.Width = dspimg.FloatWidth;
@@ -186,8 +166,8 @@ namespace imgmesh {
         vScrollBar1.Value = (int)(dppt.Height);
       }
       if (ch != 2) {
-        SizeF dphf = Module1.cx(ref dporg, ref two);
-        imgps[dq, dp] = dppt + Module1.cz(ref dphf);
+        SizeF dphf = Module1.sizediv(ref dporg, ref two);
+        imgps[dq, dp] = dppt + Module1.sizefloor(ref dphf);
       }
       whlstp = (Single)(dporg.Height / 120 / 10);
     }
@@ -216,19 +196,19 @@ namespace imgmesh {
         vScrollBar1.Value = (int)(dppt.Height);
       }
       float two = 2.0F;
-      SizeF dphf = Module1.cx(ref dporg, ref two);
-      imgps[dq, dp] = dppt + Module1.cz(ref dphf);
+      SizeF dphf = Module1.sizediv(ref dporg, ref two);
+      imgps[dq, dp] = dppt + Module1.sizefloor(ref dphf);
     }
 
     public Int32 setbufpos(Int32 c1) {
       Int32 c = 0;
       SizeF dfpt = dppt - cppt;
       SizeF dfrc = cppt + cporg - dppt - dporg;
-      if (c1 == 1 || !(Module1.cy(ref dfpt) && Module1.cy(ref dfrc))) {
+      if (c1 == 1 || !(Module1.sizenonneg(ref dfpt) && Module1.sizenonneg(ref dfrc))) {
         float two = 2.0F;
         SizeF dfhf = cporg - dporg;
-        SizeF dfdv = Module1.cx(ref dfhf, ref two);
-        cppt = dppt - Module1.cz(ref dfdv);
+        SizeF dfdv = Module1.sizediv(ref dfhf, ref two);
+        cppt = dppt - Module1.sizefloor(ref dfdv);
         if (cppt.Width < 0) {
           cppt.Width = 0;
         }
@@ -244,7 +224,7 @@ namespace imgmesh {
         c = 1;
       }
       SizeF bfdf = dppt - cppt;
-      this.bfpt = Size.Round(Module1.cw(ref bfdf, ref dspmg));
+      this.bfpt = Size.Round(Module1.sizemul(ref bfdf, ref dspmg));
       bfrc = new Rectangle((Point)this.bfpt, this.wdsp);
       return c;
     }
@@ -258,8 +238,8 @@ namespace imgmesh {
           Pen pen = new Pen(lnclr);
           posflt* clkp;
           clkp = clkpsd;
-          clkp += 1; SizeF fdhdf = new SizeF((*clkp).fx, (*clkp).fy); SizeF fdhdc = fdhdf - cppt; System.Drawing.PointF a1afs1 = (PointF)Module1.cw(ref fdhdc, ref dspmg);
-          clkp = clkpsd; fdhdf = new SizeF((*clkp).fx, (*clkp).fy); fdhdc = fdhdf - cppt; System.Drawing.PointF a2afs1 = (PointF)Module1.cw(ref fdhdc, ref dspmg);
+          clkp += 1; SizeF fdhdf = new SizeF((*clkp).fx, (*clkp).fy); SizeF fdhdc = fdhdf - cppt; System.Drawing.PointF a1afs1 = (PointF)Module1.sizemul(ref fdhdc, ref dspmg);
+          clkp = clkpsd; fdhdf = new SizeF((*clkp).fx, (*clkp).fy); fdhdc = fdhdf - cppt; System.Drawing.PointF a2afs1 = (PointF)Module1.sizemul(ref fdhdc, ref dspmg);
           dg.DrawLine(pen, a2afs1, a1afs1);
           pen.Dispose();
         }
@@ -333,9 +313,9 @@ namespace imgmesh {
           dp = dtlst[1, 0];
           float two = 2.0F;
           SizeF wdsf = wdsp;
-          SizeF wddv = Module1.cx(ref wdsf, ref dspmg);
-          SizeF wdhf = Module1.cx(ref wddv, ref two);
-          dppt = imgps[dq, dp] - Module1.cz(ref wdhf);
+          SizeF wddv = Module1.sizediv(ref wdsf, ref dspmg);
+          SizeF wdhf = Module1.sizediv(ref wddv, ref two);
+          dppt = imgps[dq, dp] - Module1.sizefloor(ref wdhf);
           dcmmg = imgmg[dq, dp];
           dspmg = (float)dcmmg;
           numericUpDownMgnf.Value = dcmmg;
@@ -440,7 +420,7 @@ namespace imgmesh {
     }
 
     private void viewform_FormClosed(object sender, FormClosedEventArgs e) {
-      Module1.gb(clkpsd);
+      Module1.free(clkpsd);
       dtlst = null;
       if (this.bmpbf != null) this.bmpbf.Dispose();
       ((maincontroll)(pfrm)).deleteview(frmnm);
@@ -537,8 +517,8 @@ namespace imgmesh {
       if (ts != tn) {
         this.dppt.Width = tn;
         float two = 2.0F;
-        SizeF dphf = Module1.cx(ref dporg, ref two);
-        this.imgps[dq, dp] = this.dppt + Module1.cz(ref dphf);
+        SizeF dphf = Module1.sizediv(ref dporg, ref two);
+        this.imgps[dq, dp] = this.dppt + Module1.sizefloor(ref dphf);
         dspformimg(setbufpos(0), 0);
       }
     }
@@ -548,8 +528,8 @@ namespace imgmesh {
       if (ts != tn) {
         this.dppt.Height = tn;
         float two = 2.0F;
-        SizeF dphf = Module1.cx(ref dporg, ref two);
-        this.imgps[dq, dp] = this.dppt + Module1.cz(ref dphf);
+        SizeF dphf = Module1.sizediv(ref dporg, ref two);
+        this.imgps[dq, dp] = this.dppt + Module1.sizefloor(ref dphf);
         dspformimg(setbufpos(0), 0);
       }
     }
@@ -586,8 +566,8 @@ namespace imgmesh {
       }
       int j;
       float two = 2.0F;
-      SizeF hfsm = dppt + Module1.cx(ref dporg, ref two);
-      imgps[dq, dp] = Module1.cz(ref hfsm);
+      SizeF hfsm = dppt + Module1.sizediv(ref dporg, ref two);
+      imgps[dq, dp] = Module1.sizefloor(ref hfsm);
       dq = dtlst[0, ch];
       dp = dtlst[1, ch];
       j = ch;
@@ -615,9 +595,9 @@ namespace imgmesh {
       writecombo();
       switchcoordinate();
       SizeF wdsf = wdsp;
-      SizeF wddv = Module1.cx(ref wdsf, ref dspmg);
-      SizeF wdhf = Module1.cx(ref wddv, ref two);
-      dppt = imgps[dq, dp] - Module1.cz(ref wdhf);
+      SizeF wddv = Module1.sizediv(ref wdsf, ref dspmg);
+      SizeF wdhf = Module1.sizediv(ref wddv, ref two);
+      dppt = imgps[dq, dp] - Module1.sizefloor(ref wdhf);
       dcmmg = imgmg[dq, dp];
       dspmg = (float)dcmmg;
       numericUpDownMgnf.Value = dcmmg;

@@ -54,9 +54,9 @@ namespace imgmesh
       posflt p = imgpos(e.Location);
       float mg = (float)dm, two = 2f;
       SizeF c = new SizeF(e.X - wdpt.Width, e.Y - wdpt.Height), hf = wdsp;
-      SizeF d = new SizeF(p.fx, p.fy) - Module1.cx(ref c, ref mg);   // the view start that keeps p under the cursor
-      hf = Module1.cx(ref hf, ref mg); hf = Module1.cz(ref hf); hf = Module1.cx(ref hf, ref two);
-      imgps[dq, dp] = d + Module1.cz(ref hf);
+      SizeF d = new SizeF(p.fx, p.fy) - Module1.sizediv(ref c, ref mg);   // the view start that keeps p under the cursor
+      hf = Module1.sizediv(ref hf, ref mg); hf = Module1.sizefloor(ref hf); hf = Module1.sizediv(ref hf, ref two);
+      imgps[dq, dp] = d + Module1.sizefloor(ref hf);
       numericUpDownMgnf.Value = dm;
     }
 
@@ -66,8 +66,8 @@ namespace imgmesh
       if (md <= 0) return;
       MeshDisplay o = dt[dtlst[0, 1] % 2, dtlst[1, 1]];
       float two = 2f;
-      SizeF hf = Module1.cx(ref dporg, ref two);
-      SizeF ct = dppt + Module1.cz(ref hf);
+      SizeF hf = Module1.sizediv(ref dporg, ref two);
+      SizeF ct = dppt + Module1.sizefloor(ref hf);
       posflt v; v.fx = ct.Width; v.fy = ct.Height;
       if (md == 2) {
         mainform.crdswitch(o, dspdt, clkpsd);

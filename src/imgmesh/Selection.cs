@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.InteropServices;
 
 namespace imgmesh
 {    
@@ -10,17 +9,17 @@ namespace imgmesh
 		
         unsafe public byte* PointMap = null;
 		
-        unsafe public byte* TrailMap = null;
+        unsafe public byte* TriangleMap = null;
         unsafe public byte* SquareMap = null;		
         unsafe public byte* SquareIndexMap = null;
         unsafe public byte* ResultMap = null;
-        unsafe public byte* TrailIndexMap = null;
+        unsafe public byte* TriangleIndexMap = null;
         
         unsafe public int* PointSumX = null;
         unsafe public int* PointSumY = null;
             
-        unsafe public int* TrailSumX = null;
-        unsafe public int* TrailSumY = null;
+        unsafe public int* TriangleSumX = null;
+        unsafe public int* TriangleSumY = null;
 		
         unsafe public int* SquareSumX = null;
         unsafe public int* SquareSumY = null;
@@ -30,7 +29,7 @@ namespace imgmesh
 	    public int ColorSum;
 	    public int PointSumXOverflow;
         public int PointSumYOverflow;
-	    public int TrailSum;
+	    public int TriangleSum;
 	    public int SquareSum;
 	    public int PointIStart;
         public int PointIEnd;
@@ -38,21 +37,11 @@ namespace imgmesh
         public int PointJEnd;
         public int ColorCount;
 
-		unsafe public HsvColor* AverageColor = (HsvColor*)MEMORY_ALLOC((uint)sizeof(HsvColor));
-        unsafe public MatrixData* AverageMatrix = (MatrixData*)MEMORY_ALLOC((uint)sizeof(MatrixData));
-        unsafe  public posflt* AverageBoxS = (posflt*)MEMORY_ALLOC((uint)sizeof(posflt)),
-            AverageBoxT = (posflt*)MEMORY_ALLOC((uint)sizeof(posflt)),
-            AverageBoxX = (posflt*)MEMORY_ALLOC((uint)sizeof(posflt));
-
-        unsafe private static void* MEMORY_ALLOC(uint size)
-        {
-            return Marshal.AllocHGlobal(new IntPtr((long)size)).ToPointer();
-        }
-
-        unsafe private static void MEMORY_FREE(void* p)
-        {
-            Marshal.FreeHGlobal(new IntPtr(p));
-        }
+		unsafe public HsvColor* AverageColor = (HsvColor*)Module1.alloc((uint)sizeof(HsvColor));
+        unsafe public MatrixData* AverageMatrix = (MatrixData*)Module1.alloc((uint)sizeof(MatrixData));
+        unsafe  public posflt* AverageBoxS = (posflt*)Module1.alloc((uint)sizeof(posflt)),
+            AverageBoxT = (posflt*)Module1.alloc((uint)sizeof(posflt)),
+            AverageBoxX = (posflt*)Module1.alloc((uint)sizeof(posflt));
 
         unsafe public Selection(Selection  d,  int w0, int w1,  int h0,int h1, int ch)
         {
@@ -63,20 +52,20 @@ namespace imgmesh
             if (Width * Height != 0)
             {
                 //pointselection array
-                PointMap = (byte*)MEMORY_ALLOC((uint)((Width + 1) * (Height + 1)));
-                PointSumX = (int*)MEMORY_ALLOC((uint)((Width + 1) * sizeof(int)));
-                PointSumY = (int*)MEMORY_ALLOC((uint)((Height + 1) * sizeof(int)));
-                TrailMap = (byte*)MEMORY_ALLOC((uint)(2 * Height * Width));
-                TrailSumX = (int*)MEMORY_ALLOC((uint)(Width * sizeof(int)));
-                TrailSumY = (int*)MEMORY_ALLOC((uint)(Height * sizeof(int)));
-                SquareMap = (byte*)MEMORY_ALLOC((uint)(Height * Width));
-                SquareSumX = (int*)MEMORY_ALLOC((uint)(Width * sizeof(int)));
-                SquareSumY = (int*)MEMORY_ALLOC((uint)(Height * sizeof(int)));
-                ResultMap = (byte*)MEMORY_ALLOC((uint)(2 * Height * Width));
+                PointMap = (byte*)Module1.alloc((uint)((Width + 1) * (Height + 1)));
+                PointSumX = (int*)Module1.alloc((uint)((Width + 1) * sizeof(int)));
+                PointSumY = (int*)Module1.alloc((uint)((Height + 1) * sizeof(int)));
+                TriangleMap = (byte*)Module1.alloc((uint)(2 * Height * Width));
+                TriangleSumX = (int*)Module1.alloc((uint)(Width * sizeof(int)));
+                TriangleSumY = (int*)Module1.alloc((uint)(Height * sizeof(int)));
+                SquareMap = (byte*)Module1.alloc((uint)(Height * Width));
+                SquareSumX = (int*)Module1.alloc((uint)(Width * sizeof(int)));
+                SquareSumY = (int*)Module1.alloc((uint)(Height * sizeof(int)));
+                ResultMap = (byte*)Module1.alloc((uint)(2 * Height * Width));
 
                 //create  a ptn matrix
-                TrailIndexMap = (byte*)MEMORY_ALLOC((uint)((Height + 1) * (Width + 1)));
-                SquareIndexMap = (byte*)MEMORY_ALLOC((uint)((Height + 1) * (Width + 1)));
+                TriangleIndexMap = (byte*)Module1.alloc((uint)((Height + 1) * (Width + 1)));
+                SquareIndexMap = (byte*)Module1.alloc((uint)((Height + 1) * (Width + 1)));
 
                 //reset all the values to  false
                 resetsel();
@@ -162,22 +151,22 @@ namespace imgmesh
 
 
                 //pointselection array
-                PointMap = (byte*)MEMORY_ALLOC((uint)((Height + 1) * (Width + 1)));
-                PointSumX = (int*)MEMORY_ALLOC((uint)((Width + 1) * sizeof(int)));
-                PointSumY = (int*)MEMORY_ALLOC((uint)((Height + 1) * sizeof(int)));
+                PointMap = (byte*)Module1.alloc((uint)((Height + 1) * (Width + 1)));
+                PointSumX = (int*)Module1.alloc((uint)((Width + 1) * sizeof(int)));
+                PointSumY = (int*)Module1.alloc((uint)((Height + 1) * sizeof(int)));
 
                 PointSumCount = d.PointSumCount; LineSum = d.LineSum; ColorSum = d.ColorSum;
 
 
                 //create  a ptn matrix
-                TrailIndexMap = (byte*)MEMORY_ALLOC((uint)((Height + 1) * (Width + 1)));
-                SquareIndexMap = (byte*)MEMORY_ALLOC((uint)((Height + 1) * (Width + 1)));
+                TriangleIndexMap = (byte*)Module1.alloc((uint)((Height + 1) * (Width + 1)));
+                SquareIndexMap = (byte*)Module1.alloc((uint)((Height + 1) * (Width + 1)));
 
 
                 int i, j;
 
-                byte* ptmp1 = PointMap, ptmp2 = d.PointMap, ptmp2tr = d.TrailIndexMap, ptmp2sq = d.SquareIndexMap;
-                byte* ptmptr = TrailIndexMap, ptmpsq = SquareIndexMap;
+                byte* ptmp1 = PointMap, ptmp2 = d.PointMap, ptmp2tr = d.TriangleIndexMap, ptmp2sq = d.SquareIndexMap;
+                byte* ptmptr = TriangleIndexMap, ptmpsq = SquareIndexMap;
                 int* ptrsmy = PointSumY, ptdsmy = d.PointSumY;
                 int* ptrsmx = PointSumX, ptdsmx = d.PointSumX;
 
@@ -231,20 +220,20 @@ namespace imgmesh
 
 
                 //select inside triangles array
-                TrailMap = (byte*)MEMORY_ALLOC((uint)(2 * Width * Height));
-                TrailSumX = (int*)MEMORY_ALLOC((uint)(Width * sizeof(int)));
-                TrailSumY = (int*)MEMORY_ALLOC((uint)(Height * sizeof(int)));
-                TrailSum = d.TrailSum;
+                TriangleMap = (byte*)Module1.alloc((uint)(2 * Width * Height));
+                TriangleSumX = (int*)Module1.alloc((uint)(Width * sizeof(int)));
+                TriangleSumY = (int*)Module1.alloc((uint)(Height * sizeof(int)));
+                TriangleSum = d.TriangleSum;
 
 
                 //select inside squares  array
-                SquareMap = (byte*)MEMORY_ALLOC((uint)(Width * Height));
-                SquareSumX = (int*)MEMORY_ALLOC((uint)(Width * sizeof(int)));
-                SquareSumY = (int*)MEMORY_ALLOC((uint)(Height * sizeof(int)));
+                SquareMap = (byte*)Module1.alloc((uint)(Width * Height));
+                SquareSumX = (int*)Module1.alloc((uint)(Width * sizeof(int)));
+                SquareSumY = (int*)Module1.alloc((uint)(Height * sizeof(int)));
                 SquareSum = d.SquareSum;
 
                 //tr ro draw
-                ResultMap = (byte*)MEMORY_ALLOC((uint)(2 * Width * Height));
+                ResultMap = (byte*)Module1.alloc((uint)(2 * Width * Height));
 
 
 
@@ -253,11 +242,11 @@ namespace imgmesh
 
 
 
-                ptrsmy = TrailSumY;
-                ptdsmy = d.TrailSumY;
-                byte* ptmptr2 = TrailMap;
-                byte* dptmp2tr = d.TrailMap;
-                ptrsmx = TrailSumX;
+                ptrsmy = TriangleSumY;
+                ptdsmy = d.TriangleSumY;
+                byte* ptmptr2 = TriangleMap;
+                byte* dptmp2tr = d.TriangleMap;
+                ptrsmx = TriangleSumX;
 
 
 
@@ -316,8 +305,8 @@ namespace imgmesh
                 }
 
 
-                ptrsmx = TrailSumX;
-                ptdsmx = d.TrailSumX;
+                ptrsmx = TriangleSumX;
+                ptdsmx = d.TriangleSumX;
 
                 for (j = 0; j < Width; j++)
                 {
@@ -355,29 +344,29 @@ namespace imgmesh
             if (Width * Height != 0)
             {
                 //pointselection array
-                PointMap = (byte*)MEMORY_ALLOC((uint)((Height + 1) * (Width + 1)));
-                PointSumX = (int*)MEMORY_ALLOC((uint)((Width + 1) * sizeof(int)));
-                PointSumY = (int*)MEMORY_ALLOC((uint)((Height + 1) * sizeof(int)));
+                PointMap = (byte*)Module1.alloc((uint)((Height + 1) * (Width + 1)));
+                PointSumX = (int*)Module1.alloc((uint)((Width + 1) * sizeof(int)));
+                PointSumY = (int*)Module1.alloc((uint)((Height + 1) * sizeof(int)));
                 
                 
 
                 //select inside triangles array
-                TrailMap=(byte*)MEMORY_ALLOC((uint)(2 * Width * Height));
-                TrailSumX = (int*)MEMORY_ALLOC((uint)(Width * sizeof(int)));
-                TrailSumY = (int*)MEMORY_ALLOC((uint)(Height * sizeof(int)));
+                TriangleMap=(byte*)Module1.alloc((uint)(2 * Width * Height));
+                TriangleSumX = (int*)Module1.alloc((uint)(Width * sizeof(int)));
+                TriangleSumY = (int*)Module1.alloc((uint)(Height * sizeof(int)));
                 
 
                 //select inside squares  array
-                SquareMap = (byte*)MEMORY_ALLOC((uint)(Width * Height));
-                SquareSumX = (int*)MEMORY_ALLOC((uint)(Width * sizeof(int)));
-                SquareSumY = (int*)MEMORY_ALLOC((uint)(Height * sizeof(int)));
+                SquareMap = (byte*)Module1.alloc((uint)(Width * Height));
+                SquareSumX = (int*)Module1.alloc((uint)(Width * sizeof(int)));
+                SquareSumY = (int*)Module1.alloc((uint)(Height * sizeof(int)));
                 
                 //tr ro draw
-                ResultMap = (byte*)MEMORY_ALLOC((uint)(2 * Width * Height));
+                ResultMap = (byte*)Module1.alloc((uint)(2 * Width * Height));
 
                 //create  a ptn matrix
-                TrailIndexMap = (byte*)MEMORY_ALLOC((uint)((Height + 1) * (Width + 1)));
-                SquareIndexMap = (byte*)MEMORY_ALLOC((uint)((Height + 1) * (Width + 1)));
+                TriangleIndexMap = (byte*)Module1.alloc((uint)((Height + 1) * (Width + 1)));
+                SquareIndexMap = (byte*)Module1.alloc((uint)((Height + 1) * (Width + 1)));
 
                 //reset all the values to  false
                 resetsel();
@@ -391,31 +380,31 @@ namespace imgmesh
             if (Width * Height != 0)
             {
                 //pointselection array
-                PointMap = (byte*)MEMORY_ALLOC((uint)((Height + 1) * (Width + 1)));
-                PointSumX = (int*)MEMORY_ALLOC((uint)((Width + 1) * sizeof(int)));
-                PointSumY = (int*)MEMORY_ALLOC((uint)((Height + 1) * sizeof(int)));
+                PointMap = (byte*)Module1.alloc((uint)((Height + 1) * (Width + 1)));
+                PointSumX = (int*)Module1.alloc((uint)((Width + 1) * sizeof(int)));
+                PointSumY = (int*)Module1.alloc((uint)((Height + 1) * sizeof(int)));
 
                 
 
 
                 //select inside triangles array
-                TrailMap = (byte*)MEMORY_ALLOC((uint)(2 * Width * Height));
-                TrailSumX = (int*)MEMORY_ALLOC((uint)(Width * sizeof(int)));
-                TrailSumY = (int*)MEMORY_ALLOC((uint)(Height * sizeof(int)));
+                TriangleMap = (byte*)Module1.alloc((uint)(2 * Width * Height));
+                TriangleSumX = (int*)Module1.alloc((uint)(Width * sizeof(int)));
+                TriangleSumY = (int*)Module1.alloc((uint)(Height * sizeof(int)));
                 
 
 
                 //select inside squares  array
-                SquareMap = (byte*)MEMORY_ALLOC((uint)(Width * Height));
-                SquareSumX = (int*)MEMORY_ALLOC((uint)(Width * sizeof(int)));
-                SquareSumY = (int*)MEMORY_ALLOC((uint)(Height * sizeof(int)));
+                SquareMap = (byte*)Module1.alloc((uint)(Width * Height));
+                SquareSumX = (int*)Module1.alloc((uint)(Width * sizeof(int)));
+                SquareSumY = (int*)Module1.alloc((uint)(Height * sizeof(int)));
                 
                 //tr ro draw
-                ResultMap = (byte*)MEMORY_ALLOC((uint)(2 * Width * Height));
+                ResultMap = (byte*)Module1.alloc((uint)(2 * Width * Height));
 
                 //create  a ptn matrix
-                TrailIndexMap = (byte*)MEMORY_ALLOC((uint)((Height + 1) * (Width + 1)));
-                SquareIndexMap = (byte*)MEMORY_ALLOC((uint)((Height + 1) * (Width + 1)));
+                TriangleIndexMap = (byte*)Module1.alloc((uint)((Height + 1) * (Width + 1)));
+                SquareIndexMap = (byte*)Module1.alloc((uint)((Height + 1) * (Width + 1)));
 
                 //reset all the values to  false
                 resetsel();
@@ -423,19 +412,19 @@ namespace imgmesh
         }
 
         // [0] the original picture, [1] the colour-edited one
-        unsafe public HsvColor* sclravg = (HsvColor*)MEMORY_ALLOC((uint)(2 * sizeof(HsvColor)));
+        unsafe public HsvColor* sclravg = (HsvColor*)Module1.alloc((uint)(2 * sizeof(HsvColor)));
 
         // nothing selected
         unsafe public void resetsel()
         {
             int np = (Width + 1) * (Height + 1), nc = Width * Height;
-            for (int k = 0; k < np; k++) { PointMap[k] = 0; TrailIndexMap[k] = 0; SquareIndexMap[k] = 0; }
-            for (int k = 0; k < nc; k++) { SquareMap[k] = 0; TrailMap[2 * k] = 0; TrailMap[2 * k + 1] = 0; ResultMap[2 * k] = 0; ResultMap[2 * k + 1] = 0; }
+            for (int k = 0; k < np; k++) { PointMap[k] = 0; TriangleIndexMap[k] = 0; SquareIndexMap[k] = 0; }
+            for (int k = 0; k < nc; k++) { SquareMap[k] = 0; TriangleMap[2 * k] = 0; TriangleMap[2 * k + 1] = 0; ResultMap[2 * k] = 0; ResultMap[2 * k + 1] = 0; }
             for (int k = 0; k <= Width; k++) PointSumX[k] = 0;
             for (int k = 0; k <= Height; k++) PointSumY[k] = 0;
-            for (int k = 0; k < Width; k++) { TrailSumX[k] = 0; SquareSumX[k] = 0; }
-            for (int k = 0; k < Height; k++) { TrailSumY[k] = 0; SquareSumY[k] = 0; }
-            PointSumCount = 0; TrailSum = 0; SquareSum = 0; LineSum = 0; ColorSum = 0;
+            for (int k = 0; k < Width; k++) { TriangleSumX[k] = 0; SquareSumX[k] = 0; }
+            for (int k = 0; k < Height; k++) { TriangleSumY[k] = 0; SquareSumY[k] = 0; }
+            PointSumCount = 0; TriangleSum = 0; SquareSum = 0; LineSum = 0; ColorSum = 0;
             PointSumXOverflow = 0; PointSumYOverflow = 0;
             PointIStart = 0; PointIEnd = -1; PointJStart = 0; PointJEnd = -1;
         }
@@ -444,10 +433,10 @@ namespace imgmesh
         unsafe public void checksel()
         {
             int w1 = Width + 1;
-            PointSumCount = 0; TrailSum = 0; SquareSum = 0;
+            PointSumCount = 0; TriangleSum = 0; SquareSum = 0;
             PointIStart = Height + 1; PointIEnd = -1; PointJStart = Width + 1; PointJEnd = -1;
             for (int k = 0; k <= Width; k++) PointSumX[k] = 0;
-            for (int k = 0; k < Width; k++) { TrailSumX[k] = 0; SquareSumX[k] = 0; }
+            for (int k = 0; k < Width; k++) { TriangleSumX[k] = 0; SquareSumX[k] = 0; }
             for (int i = 0; i <= Height; i++)
             {
                 PointSumY[i] = 0;
@@ -461,19 +450,19 @@ namespace imgmesh
             }
             for (int i = 0; i < Height; i++)
             {
-                TrailSumY[i] = 0; SquareSumY[i] = 0;
+                TriangleSumY[i] = 0; SquareSumY[i] = 0;
                 for (int j = 0; j < Width; j++)
                 {
                     int a = PointMap[i * w1 + j] > 0 ? 1 : 0, b = PointMap[i * w1 + j + 1] > 0 ? 1 : 0;
                     int c = PointMap[(i + 1) * w1 + j] > 0 ? 1 : 0, e = PointMap[(i + 1) * w1 + j + 1] > 0 ? 1 : 0;
                     int k = i * Width + j;
-                    TrailMap[2 * k] = (byte)(a + b + c);
-                    TrailMap[2 * k + 1] = (byte)(e + c + b);
+                    TriangleMap[2 * k] = (byte)(a + b + c);
+                    TriangleMap[2 * k + 1] = (byte)(e + c + b);
                     SquareMap[k] = (byte)(a + b + c + e);
-                    ResultMap[2 * k] = (byte)(TrailMap[2 * k] == 3 ? 1 : 0);
-                    ResultMap[2 * k + 1] = (byte)(TrailMap[2 * k + 1] == 3 ? 1 : 0);
+                    ResultMap[2 * k] = (byte)(TriangleMap[2 * k] == 3 ? 1 : 0);
+                    ResultMap[2 * k + 1] = (byte)(TriangleMap[2 * k + 1] == 3 ? 1 : 0);
                     int t = ResultMap[2 * k] + ResultMap[2 * k + 1];
-                    TrailSum += t; TrailSumX[j] += t; TrailSumY[i] += t;
+                    TriangleSum += t; TriangleSumX[j] += t; TriangleSumY[i] += t;
                     if (SquareMap[k] == 4) { SquareSum++; SquareSumX[j]++; SquareSumY[i]++; }
                 }
             }
@@ -515,21 +504,21 @@ namespace imgmesh
             AverageBoxX->fy = (AverageBoxS->fy + AverageBoxT->fy) * 0.5f;
         }
 
-        unsafe private void _definalize()
+        unsafe private void ReleaseAll()
         {
 		    freemaps();
-            MEMORY_FREE(AverageColor); MEMORY_FREE(AverageMatrix); MEMORY_FREE(sclravg);
-            MEMORY_FREE(AverageBoxS); MEMORY_FREE(AverageBoxT); MEMORY_FREE(AverageBoxX);
+            Module1.free(AverageColor); Module1.free(AverageMatrix); Module1.free(sclravg);
+            Module1.free(AverageBoxS); Module1.free(AverageBoxT); Module1.free(AverageBoxX);
             AverageColor = sclravg = null; AverageMatrix = null; AverageBoxS = AverageBoxT = AverageBoxX = null;
         }
 
         // the maps and sums whose size the mesh sets; cleared, so that a second free frees nothing
         unsafe private void freemaps()
         {
-            MEMORY_FREE(PointMap); MEMORY_FREE(TrailMap); MEMORY_FREE(SquareMap); MEMORY_FREE(SquareIndexMap); MEMORY_FREE(ResultMap); MEMORY_FREE(TrailIndexMap);
-            MEMORY_FREE(PointSumX); MEMORY_FREE(PointSumY); MEMORY_FREE(TrailSumX); MEMORY_FREE(TrailSumY); MEMORY_FREE(SquareSumX); MEMORY_FREE(SquareSumY);
-            PointMap = TrailMap = SquareMap = SquareIndexMap = ResultMap = TrailIndexMap = null;
-            PointSumX = PointSumY = TrailSumX = TrailSumY = SquareSumX = SquareSumY = null;
+            Module1.free(PointMap); Module1.free(TriangleMap); Module1.free(SquareMap); Module1.free(SquareIndexMap); Module1.free(ResultMap); Module1.free(TriangleIndexMap);
+            Module1.free(PointSumX); Module1.free(PointSumY); Module1.free(TriangleSumX); Module1.free(TriangleSumY); Module1.free(SquareSumX); Module1.free(SquareSumY);
+            PointMap = TriangleMap = SquareMap = SquareIndexMap = ResultMap = TriangleIndexMap = null;
+            PointSumX = PointSumY = TriangleSumX = TriangleSumY = SquareSumX = SquareSumY = null;
         }
 
 
@@ -537,7 +526,7 @@ namespace imgmesh
 #region MEMORY_MANAGEMENT
         unsafe  ~Selection()
         {
-            _definalize();
+            ReleaseAll();
 
         }
 
@@ -555,21 +544,21 @@ namespace imgmesh
 
 
                 //pointselection array
-                PointMap = (byte*)MEMORY_ALLOC((uint)((Height + 1) * (Width + 1)));
-                PointSumX = (int*)MEMORY_ALLOC((uint)((Width + 1) * sizeof(int)));
-                PointSumY = (int*)MEMORY_ALLOC((uint)((Height + 1) * sizeof(int)));
+                PointMap = (byte*)Module1.alloc((uint)((Height + 1) * (Width + 1)));
+                PointSumX = (int*)Module1.alloc((uint)((Width + 1) * sizeof(int)));
+                PointSumY = (int*)Module1.alloc((uint)((Height + 1) * sizeof(int)));
 
                 PointSumCount = d.PointSumCount; LineSum = d.LineSum; ColorSum = d.ColorSum;
 
                
 
                 //create  a ptn matrix
-                TrailIndexMap = (byte*)MEMORY_ALLOC((uint)((Height + 1) * (Width + 1)));
-                SquareIndexMap = (byte*)MEMORY_ALLOC((uint)((Height + 1) * (Width + 1)));
+                TriangleIndexMap = (byte*)Module1.alloc((uint)((Height + 1) * (Width + 1)));
+                SquareIndexMap = (byte*)Module1.alloc((uint)((Height + 1) * (Width + 1)));
 
 
-                byte* ptmp1 = PointMap, ptmp2 = d.PointMap, ptmp2tr = d.TrailIndexMap, ptmp2sq = d.SquareIndexMap;
-                byte* ptmptr = TrailIndexMap, ptmpsq = SquareIndexMap;
+                byte* ptmp1 = PointMap, ptmp2 = d.PointMap, ptmp2tr = d.TriangleIndexMap, ptmp2sq = d.SquareIndexMap;
+                byte* ptmptr = TriangleIndexMap, ptmpsq = SquareIndexMap;
                 int* ptrsmy = PointSumY, ptdsmy = d.PointSumY;
                 int* ptrsmx = PointSumX, ptdsmx = d.PointSumX;
 
@@ -623,20 +612,20 @@ namespace imgmesh
 
 
                 //select inside triangles array
-                TrailMap = (byte*)MEMORY_ALLOC((uint)(2 * Width * Height));
-                TrailSumX = (int*)MEMORY_ALLOC((uint)(Width * sizeof(int)));
-                TrailSumY = (int*)MEMORY_ALLOC((uint)(Height * sizeof(int)));
-                TrailSum = d.TrailSum;
+                TriangleMap = (byte*)Module1.alloc((uint)(2 * Width * Height));
+                TriangleSumX = (int*)Module1.alloc((uint)(Width * sizeof(int)));
+                TriangleSumY = (int*)Module1.alloc((uint)(Height * sizeof(int)));
+                TriangleSum = d.TriangleSum;
 
 
                 //select inside squares  array
-                SquareMap = (byte*)MEMORY_ALLOC((uint)(Width * Height));
-                SquareSumX = (int*)MEMORY_ALLOC((uint)(Width * sizeof(int)));
-                SquareSumY = (int*)MEMORY_ALLOC((uint)(Height * sizeof(int)));
+                SquareMap = (byte*)Module1.alloc((uint)(Width * Height));
+                SquareSumX = (int*)Module1.alloc((uint)(Width * sizeof(int)));
+                SquareSumY = (int*)Module1.alloc((uint)(Height * sizeof(int)));
                 SquareSum = d.SquareSum;
 
                 //tr ro draw
-                ResultMap = (byte*)MEMORY_ALLOC((uint)(2 * Width * Height));
+                ResultMap = (byte*)Module1.alloc((uint)(2 * Width * Height));
 
 
 
@@ -645,11 +634,11 @@ namespace imgmesh
 
 
 
-                ptrsmy = TrailSumY;
-                ptdsmy = d.TrailSumY;
-                byte* ptmptr2 = TrailMap;
-                byte* dptmp2tr = d.TrailMap;
-                ptrsmx = TrailSumX;
+                ptrsmy = TriangleSumY;
+                ptdsmy = d.TriangleSumY;
+                byte* ptmptr2 = TriangleMap;
+                byte* dptmp2tr = d.TriangleMap;
+                ptrsmx = TriangleSumX;
 
 
 
@@ -708,8 +697,8 @@ namespace imgmesh
                 }
 
 
-                ptrsmx = TrailSumX;
-                ptdsmx = d.TrailSumX;
+                ptrsmx = TriangleSumX;
+                ptdsmx = d.TriangleSumX;
 
                 for (j = 0; j < Width; j++)
                 {
@@ -750,13 +739,13 @@ namespace imgmesh
         {
             if(disposing)
             {
-                _definalize();
+                ReleaseAll();
            
              
             }
             else
             {
-                _definalize();
+                ReleaseAll();
             }
 
 
@@ -815,7 +804,7 @@ namespace imgmesh
 
         }
 
-        private void _definalize()
+        private void ReleaseAll()
         {
             if (Analyzer != null)
                 Analyzer.Dispose();
@@ -840,7 +829,7 @@ namespace imgmesh
         {
             if (disposing)
             {
-                _definalize();
+                ReleaseAll();
             }
 
 

@@ -225,8 +225,8 @@ namespace imgmesh
                     {
                         int c = i * w + j;
                         posbyt* b = d.Mask + i * (w + 1) + j;
-                        if (dspsel.TrailMap[2 * c] == 3) b->m0 = masklevel(b->m0, n);
-                        if (dspsel.TrailMap[2 * c + 1] == 3) b->m1 = masklevel(b->m1, n);
+                        if (dspsel.TriangleMap[2 * c] == 3) b->m0 = masklevel(b->m0, n);
+                        if (dspsel.TriangleMap[2 * c + 1] == 3) b->m1 = masklevel(b->m1, n);
                     }
                 }
             }

@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using System.Runtime.CompilerServices;
 
 namespace imgmesh
 {
@@ -38,7 +37,6 @@ namespace imgmesh
 			LoadPalette();
 		}
 
-		[SpecialName]
 		public ColorPalette op_Assign(ColorPalette c)
 		{
 			if (this != c)

@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.Windows.Forms;
 using System.IO;
-using System.Runtime.CompilerServices;
 
 namespace imgmesh
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using System.Runtime.ExceptionServices;
 
 namespace imgmesh {
     public partial class maincontroll : System.Windows.Forms.Form {
@@ -41,7 +40,6 @@ namespace imgmesh {
 
             InitializeComponent();
         }
-        [HandleProcessCorruptedStateExceptions]
         protected override void Dispose(bool disposing)
         {
             if (disposing) {

@@ -2,8 +2,6 @@ namespace imgmesh
 {
     using System;
     using System.Drawing;
-    using System.Runtime.CompilerServices;
-    using System.Runtime.ExceptionServices;
     using System.Windows.Forms;
 
     public partial class mainform : Form
@@ -847,7 +845,6 @@ namespace imgmesh
             }
         }
 
-        [HandleProcessCorruptedStateExceptions]
         protected override void Dispose(bool disposing)
         {
             if (disposing)

@@ -2,9 +2,6 @@ using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
-using System.Runtime.ExceptionServices;
-using System.Runtime.InteropServices;
-using System.Security;
 using System.Windows.Forms;
 
 namespace imgmesh {
@@ -60,9 +57,8 @@ namespace imgmesh {
       }
     }
 
-    [HandleProcessCorruptedStateExceptions]
-    protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0) {
-      if ((A_0)) {
+    protected override void Dispose(bool disposing) {
+      if (disposing) {
         try {
           this.ReleaseResources();
         }

@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.Drawing.Imaging;
-using System.Windows.Forms;
 using System.IO;
 
 namespace imgmesh
@@ -33,20 +32,15 @@ namespace imgmesh
 		public unsafe ImageBuffer(Image im, string st, Color cl)
 		{
 			Width = im.Width;
-			Graphics graphics;
-			Bitmap bitmap;
-			int height = im.Height;
-			Height = height;
-			int width = Width;
-			Stride = width << 2;
-			FloatWidth = width;
-			FloatHeight = height;
+			Height = im.Height;
+			Stride = Width << 2;
+			FloatWidth = Width;
+			FloatHeight = Height;
 			Background = cl;
 			name = string.Copy(st);
 			safe = Path.GetFileName(st);
-			bitmap = new Bitmap(Width, Height, PixelFormat.Format32bppRgb);
-			img = bitmap;
-			graphics = Graphics.FromImage(bitmap);
+			img = new Bitmap(Width, Height, PixelFormat.Format32bppRgb);
+			Graphics graphics = Graphics.FromImage(img);
 			graphics.Clear(Background);
 			graphics.DrawImage(im, 0, 0, Width, Height);
 			HsvRows = null;
@@ -58,18 +52,15 @@ namespace imgmesh
 			Width = ix;
 			Height = iy;
 			Background = cl;
-			int width = Width;
-			Stride = width << 2;
-			FloatWidth = width;
-			int height = Height;
-			FloatHeight = height;
+			Stride = Width << 2;
+			FloatWidth = Width;
+			FloatHeight = Height;
 			name = string.Empty;
 			safe = "(temporary)";
-			if (height * width != 0)
+			if (Height * Width != 0)
 			{
-				Bitmap bitmap = new Bitmap(width, height, PixelFormat.Format32bppRgb);
-				img = bitmap;
-				Graphics.FromImage(bitmap).Clear(Background);
+				img = new Bitmap(Width, Height, PixelFormat.Format32bppRgb);
+				Graphics.FromImage(img).Clear(Background);
 				HsvRows = null;
 				tmp = 1;
 			}
@@ -86,9 +77,8 @@ namespace imgmesh
 			Width = ix;
 			Height = iy;
 			Background = cl;
-			int width = Width;
-			Stride = width << 2;
-			FloatWidth = width;
+			Stride = Width << 2;
+			FloatWidth = Width;
 			FloatHeight = Height;
 			if (st == string.Empty)
 			{

@@ -1,5 +1,4 @@
 using System;
-using System.Windows.Forms;
 using System.IO;
 
 namespace imgmesh
@@ -33,8 +32,8 @@ namespace imgmesh
 			type = t;
 			name = "mesh.msh";
 			comm = string.Empty;
-			Averages = (MatrixData*)Module1.alloc(56u);
-			BoundingBox = (posflt*)Module1.alloc(32u);
+			Averages = (MatrixData*)Module1.alloc((uint)sizeof(MatrixData));
+			BoundingBox = (posflt*)Module1.alloc((uint)(4 * sizeof(posflt)));
 			Channels = (float**)Module1.alloc((uint)(9 * sizeof(float*)));
 			if (Width * Height != 0)
 			{
@@ -42,7 +41,7 @@ namespace imgmesh
 				uint size;
 				if (points <= 536870911u)
 				{
-					size = points << 3;
+					size = points * (uint)sizeof(posflt);
 				}
 				else
 				{
@@ -55,7 +54,7 @@ namespace imgmesh
 					uint maskSize;
 					if (maskPoints <= 2147483647u)
 					{
-						maskSize = maskPoints << 1;
+						maskSize = maskPoints * (uint)sizeof(posbyt);
 					}
 					else
 					{
@@ -278,34 +277,23 @@ namespace imgmesh
 
 		public unsafe void savemsh()
 		{
-			bool flag = true;
 			posflt* position = Positions;
 			posbyt* mask = Mask;
-			if (File.Exists(name) == flag)
+			if (File.Exists(name))
 			{
 				File.Delete(name);
 			}
 			StreamWriter streamWriter = new StreamWriter(name);
 			streamWriter.WriteLine(comm);
-			float* box = (float*)BoundingBox;
-			object[] array = new object[6];
-			array[0] = Width;
-			array[1] = Height;
-			array[2] = box[4];
-			array[3] = box[5];
-			array[4] = box[6];
-			array[5] = box[7];
-			streamWriter.WriteLine(" {0}  {1}  {2:F3}  {3:F3}  {4:F3}  {5:F3} ", array);
+			streamWriter.WriteLine(" {0}  {1}  {2:F3}  {3:F3}  {4:F3}  {5:F3} ", Width, Height, BoundingBox[2].fx, BoundingBox[2].fy, BoundingBox[3].fx, BoundingBox[3].fy);
 			int num = (Height + 1) * (Width + 1);
 			if (num > 0)
 			{
 				do
 				{
-					float* coordinates = (float*)position;
-					byte* maskBytes = (byte*)mask;
-					streamWriter.WriteLine(" {0:F4}  {1:F4}  {2} ", coordinates[0], coordinates[1], Mask == null ? 255 : maskBytes[1] * 16 + maskBytes[0]);
-					position = (posflt*)((byte*)position + 8);
-					mask = (posbyt*)((byte*)mask + 2);
+					streamWriter.WriteLine(" {0:F4}  {1:F4}  {2} ", position->fx, position->fy, Mask == null ? 255 : mask->m1 * 16 + mask->m0);
+					position++;
+					mask++;
 					num--;
 				}
 				while (num > 0);

@@ -35,8 +35,8 @@ namespace imgmesh {
             mskwd = 2.0f;
             thindifst = 0.35f;
             thstp = 6;
-            antialiasch = (byte)0x00;
-            thindiffusionch = (byte)0x01;
+            antialiasch = 0;
+            thindiffusionch = 1;
 
             InitializeComponent();
         }
@@ -201,22 +201,20 @@ namespace imgmesh {
                 br = new SolidBrush(Color.DarkOrange);
                 try
                 {
-                    bw = br;
-                    gr.DrawString("imgmesh", font, bw, 128, 120);
+                    gr.DrawString("imgmesh", font, br, 128, 120);
                 }
                 finally
                 {
-                    ((IDisposable)br).Dispose();
+                    br.Dispose();
                 }
                 bw = new SolidBrush(Color.SlateBlue);
                 try
                 {
-                    br = bw;
                     gr.DrawString("test image", font, bw, 114, 240);
                 }
                 finally
                 {
-                    ((IDisposable)bw).Dispose();
+                    bw.Dispose();
                 }
             }
             im.img2hsv();
@@ -228,7 +226,6 @@ namespace imgmesh {
 
             int i;
             int wdchw, wdchh;
-            string s;
 
 
             clron = Color.Aquamarine; clroff = this.BackColor;
@@ -246,20 +243,15 @@ namespace imgmesh {
                 mflst[i] = null; vflst[i] = null;
             }
 
-            s = "mesh.msh";
-            Color clr0 = Color.LawnGreen;
-            dt[0, 0] = new MeshDisplay(makeinitialimage(clr0, 0), Module1.gmshx, Module1.gmshy, 0);
-            dt[0, 0].Mesh.MeshData.name = s;
-            s = "(Initial image)";
-            dt[0, 0].Mesh.MeshData.comm = s;
+            dt[0, 0] = new MeshDisplay(makeinitialimage(Color.LawnGreen, 0), Module1.gmshx, Module1.gmshy, 0);
+            dt[0, 0].Mesh.MeshData.name = "mesh.msh";
+            dt[0, 0].Mesh.MeshData.comm = "(Initial image)";
             dt[0, 0].imgname = "[src0/org]" + dt[0, 0].img.safe;
             dt[0, 0].imdname = "[src0/clr]" + dt[0, 0].Display.safe;
             Module1.imgprsnm++;
 
-            Color clr1 = Color.Aquamarine;
-            dt[1, 0] = new MeshDisplay(makeinitialimage(clr1, 1), Module1.gmshx, Module1.gmshy, 1);
-            s = "(Destination)";
-            dt[1, 0].Mesh.MeshData.comm = s;
+            dt[1, 0] = new MeshDisplay(makeinitialimage(Color.Aquamarine, 1), Module1.gmshx, Module1.gmshy, 1);
+            dt[1, 0].Mesh.MeshData.comm = "(Destination)";
             dt[1, 0].imgname = "[Backgrnd]" + dt[1, 0].img.safe;
             dt[1, 0].imdname = "[Compsite]" + dt[1, 0].Display.safe;
             Module1.dstprsnm++;

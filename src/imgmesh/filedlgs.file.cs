@@ -157,7 +157,7 @@ namespace imgmesh
             {
                 if (tmsh == null) return;
                 int n = (dmsh.Width + 1) * (dmsh.Height + 1);
-                Buffer.MemoryCopy(tmsh.Positions, dmsh.Positions, n * 8, n * 8);
+                Buffer.MemoryCopy(tmsh.Positions, dmsh.Positions, n * sizeof(posflt), n * sizeof(posflt));
                 if (dmsh.Mask != null) Buffer.MemoryCopy(tmsh.Mask, dmsh.Mask, n * 2, n * 2);
                 dmsh.name = nm; dmsh.comm = textBoxCom1.Text;
                 dmsh.average(); dmsh.averagebox();

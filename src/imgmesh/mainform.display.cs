@@ -23,11 +23,10 @@ namespace imgmesh
                 do
                 {
                     l = 0;
-                    p = (posint*)((byte*)mshbuf + mshbufst * m * 8 + 24);
+                    p = mshbuf + mshbufst * m + 3;
                     i = meshBufferHeight;
                     if (i >= 0)
                     {
-                        int dx = cx * 8;
                         do
                         {
                             int n_ch;
@@ -45,7 +44,7 @@ namespace imgmesh
                                 p->mort = 100;
                                 l = l - 1;
                             }
-                            p = (posint*)((byte*)p + dx);
+                            p += cx;
                             i = i - 1;
                         }
                         while (i >= 0);
@@ -99,11 +98,10 @@ namespace imgmesh
                 {
                     j = 1;
                     i = meshBufferHeight;
-                    p = (posint*)((byte*)mshbuf + (mshbufst * k + i * n) * 8 + 24);
+                    p = mshbuf + mshbufst * k + i * n + 3;
                     l = i;
                     if (l >= 0)
                     {
-                        int dx = n * 8;
                         do
                         {
                             if (p->mort == 0)
@@ -115,7 +113,7 @@ namespace imgmesh
                                 p->mort = 0;
                                 j = j - 1;
                             }
-                            p = (posint*)((byte*)p - dx);
+                            p -= n;
                             l = l - 1;
                         }
                         while (l >= 0);
@@ -139,7 +137,7 @@ namespace imgmesh
             i = mshbufst;
             int dx = i * ax;
             j = meshBufferHeight;
-            p = (posint*)((byte*)mshbuf + ((j + 1) * ax - 1) * i * 8 + 24);
+            p = mshbuf + ((j + 1) * ax - 1) * i + 3;
             l = j;
             if (l >= 0)
             {
@@ -156,9 +154,9 @@ namespace imgmesh
                             }
                             else
                             {
-                                p->mort = ((posint*)((byte*)p - (dx << 3)))->mort;
+                                p->mort = (p - dx)->mort;
                             }
-                            p = (posint*)((byte*)p + mshbufst * -8);
+                            p -= mshbufst;
                             i = i - 1;
                         }
                         while (i >= 0);
@@ -177,7 +175,7 @@ namespace imgmesh
         {
             int i;
             byte* p;
-            posint* pi = (posint*)((byte*)mshbuf + 24);
+            posint* pi = mshbuf + 3;
             p = tiles[tileOrder[0, 1] % 2, tileOrder[1, 1]].Mesh.ActiveSelection.PointMap;
             i = (meshBufferWidth + 1) * (meshBufferHeight + 1);
             if (i > 0)
@@ -185,7 +183,7 @@ namespace imgmesh
                 do
                 {
                     pi->mort = *p;
-                    pi = (posint*)((byte*)pi + mshbufst * 8);
+                    pi += mshbufst;
                     p = p + 1;
                     i = i - 1;
                 }

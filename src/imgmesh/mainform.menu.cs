@@ -431,7 +431,7 @@ q.Mesh.MeshData.comm = q.Mesh.MeshData.comm + "(" + q.img.safe + ")";
 			if (x >0) {
 				do {
 					*(int*)fg = 100;
-					fg += mshbufst * 8;
+					fg += mshbufst * sizeof(posint);
 					x--;
 				} while (x >0);
 			}
@@ -449,7 +449,7 @@ q.Mesh.MeshData.comm = q.Mesh.MeshData.comm + "(" + q.img.safe + ")";
 			if (x >0) {
 				do {
 					*(int*)fg = 0;
-					fg += mshbufst * 8;
+					fg += mshbufst * sizeof(posint);
 					x--;
 				} while (x >0);
 			}
@@ -467,7 +467,7 @@ q.Mesh.MeshData.comm = q.Mesh.MeshData.comm + "(" + q.img.safe + ")";
 			if (x >0) {
 				do {
 					*(int*)fg = 100-(*(int*)fg);
-					fg += mshbufst * 8;
+					fg += mshbufst * sizeof(posint);
 					x--;
 				} while (x >0);
 			}
@@ -487,21 +487,21 @@ q.Mesh.MeshData.comm = q.Mesh.MeshData.comm + "(" + q.img.safe + ")";
 			q = dspsel.SquareMap;
 			for (j=0;j<=w;j++) {
 				*(int*)n = 0;
-				n += mshbufst * 8;
+				n += mshbufst * sizeof(posint);
 			}
 			for (i = meshBufferHeight;i > 0;i--) {
 				*(int*)n = 0;
-				n += mshbufst * 8;
+				n += mshbufst * sizeof(posint);
 				for (j = meshBufferWidth;j > 0;j--) {
 					if (*q < 4) {
 						*(int*)n = 100;
-						*(int*)(n - mshbufst * 8) = 100;
-						*(int*)(n - em * 8) = 100;
-						*(int*)(n - (em+mshbufst) * 8) = 100;
+						*(int*)(n - mshbufst * sizeof(posint)) = 100;
+						*(int*)(n - em * sizeof(posint)) = 100;
+						*(int*)(n - (em+mshbufst) * sizeof(posint)) = 100;
 					}else{
 						*(int*)n = 0;
 					}
-					n += mshbufst * 8;
+					n += mshbufst * sizeof(posint);
 					q++;
 				}
 			}
@@ -522,22 +522,22 @@ q.Mesh.MeshData.comm = q.Mesh.MeshData.comm + "(" + q.img.safe + ")";
 			n = (byte*)mshbuf + 24;
 			for (j=0;j<=w;j++) {
 				*(int*)n = 0;
-				n += mshbufst * 8;
+				n += mshbufst * sizeof(posint);
 			}
 			for (i = meshBufferHeight;i > 0;i--) {
 				*(int*)n = 0;
-				n += mshbufst * 8;
+				n += mshbufst * sizeof(posint);
 				for (j = meshBufferWidth;j > 0;j--) {
-					r = n - sizebk * 8;
+					r = n - sizebk * sizeof(posint);
 					if ((*(int*)r == 15) && (*(int*)(r + 4) == 15)) {
 						*(int*)n = 0;
 					}else{
 						*(int*)n = 100;
-						*(int*)(n - mshbufst * 8) = 100;
-						*(int*)(n - em * 8) = 100;
-						*(int*)(n - (em+mshbufst) * 8) = 100;
+						*(int*)(n - mshbufst * sizeof(posint)) = 100;
+						*(int*)(n - em * sizeof(posint)) = 100;
+						*(int*)(n - (em+mshbufst) * sizeof(posint)) = 100;
 					}
-					n += mshbufst * 8;
+					n += mshbufst * sizeof(posint);
 				}
 			}
 			setbufpos(1);
@@ -550,7 +550,7 @@ q.Mesh.MeshData.comm = q.Mesh.MeshData.comm + "(" + q.img.safe + ")";
 			int j,k,m;
 			byte *l;
 			int y = meshBufferHeight;
-			l = (byte*)mshbuf + (((meshBufferWidth+1)*(y+1))-1) * mshbufst * 8 + 24;
+			l = (byte*)mshbuf + (((meshBufferWidth+1)*(y+1))-1) * mshbufst * sizeof(posint) + 24;
 			for (k=y;k>=0;k--) {
 				j = 0;
 				for (m=meshBufferWidth;m>=0;m--) {
@@ -561,7 +561,7 @@ q.Mesh.MeshData.comm = q.Mesh.MeshData.comm + "(" + q.img.safe + ")";
 						*(int*)l = 100;
 						j--;
 					}
-					l -= mshbufst * 8;
+					l -= mshbufst * sizeof(posint);
 				}
 			}
 			setbufpos(1);
@@ -606,7 +606,7 @@ q.Mesh.MeshData.comm = q.Mesh.MeshData.comm + "(" + q.img.safe + ")";
 						*(int*)l = 0;
 						j--;
 					};
-					l += mshbufst * 8;
+					l += mshbufst * sizeof(posint);
 				}
 			}
 			setbufpos(1);
@@ -625,9 +625,9 @@ q.Mesh.MeshData.comm = q.Mesh.MeshData.comm + "(" + q.img.safe + ")";
 					if (j==0) {
 						*(int*)l = 0;
 					}else{
-						*(int*)l = *(int*)(l + mshbufst * 8);
+						*(int*)l = *(int*)(l + mshbufst * sizeof(posint));
 					}
-					l += mshbufst * 8;
+					l += mshbufst * sizeof(posint);
 				}
 			}
 			setbufpos(1);
@@ -650,7 +650,7 @@ q.Mesh.MeshData.comm = q.Mesh.MeshData.comm + "(" + q.img.safe + ")";
 						*(int*)l = 100;
 						j--;
 					}
-					l += mshbufst * 8;
+					l += mshbufst * sizeof(posint);
 				}
 			}
 			setbufpos(1);
@@ -685,7 +685,7 @@ q.Mesh.MeshData.comm = q.Mesh.MeshData.comm + "(" + q.img.safe + ")";
 			int k;
 			int m;
 			int y = meshBufferHeight;
-			l = (byte*)mshbuf + (((meshBufferWidth+1)*(y+1))-1) * mshbufst * 8 + 24;
+			l = (byte*)mshbuf + (((meshBufferWidth+1)*(y+1))-1) * mshbufst * sizeof(posint) + 24;
 			for (k=y;k>=0;k--) {
 				j = 1;
 				for (m=meshBufferWidth;m>=0;m--) {
@@ -696,7 +696,7 @@ q.Mesh.MeshData.comm = q.Mesh.MeshData.comm + "(" + q.img.safe + ")";
 						*(int*)l = 0;
 						j--;
 					};
-					l -= mshbufst * 8;
+					l -= mshbufst * sizeof(posint);
 				}
 			}
 			setbufpos(1);
@@ -710,16 +710,16 @@ q.Mesh.MeshData.comm = q.Mesh.MeshData.comm + "(" + q.img.safe + ")";
 			int j;
 			byte* l;
 			int dfst = mshbufst;
-			l = (byte*)mshbuf + (((meshBufferWidth+1)*(meshBufferHeight+1))-1) * dfst * 8 + 24;
+			l = (byte*)mshbuf + (((meshBufferWidth+1)*(meshBufferHeight+1))-1) * dfst * sizeof(posint) + 24;
 			for (j = meshBufferHeight;j >= 0;j--) {
 				for (z=meshBufferWidth; z >= 0; z--) {
 					if (z==0) {
 						*(int*)l = 0;
 					}else{
-						*(int*)l = *(int*)(l - dfst * 8);
+						*(int*)l = *(int*)(l - dfst * sizeof(posint));
 					};
 					dfst = mshbufst;
-					l -= dfst * 8;
+					l -= dfst * sizeof(posint);
 				}
 			}
 			setbufpos(1);
@@ -734,7 +734,7 @@ q.Mesh.MeshData.comm = q.Mesh.MeshData.comm + "(" + q.img.safe + ")";
 			m = mshbufst * (meshBufferWidth+1);
 			for (z=0;z<=meshBufferWidth;z++) {
 				j = 0;
-				l = (byte*)mshbuf + ((mshbufst*z) + (meshBufferHeight*m)) * 8 + 24;
+				l = (byte*)mshbuf + ((mshbufst*z) + (meshBufferHeight*m)) * sizeof(posint) + 24;
 				for (k=meshBufferHeight;k>=0;k--) {
 					if (*(int*)l > 0) {
 						j = n;
@@ -743,7 +743,7 @@ q.Mesh.MeshData.comm = q.Mesh.MeshData.comm + "(" + q.img.safe + ")";
 						*(int*)l = 100;
 						j--;
 					}
-					l -= m * 8;
+					l -= m * sizeof(posint);
 				}
 			}
 			setbufpos(1);
@@ -781,7 +781,7 @@ q.Mesh.MeshData.comm = q.Mesh.MeshData.comm + "(" + q.img.safe + ")";
 			int mfst = mshbufst * (em+1);
 			for (k=0;k<=em;k++) {
 				j = 1;
-				l = (byte*)mshbuf + mshbufst * k * 8 + 24;
+				l = (byte*)mshbuf + mshbufst * k * sizeof(posint) + 24;
 				for (en=meshBufferHeight;en>=0;en--) {
 					if (*(int*)l == 0) {
 						j = 2;
@@ -790,7 +790,7 @@ q.Mesh.MeshData.comm = q.Mesh.MeshData.comm + "(" + q.img.safe + ")";
 						*(int*)l = 0;
 						j--;
 					};
-					l += mfst * 8;
+					l += mfst * sizeof(posint);
 				}
 			}
 			setbufpos(1);
@@ -810,9 +810,9 @@ q.Mesh.MeshData.comm = q.Mesh.MeshData.comm + "(" + q.img.safe + ")";
 					if (h==0) {
 						*(int*)l = 0;
 					}else{
-						*(int*)l = *(int*)(l + mfst * 8);
+						*(int*)l = *(int*)(l + mfst * sizeof(posint));
 					}
-					l += mshbufst * 8;
+					l += mshbufst * sizeof(posint);
 				}
 			}
 			setbufpos(1);

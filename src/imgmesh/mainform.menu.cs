@@ -18,8 +18,7 @@ namespace imgmesh {
 					dspwait();
 					q.makeimd();
 					q.Mesh = new MeshSession(tiles[1,0].Mesh.MeshData.Width,tiles[1,0].Mesh.MeshData.Height,0);
-				ImageBuffer ims=q.img;
-				q.Mesh.MeshData.mshini (ims.FloatWidth,ims.FloatHeight);
+				q.Mesh.MeshData.mshini (q.img.FloatWidth,q.img.FloatHeight);
 				q.Mesh.MeshData.clrini();
 				q.Mesh.MeshData.average();
 				q.Mesh.MeshData.averagebox();
@@ -254,13 +253,8 @@ q.Mesh.MeshData.comm = q.Mesh.MeshData.comm + "(" + q.img.safe + ")";
 			MeshDisplay am;
 			int rs;
 			int fg;
-			MeshDisplay gh;
 			string ll;
-			MeshDisplay lz,xc;
-			int bn;
-			int fg1 = oq;
 			fg = DeltaP;
-			int ds = fg;
 			ll = null;
 			if (fg > 0) {
 				switch (oq) {
@@ -335,31 +329,26 @@ q.Mesh.MeshData.comm = q.Mesh.MeshData.comm + "(" + q.img.safe + ")";
 					q = DeltaQ;
 					switch (q) {
 					 case 0:
-						lz = tiles[q,x];
-						DisplayData = lz;
-						dspimg = lz.Display;
+						DisplayData = tiles[q,x];
+						dspimg = DisplayData.Display;
 						break;
 					 case 1:
-						lz = tiles[q,x];
-						DisplayData = lz;
-						dspimg = lz.Display;
+						DisplayData = tiles[q,x];
+						dspimg = DisplayData.Display;
 						break;
 					 default:
-						bn = q%2;
-						DeltaQ = bn;
-						xc = tiles[bn,x];
-						DisplayData = xc;
-						dspimg = xc.img;
+						DeltaQ = q%2;
+						DisplayData = tiles[DeltaQ,x];
+						dspimg = DisplayData.img;
 						break;
 					}
-					gh = DisplayData;
-					DisplayMesh = gh.Mesh.MeshData;
-					dspsel = gh.Mesh.ActiveSelection;
-					DisplayMeshChange = gh.Mesh.Analyzer;
+					DisplayMesh = DisplayData.Mesh.MeshData;
+					dspsel = DisplayData.Mesh.ActiveSelection;
+					DisplayMeshChange = DisplayData.Mesh.Analyzer;
 					((maincontroll)parentForm).transfrma();
 					writecombo();
 					backgroundmenusetting(1);
-					((maincontroll)parentForm).changeimage (fg1,ds,frameNumber,3);
+					((maincontroll)parentForm).changeimage (oq,fg,frameNumber,3);
 					CommonMagnification = imageMagnifications[DeltaQ,DeltaP];
 					displayMagnification = decimal.ToSingle (CommonMagnification);
 					CommonMagnification = numericUpDownMgnf.Value;
@@ -391,13 +380,11 @@ q.Mesh.MeshData.comm = q.Mesh.MeshData.comm + "(" + q.img.safe + ")";
 			tl.ShowDialog();
 			if (tl.CancelResult == 0) {
 				dspwait();
-				MeshDisplay q=this.DisplayData;
-				DisplayMesh = q.Mesh.MeshData;
-				dspsel = q.Mesh.ActiveSelection;
-				DisplayMeshChange = q.Mesh.Analyzer;
+				DisplayMesh = DisplayData.Mesh.MeshData;
+				dspsel = DisplayData.Mesh.ActiveSelection;
+				DisplayMeshChange = DisplayData.Mesh.Analyzer;
 				if (oldmsh != null) oldmsh.Dispose();
-				MeshData w = DisplayMesh;
-				oldmsh = new MeshData(w.Width,w.Height,0);
+				oldmsh = new MeshData(DisplayMesh.Width,DisplayMesh.Height,0);
 				backupclr();
 				int j=0;
 				if (j<Module1.imgmax) {

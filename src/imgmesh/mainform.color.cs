@@ -42,19 +42,19 @@ namespace imgmesh
                 }
                 if (t < 8 && vr == 4)                   // Contrast 2: keep the selection's mean brightness / colour
                 {
-                    dspsel.selclrmax(DisplayMeshChange);
+                    dspsel.selclrmax(DisplayCells);
                     HsvColor* a = dspsel.sclravg;
-                    if (t == 6) { clrcnr(m.Channels[2], wt, cv, -(a->V - 128f) * d, 0, 1, md); DisplayMeshChange.culclrc(m, 2); }
+                    if (t == 6) { clrcnr(m.Channels[2], wt, cv, -(a->V - 128f) * d, 0, 1, md); DisplayCells.culclrc(m, 2); }
                     else
                     {
                         clrcnr(m.Channels[5], wt, cv, -a->u * d / 255f, 0, 1, md);   // colour shift: 1 = the full scale
                         clrcnr(m.Channels[6], wt, cv, -a->v * d / 255f, 0, 1, md);
-                        DisplayMeshChange.culclrc(m, 5);
+                        DisplayCells.culclrc(m, 5);
                     }
                 }
             }
             Module1.free(wt);
-            DisplayMeshChange.culclrc(m, k);
+            DisplayCells.culclrc(m, k);
             clrshow();
         }
 
@@ -72,7 +72,7 @@ namespace imgmesh
             cv[2] = clrnum(textBoxV2) / nc; cv[3] = clrnum(textBoxV3) / nc;
             clrcnr(DisplayMesh.Channels[c], null, cv, 0, ax, 0, 3);
             if (t >= 8) clrcnr(DisplayMesh.Channels[c + 1], null, cv, 0, ay, 0, 3);
-            DisplayMeshChange.culclrc(DisplayMesh, k);
+            DisplayCells.culclrc(DisplayMesh, k);
             clrshow();
         }
 
@@ -158,8 +158,8 @@ namespace imgmesh
         // after a colour edit: the colour-edited picture, the composite, the windows and the labels
         private void clrshow()
         {
-            if (DeltaQ == 0) ((maincontroll)parentForm).transfrmc(DisplayData);
-            ((maincontroll)parentForm).transfrm(DisplayData, DeltaQ);
+            if (DisplayBank == 0) ((maincontroll)parentForm).transfrmc(DisplayData);
+            ((maincontroll)parentForm).transfrm(DisplayData, DisplayBank);
             dspformimg(1, 1, 1);
             clrmaxcom(2);
         }
@@ -169,7 +169,7 @@ namespace imgmesh
             if (mosmd == 2 || trnsftype < 3) { trnsfbutton(3); return; }
             dspwait();
             resetclr();
-            DisplayMeshChange.culclrca(DisplayMesh);
+            DisplayCells.culclrca(DisplayMesh);
             clrshow();
         }
 
@@ -187,7 +187,7 @@ namespace imgmesh
             {
                 dspwait();
                 initclr();
-                DisplayMeshChange.culclrca(DisplayMesh);
+                DisplayCells.culclrca(DisplayMesh);
                 clrshow();
             }
             else textBoxV5.Text = (clrnum(textBoxV5) + 30).ToString();

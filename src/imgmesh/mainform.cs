@@ -20,7 +20,7 @@ namespace imgmesh {
   MeshData DisplayMesh;
   MeshData oldmsh;
   Selection dspsel;
-  MeshCells DisplayMeshChange;
+  MeshCells DisplayCells;
   ColorPalette MeshColor;
   byte mosmd,
        meshon,
@@ -28,15 +28,15 @@ namespace imgmesh {
        antialiasch,
        thindiffusionch;
   int  frameNumber,
-       DeltaQ,
-       DeltaP,
+       DisplayBank,
+       DisplayIndex,
        referenceIndex,
        trnsftype,
-       VectorClick,
+       EditedBox,
        WindowSizeChanged,  // >0, buffer will be initialized
-       GridSize1,
-       GridSize2,
-       GridSizeFactor, 
+       PointSize,
+       SelectedPointSize,
+       PointSizeFactor, 
        meshBufferWidth,
        meshBufferHeight,
        mshbufst;
@@ -69,7 +69,7 @@ namespace imgmesh {
   unsafe posint* mshbuf;     // mesh buffer
   unsafe posint* ClickPositions;
   unsafe posint* boxps;
-  unsafe posint* GridSizes;
+  unsafe posint* PointSizes;
   SizeF[,] imagePositions;
   Decimal[,] imageMagnifications;
   HScrollBar hScrollBar1;

@@ -198,7 +198,7 @@ namespace imgmesh
         private void redrawToolStripMenuItem_Click(object sender, EventArgs e)
         {
             dspwait();
-            if (DeltaQ == 0)
+            if (DisplayBank == 0)
             {
                 ((maincontroll)parentForm).transfrmca(DisplayData);
             }
@@ -458,7 +458,7 @@ namespace imgmesh
             point01ToolStripMenuItem.Checked = true;
             point02ToolStripMenuItem.Checked = false;
             point03ToolStripMenuItem.Checked = false;
-            GridSizeFactor = 3;
+            PointSizeFactor = 3;
             setimgsize(0);
             setbufpos(1);
             mshbufcul(1);
@@ -470,7 +470,7 @@ namespace imgmesh
             point01ToolStripMenuItem.Checked = false;
             point02ToolStripMenuItem.Checked = true;
             point03ToolStripMenuItem.Checked = false;
-            GridSizeFactor = 5;
+            PointSizeFactor = 5;
             setimgsize(0);
             setbufpos(1);
             mshbufcul(1);
@@ -482,7 +482,7 @@ namespace imgmesh
             point01ToolStripMenuItem.Checked = false;
             point02ToolStripMenuItem.Checked = false;
             point03ToolStripMenuItem.Checked = true;
-            GridSizeFactor = 7;
+            PointSizeFactor = 7;
             setimgsize(0);
             setbufpos(1);
             mshbufcul(1);
@@ -739,38 +739,38 @@ namespace imgmesh
             wd1 = Module1.sizediv(ref dporg, ref gg1);
             pts = DisplayPoint + wd1;
             ydf = Module1.sizefloor(ref pts);
-            imagePositions[DeltaQ, DeltaP] = ydf;
-            DeltaQ = tileOrder[0, ch];
-            DeltaP = tileOrder[1, ch];
+            imagePositions[DisplayBank, DisplayIndex] = ydf;
+            DisplayBank = tileOrder[0, ch];
+            DisplayIndex = tileOrder[1, ch];
             for (n = ch; n > 0; n--)
             {
                 p = n - 1;
                 tileOrder[0, n] = tileOrder[0, p];
                 tileOrder[1, n] = tileOrder[1, p];
             }
-            tileOrder[0, 0] = DeltaQ;
-            tileOrder[1, 0] = DeltaP;
+            tileOrder[0, 0] = DisplayBank;
+            tileOrder[1, 0] = DisplayIndex;
 
             //今回ペア切替
-            k = DeltaQ;
+            k = DisplayBank;
             if (k > 1)
             {
                 m = k % 2;
-                DeltaQ = m;
-                d1 = tiles[m, DeltaP];
+                DisplayBank = m;
+                d1 = tiles[m, DisplayIndex];
                 DisplayData = d1;
                 dspimg = d1.img;
             }
             else
             {
-                d0 = tiles[k, DeltaP];
+                d0 = tiles[k, DisplayIndex];
                 DisplayData = d0;
                 dspimg = d0.Display;
             }
             d = DisplayData;
             DisplayMesh = d.Mesh.MeshData;
             dspsel = d.Mesh.ActiveSelection;
-            DisplayMeshChange = d.Mesh.Analyzer;
+            DisplayCells = d.Mesh.Analyzer;
 
             writecombo();
             switchcoordinate();
@@ -779,9 +779,9 @@ namespace imgmesh
             wd2 = Module1.sizediv(ref xc2, ref displayMagnification);
             xc1 = Module1.sizediv(ref wd2, ref gg1);
             xc1_0 = Module1.sizefloor(ref xc1);
-            xc1 = imagePositions[DeltaQ, DeltaP] - xc1_0;
+            xc1 = imagePositions[DisplayBank, DisplayIndex] - xc1_0;
             DisplayPoint = xc1;
-            CommonMagnification = imageMagnifications[DeltaQ, DeltaP];
+            CommonMagnification = imageMagnifications[DisplayBank, DisplayIndex];
             displayMagnification = decimal.ToSingle(CommonMagnification);
             numericUpDownMgnf.Value = CommonMagnification;
             b = displayMagnification;
@@ -871,7 +871,7 @@ namespace imgmesh
                 {
                     reftext();
                     mosmd = 2;
-                    referenceIndex = DeltaP;
+                    referenceIndex = DisplayIndex;
                     trnsftype = 11;
                     trnsfmenu();
                 }
@@ -897,7 +897,7 @@ namespace imgmesh
                         dspwait();
                         ((maincontroll)parentForm).transfrma();
                     }
-                    if (DeltaQ == 0 || DeltaP == 0)//pair0-byokga
+                    if (DisplayBank == 0 || DisplayIndex == 0)//pair0-byokga
                     {
                         comboBoxTransType.Items.RemoveAt(11);
                     }

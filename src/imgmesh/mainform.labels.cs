@@ -741,7 +741,7 @@ namespace imgmesh
                         }
                         current += rowSkip;
                     }
-                    this.DisplayMeshChange.culclrc(this.DisplayMesh, this.trnsftype - 3);
+                    this.DisplayCells.culclrc(this.DisplayMesh, this.trnsftype - 3);
                 }
                 else if (transformType < 11)
                 {
@@ -808,13 +808,13 @@ namespace imgmesh
                         remaining--;
                     }
                     while (remaining > 0);
-                    this.DisplayMeshChange.culclrc(this.DisplayMesh, selectedIndex + 5);
+                    this.DisplayCells.culclrc(this.DisplayMesh, selectedIndex + 5);
                 }
-                if (this.DeltaQ == 0)
+                if (this.DisplayBank == 0)
                 {
                     ((maincontroll) this.parentForm).transfrmc(this.DisplayData);
                 }
-                ((maincontroll) this.parentForm).transfrm(this.DisplayData, this.DeltaQ);
+                ((maincontroll) this.parentForm).transfrm(this.DisplayData, this.DisplayBank);
                 this.dspformimg(1, 1, 1);
                 this.clrmaxcom(2);
             }
@@ -824,7 +824,7 @@ namespace imgmesh
         {
             if (this.textBoxV0.Focused && ((this.mosmd == 0x13) && (this.trnsftype < 3)))
             {
-                this.VectorClick = 0;
+                this.EditedBox = 0;
                 this.transfmsh();
                 this.dspsel.selaveragebox(this.DisplayMesh);
                 this.mshbufcul(1);
@@ -837,7 +837,7 @@ namespace imgmesh
         {
             if (this.textBoxV5.Focused && ((this.mosmd == 0x13) && (this.trnsftype < 3)))
             {
-                this.VectorClick = 5;
+                this.EditedBox = 5;
                 this.transfmsh();
                 this.dspsel.selaveragebox(this.DisplayMesh);
                 this.mshbufcul(1);

@@ -30,17 +30,17 @@ namespace imgmesh {
 					 + ".msh";
 				};
 q.Mesh.MeshData.comm = q.Mesh.MeshData.comm + "(" + q.img.safe + ")";
-					DeltaQ=0;DeltaP=0;
+					DisplayBank=0;DisplayIndex=0;
 					if (tiles[0,0] != null) {
-						do {DeltaP++;}while(tiles[DeltaQ,DeltaP] != null);
+						do {DisplayIndex++;}while(tiles[DisplayBank,DisplayIndex] != null);
 					}
-					q.imgname = string.Format("[src{0,1}/org]",DeltaP) + q.img.safe;
-					q.imdname = string.Format("[src{0,1}/clr]",DeltaP) + q.Display.safe;
-					tiles[DeltaQ,DeltaP] = q;
+					q.imgname = string.Format("[src{0,1}/org]",DisplayIndex) + q.img.safe;
+					q.imdname = string.Format("[src{0,1}/clr]",DisplayIndex) + q.Display.safe;
+					tiles[DisplayBank,DisplayIndex] = q;
 					x = (int)Math.Floor ((double)(q.img.FloatWidth*0.5f));
 					y = (int)Math.Floor ((double)(q.img.FloatHeight*0.5f));
-					imagePositions[DeltaQ,DeltaP] =new SizeF(x,y);
-					imageMagnifications[DeltaQ,DeltaP] = 1;
+					imagePositions[DisplayBank,DisplayIndex] =new SizeF(x,y);
+					imageMagnifications[DisplayBank,DisplayIndex] = 1;
 					displayMagnification = 1.0f;
 					Module1.imgprsnm++;
 					y = Module1.imgprsnm*2+Module1.dstprsnm-1;
@@ -54,20 +54,20 @@ q.Mesh.MeshData.comm = q.Mesh.MeshData.comm + "(" + q.img.safe + ")";
 						} while (y > 0);
 					}
 					tileOrder[0,(Module1.imgprsnm*2+Module1.dstprsnm)] = 2;
-					tileOrder[1,(Module1.imgprsnm*2+Module1.dstprsnm)] = DeltaP;
+					tileOrder[1,(Module1.imgprsnm*2+Module1.dstprsnm)] = DisplayIndex;
 					tileOrder[0,0] = 0;
-					tileOrder[1,0] = DeltaP;
+					tileOrder[1,0] = DisplayIndex;
 					DisplayData = q;
 					dspimg = q.Display;
 					DisplayMesh = q.Mesh.MeshData;
 					dspsel = q.Mesh.ActiveSelection;
-					DisplayMeshChange = q.Mesh.Analyzer;
+					DisplayCells = q.Mesh.Analyzer;
 					((maincontroll)parentForm).transfrmca (q);
 					((maincontroll)parentForm).transfrma();
 					writecombo();
-					((maincontroll)parentForm).changeimage (DeltaQ,DeltaP,frameNumber,2);
+					((maincontroll)parentForm).changeimage (DisplayBank,DisplayIndex,frameNumber,2);
 					switchcoordinate();
-					CommonMagnification = imageMagnifications[DeltaQ,DeltaP];
+					CommonMagnification = imageMagnifications[DisplayBank,DisplayIndex];
 					displayMagnification = decimal.ToSingle (CommonMagnification);
 					CommonMagnification = numericUpDownMgnf.Value;
 					if (displayMagnification < 0.5f) {
@@ -106,16 +106,16 @@ q.Mesh.MeshData.comm = q.Mesh.MeshData.comm + "(" + q.img.safe + ")";
 					q.makeimd(tiles[1,0].Display);
 					q.refmake();
 					q.Mesh = tiles[1,0].Mesh;
-					DeltaQ=1;DeltaP=1;
+					DisplayBank=1;DisplayIndex=1;
 					if (tiles[1,1] != null) {
-						do {DeltaP++;}while(tiles[DeltaQ,DeltaP] != null);
+						do {DisplayIndex++;}while(tiles[DisplayBank,DisplayIndex] != null);
 					}
-					q.imdname = string.Format("[ref{0,1}]",DeltaP) + q.Display.safe;
-					tiles[DeltaQ,DeltaP] = q;
+					q.imdname = string.Format("[ref{0,1}]",DisplayIndex) + q.Display.safe;
+					tiles[DisplayBank,DisplayIndex] = q;
 					x = (int)Math.Floor ((double)(q.img.FloatWidth*0.5f));
 					y = (int)Math.Floor ((double)(q.img.FloatHeight*0.5f));
-					imagePositions[DeltaQ,DeltaP] =new SizeF(x,y);
-					imageMagnifications[DeltaQ,DeltaP] = 1;
+					imagePositions[DisplayBank,DisplayIndex] =new SizeF(x,y);
+					imageMagnifications[DisplayBank,DisplayIndex] = 1;
 					displayMagnification = 1.0f;
 					Module1.dstprsnm++;
 					y = Module1.imgprsnm*2+Module1.dstprsnm;
@@ -129,18 +129,18 @@ q.Mesh.MeshData.comm = q.Mesh.MeshData.comm + "(" + q.img.safe + ")";
 						} while (y > 0);
 					}
 					tileOrder[0,0] = 1;
-					tileOrder[1,0] = DeltaP;
+					tileOrder[1,0] = DisplayIndex;
 					DisplayData = q;
 					dspimg = q.Display;
 					DisplayMesh = q.Mesh.MeshData;
 					dspsel = q.Mesh.ActiveSelection;
-					DisplayMeshChange = q.Mesh.Analyzer;
+					DisplayCells = q.Mesh.Analyzer;
 					((maincontroll)parentForm).transfrma();
 					writecombo();
 					backgroundmenusetting (1);
-					((maincontroll)parentForm).changeimage (DeltaQ,DeltaP,frameNumber,2);
+					((maincontroll)parentForm).changeimage (DisplayBank,DisplayIndex,frameNumber,2);
 					switchcoordinate();
-					CommonMagnification = imageMagnifications[DeltaQ,DeltaP];
+					CommonMagnification = imageMagnifications[DisplayBank,DisplayIndex];
 					displayMagnification = decimal.ToSingle (CommonMagnification);
 					CommonMagnification = numericUpDownMgnf.Value;
 					if (displayMagnification < 0.5f) {
@@ -177,7 +177,7 @@ q.Mesh.MeshData.comm = q.Mesh.MeshData.comm + "(" + q.img.safe + ")";
 					DisplayData.makeimd(tiles[1,0].Display);
 					DisplayData.refmake();
 					dspimg = DisplayData.Display;
-					DisplayData.imdname = string.Format("[ref{0,1}]",DeltaP) + DisplayData.Display.safe;
+					DisplayData.imdname = string.Format("[ref{0,1}]",DisplayIndex) + DisplayData.Display.safe;
 					}break;
 				  case 1: {
 					DisplayData.makeimd();
@@ -207,20 +207,20 @@ q.Mesh.MeshData.comm = q.Mesh.MeshData.comm + "(" + q.img.safe + ")";
 						}
 					};
 					DisplayData.Mesh.MeshData.comm = DisplayData.Mesh.MeshData.comm + "(" + DisplayData.img.safe + ")";
-					DisplayData.imgname = string.Format("[src{0,1}/org]",DeltaP) + DisplayData.img.safe;
-					DisplayData.imdname = string.Format("[src{0,1}/clr]",DeltaP) + DisplayData.Display.safe;
+					DisplayData.imgname = string.Format("[src{0,1}/org]",DisplayIndex) + DisplayData.img.safe;
+					DisplayData.imdname = string.Format("[src{0,1}/clr]",DisplayIndex) + DisplayData.Display.safe;
 					if (tileOrder[0,0] <= 1) {
 						dspimg = DisplayData.Display;
 					}else{
 						dspimg = DisplayData.img;
 					}}break;
 				}
-				if (DeltaQ == 0) {
+				if (DisplayBank == 0) {
 					((maincontroll)parentForm).transfrmca (DisplayData);
 				}
 				((maincontroll)parentForm).transfrma();
 				writecombo();
-				((maincontroll)parentForm).changeimage (DeltaQ,DeltaP,frameNumber,1);
+				((maincontroll)parentForm).changeimage (DisplayBank,DisplayIndex,frameNumber,1);
 				setimgsize(1);
 				setbufpos(1);
 				mshbufcul(1);
@@ -237,7 +237,7 @@ q.Mesh.MeshData.comm = q.Mesh.MeshData.comm + "(" + q.img.safe + ")";
 			if (tl.CancelResult == 0) {
 				dspwait();
 				writecombo();
-				((maincontroll)parentForm).changeimage (DeltaQ,DeltaP,frameNumber,1);
+				((maincontroll)parentForm).changeimage (DisplayBank,DisplayIndex,frameNumber,1);
 				setbufpos(1);
 				mshbufcul(1);
 				dspformimg(1,1,0);
@@ -248,21 +248,21 @@ q.Mesh.MeshData.comm = q.Mesh.MeshData.comm + "(" + q.img.safe + ")";
 
 		private void deleteImageToolStripMenuItem_Click (object sender, EventArgs e) {
 			int q,x;
-			int oq = DeltaQ;
+			int oq = DisplayBank;
 			int em;
 			MeshDisplay am;
 			int rs;
 			int fg;
 			string ll;
-			fg = DeltaP;
+			fg = DisplayIndex;
 			ll = null;
 			if (fg > 0) {
 				switch (oq) {
 				 case 0:
-					ll = string.Format("[src{0,1}]",DeltaP) + tiles[0,fg].img.safe;
+					ll = string.Format("[src{0,1}]",DisplayIndex) + tiles[0,fg].img.safe;
 					break;
 				 case 1:
-					ll = string.Format("[ref{0,1}]",DeltaP) + tiles[1,fg].img.safe;
+					ll = string.Format("[ref{0,1}]",DisplayIndex) + tiles[1,fg].img.safe;
 					break;
 				}
 				if (MessageBox.Show (this,
@@ -271,8 +271,8 @@ q.Mesh.MeshData.comm = q.Mesh.MeshData.comm + "(" + q.img.safe + ")";
 					== DialogResult.Yes) {
 					dspwait();
 					rs = 0;
-					am = tiles[DeltaQ,DeltaP];
-					tiles[DeltaQ,DeltaP] = null;
+					am = tiles[DisplayBank,DisplayIndex];
+					tiles[DisplayBank,DisplayIndex] = null;
 					for (int j = 0; j < Module1.imgmax; j++) {
 						if (tiles[0,j] != null) {
 							if (tiles[0,j].img == am.img) rs++;
@@ -293,14 +293,14 @@ q.Mesh.MeshData.comm = q.Mesh.MeshData.comm + "(" + q.img.safe + ")";
 						Module1.dstprsnm--;
 						break;
 					}
-					if (DeltaQ == 1) {
-						if (Module1.dstimgnm == DeltaP) {
+					if (DisplayBank == 1) {
+						if (Module1.dstimgnm == DisplayIndex) {
 							Module1.dstimgnm = 0;
 						}
 					}
-					if (DeltaQ == 0) {
+					if (DisplayBank == 0) {
 						em = 0;
-						while ( !((tileOrder[0,em] == 2)&(tileOrder[1,em] == DeltaP))) {
+						while ( !((tileOrder[0,em] == 2)&(tileOrder[1,em] == DisplayIndex))) {
 							em++;
 						}
 						if (em < (Module1.imgmax*3)) {
@@ -313,7 +313,7 @@ q.Mesh.MeshData.comm = q.Mesh.MeshData.comm + "(" + q.img.safe + ")";
 						
 					}
 					em = 0;
-					while ( !((tileOrder[0,em] == DeltaQ)&(tileOrder[1,em] == DeltaP))) {
+					while ( !((tileOrder[0,em] == DisplayBank)&(tileOrder[1,em] == DisplayIndex))) {
 						em++;
 					}
 					if (em < (Module1.imgmax*3)) {
@@ -323,10 +323,10 @@ q.Mesh.MeshData.comm = q.Mesh.MeshData.comm + "(" + q.img.safe + ")";
 							em++;
 						}while (em < (Module1.imgmax*3));
 					}
-					DeltaQ = tileOrder[0,0];
+					DisplayBank = tileOrder[0,0];
 					x = tileOrder[1,0];
-					DeltaP = x;
-					q = DeltaQ;
+					DisplayIndex = x;
+					q = DisplayBank;
 					switch (q) {
 					 case 0:
 						DisplayData = tiles[q,x];
@@ -337,19 +337,19 @@ q.Mesh.MeshData.comm = q.Mesh.MeshData.comm + "(" + q.img.safe + ")";
 						dspimg = DisplayData.Display;
 						break;
 					 default:
-						DeltaQ = q%2;
-						DisplayData = tiles[DeltaQ,x];
+						DisplayBank = q%2;
+						DisplayData = tiles[DisplayBank,x];
 						dspimg = DisplayData.img;
 						break;
 					}
 					DisplayMesh = DisplayData.Mesh.MeshData;
 					dspsel = DisplayData.Mesh.ActiveSelection;
-					DisplayMeshChange = DisplayData.Mesh.Analyzer;
+					DisplayCells = DisplayData.Mesh.Analyzer;
 					((maincontroll)parentForm).transfrma();
 					writecombo();
 					backgroundmenusetting(1);
 					((maincontroll)parentForm).changeimage (oq,fg,frameNumber,3);
-					CommonMagnification = imageMagnifications[DeltaQ,DeltaP];
+					CommonMagnification = imageMagnifications[DisplayBank,DisplayIndex];
 					displayMagnification = decimal.ToSingle (CommonMagnification);
 					CommonMagnification = numericUpDownMgnf.Value;
 					if (displayMagnification < 0.5f) {
@@ -382,7 +382,7 @@ q.Mesh.MeshData.comm = q.Mesh.MeshData.comm + "(" + q.img.safe + ")";
 				dspwait();
 				DisplayMesh = DisplayData.Mesh.MeshData;
 				dspsel = DisplayData.Mesh.ActiveSelection;
-				DisplayMeshChange = DisplayData.Mesh.Analyzer;
+				DisplayCells = DisplayData.Mesh.Analyzer;
 				if (oldmsh != null) oldmsh.Dispose();
 				oldmsh = new MeshData(DisplayMesh.Width,DisplayMesh.Height,0);
 				backupclr();

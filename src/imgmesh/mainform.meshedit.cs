@@ -35,27 +35,27 @@ namespace imgmesh
             for (int k = 0; k < maskold.Length; k++) maskold[k] = d.Mask[k];
         }
 
-        // Add-Del Mesh variants (trnsftype 1); only the box being typed (VectorClick) acts
+        // Add-Del Mesh variants (trnsftype 1); only the box being typed (EditedBox) acts
         private void gridmsh()
         {
             meshsnap();
             string item = comboBoxVr.SelectedItem.ToString();
-            bool has = vbox(VectorClick, out float v);
+            bool has = vbox(EditedBox, out float v);
             int n = (int)v;
             if (item == "Jam Grid" || item == "Plow Grid")
             {
                 // index u (0..1) along a line of the selection goes to u^g: g > 1 crowds the lines toward the side
                 float g = 1f + Math.Abs(v);
                 if (item == "Plow Grid") g = 1f / g;
-                jamgrid(VectorClick < 2, VectorClick % 2 == 1, g);
+                jamgrid(EditedBox < 2, EditedBox % 2 == 1, g);
                 return;
             }
             MeshSession[] nw = new MeshSession[Module1.imgmax + 1];
             MeshData o = gridold[Module1.imgmax].MeshData;
             if (item == "Add-Del Mesh")
             {
-                int w0 = VectorClick == 0 ? n : 0, w1 = VectorClick == 1 ? n : 0;
-                int h0 = VectorClick == 2 ? n : 0, h1 = VectorClick == 3 ? n : 0;
+                int w0 = EditedBox == 0 ? n : 0, w1 = EditedBox == 1 ? n : 0;
+                int h0 = EditedBox == 2 ? n : 0, h1 = EditedBox == 3 ? n : 0;
                 if (o.Width + w0 + w1 < 1 || o.Height + h0 + h1 < 1) return;
                 for (int p = 0; p <= Module1.imgmax; p++)
                     if (gridold[p] != null) nw[p] = new MeshSession(gridold[p], w0, w1, h0, h1, 1);
@@ -70,20 +70,20 @@ namespace imgmesh
                 if (item == "Insert Mesh")
                 {
                     ri.Add(i);
-                    if (VectorClick == 0 && i >= s.PointIStart && i < s.PointIEnd)
+                    if (EditedBox == 0 && i >= s.PointIStart && i < s.PointIEnd)
                         for (int r = 1; r <= n; r++) ri.Add(i + r / (n + 1f));
                 }
-                else if (!has || VectorClick == 1 || VectorClick > 2 || s.PointSumY[i] == 0) ri.Add(i);
+                else if (!has || EditedBox == 1 || EditedBox > 2 || s.PointSumY[i] == 0) ri.Add(i);
             }
             for (int j = 0; j <= o.Width; j++)
             {
                 if (item == "Insert Mesh")
                 {
                     cj.Add(j);
-                    if (VectorClick == 1 && j >= s.PointJStart && j < s.PointJEnd)
+                    if (EditedBox == 1 && j >= s.PointJStart && j < s.PointJEnd)
                         for (int r = 1; r <= n; r++) cj.Add(j + r / (n + 1f));
                 }
-                else if (!has || VectorClick == 0 || VectorClick > 2 || s.PointSumX[j] == 0) cj.Add(j);
+                else if (!has || EditedBox == 0 || EditedBox > 2 || s.PointSumX[j] == 0) cj.Add(j);
             }
             if (ri.Count < 2 || cj.Count < 2) return;
             for (int p = 0; p <= Module1.imgmax; p++)
@@ -198,7 +198,7 @@ namespace imgmesh
             for (int p = 0; p < Module1.imgmax; p++) if (tiles[0, p] != null) tiles[0, p].Mesh = nw[p];
             DisplayMesh = DisplayData.Mesh.MeshData;
             dspsel = DisplayData.Mesh.ActiveSelection;
-            DisplayMeshChange = DisplayData.Mesh.Analyzer;
+            DisplayCells = DisplayData.Mesh.Analyzer;
             mshbufcul(1);
             for (int p = 0; p < Module1.imgmax; p++) if (tiles[0, p] != null) mc.transfrmca(tiles[0, p]);
             mc.transfrma();
@@ -214,10 +214,10 @@ namespace imgmesh
             meshsnap();
             MeshData d = tiles[1, 0].Mesh.MeshData;
             int w = d.Width;
-            bool has = vbox(VectorClick, out float v);
+            bool has = vbox(EditedBox, out float v);
             int n = (int)Math.Min(Math.Max(v, 0f), 15f);
             for (int k = 0; k < maskold.Length; k++) d.Mask[k] = maskold[k];
-            if (has && VectorClick < 3)
+            if (has && EditedBox < 3)
             {
                 for (int i = 0; i < d.Height; i++)
                 {
@@ -237,8 +237,8 @@ namespace imgmesh
 
         private byte masklevel(byte l, int n)
         {
-            if (VectorClick == 0) return (byte)Math.Max(l - n, 0);
-            if (VectorClick == 1) return (byte)Math.Min(l + n, 15);
+            if (EditedBox == 0) return (byte)Math.Max(l - n, 0);
+            if (EditedBox == 1) return (byte)Math.Min(l + n, 15);
             return (byte)(15 - l);
         }
     }

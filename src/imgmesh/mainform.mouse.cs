@@ -56,7 +56,7 @@ namespace imgmesh
             Rectangle r = boxrect();
             r.Offset(BufferPoint.Width - WindowPoint.Width, BufferPoint.Height - WindowPoint.Height);
             bool clk = r.Width < 3 && r.Height < 3;
-            if (clk) r.Inflate(GridSize2 / 2 + 1, GridSize2 / 2 + 1);
+            if (clk) r.Inflate(SelectedPointSize / 2 + 1, SelectedPointSize / 2 + 1);
             int n = (meshBufferWidth + 1) * (meshBufferHeight + 1), hit = 0;
             for (int k = 0; k < n; k++) if (r.Contains(mshbuf[k * mshbufst].mort, mshbuf[k * mshbufst].nort)) hit++;
             if (clk && hit == 0) { dspformimg(0, 0, 0); return; }
@@ -91,7 +91,7 @@ namespace imgmesh
             SizeF c = new SizeF(e.X - WindowPoint.Width, e.Y - WindowPoint.Height), hf = WindowSpacing;
             SizeF dp = new SizeF(p.fx, p.fy) - Module1.sizediv(ref c, ref mg);   // the view start that keeps p under the cursor
             hf = Module1.sizediv(ref hf, ref mg); hf = Module1.sizefloor(ref hf); hf = Module1.sizediv(ref hf, ref two);
-            imagePositions[DeltaQ, DeltaP] = dp + Module1.sizefloor(ref hf);
+            imagePositions[DisplayBank, DisplayIndex] = dp + Module1.sizefloor(ref hf);
             numericUpDownMgnf.Value = dm;
         }
 
@@ -107,7 +107,7 @@ namespace imgmesh
             SizeF ct = DisplayPoint + Module1.sizefloor(ref hf);
             posflt v; v.fx = ct.Width; v.fy = ct.Height;
             if (md == 2) { crdswitch(o, DisplayData, ClickPositionF); crdswitch(o, DisplayData, &v); }
-            imagePositions[DeltaQ, DeltaP] = new SizeF((float)Math.Floor(v.fx), (float)Math.Floor(v.fy));
+            imagePositions[DisplayBank, DisplayIndex] = new SizeF((float)Math.Floor(v.fx), (float)Math.Floor(v.fy));
         }
 
         // readouts at image point p: pixel or (md 2) mesh coords, difference from click c, nearest grid point (column, row), hue

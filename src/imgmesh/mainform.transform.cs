@@ -42,7 +42,7 @@ namespace imgmesh
 
         private void trnsfdsp(int b)
         {
-            VectorClick = b;
+            EditedBox = b;
             transfmsh();
             dspsel.selaveragebox(DisplayMesh);
             mshbufcul(1);
@@ -74,7 +74,7 @@ namespace imgmesh
             for (int b = 0; b < 6; b++)
             {
                 // Copy from 2nd and Reflection read the typed box only (its fit, its rate)
-                if (vr >= 13 ? b == VectorClick : lb[b].Text != "") ok &= boxnum(tb[b], out v[b]);
+                if (vr >= 13 ? b == EditedBox : lb[b].Text != "") ok &= boxnum(tb[b], out v[b]);
             }
             if (!ok) return;
             sl.selaveragebox(oldmsh);
@@ -217,10 +217,10 @@ namespace imgmesh
                                 posflt q = m2.Positions[i2 * (m2.Width + 1) + j2];
                                 float fx = b2t.fx > b2s.fx ? bw / (b2t.fx - b2s.fx) : 1, fy = b2t.fy > b2s.fy ? bh / (b2t.fy - b2s.fy) : 1;
                                 float dx = q.fx - (b2s.fx + b2t.fx) / 2, dy = q.fy - (b2s.fy + b2t.fy) / 2;
-                                if (VectorClick == 1) { q.fx = ox + dx * fx; q.fy = oy + dy * fy; }          // fit to Rectangle
-                                else if (VectorClick == 2) { q.fx = ox + dx * fx; q.fy = oy + dy * fx; }     // fit to X-axis
-                                else if (VectorClick == 3) { q.fx = ox + dx * fy; q.fy = oy + dy * fy; }     // fit to Y-axis
-                                else if (VectorClick == 4)                                                  // fit Parallelogram
+                                if (EditedBox == 1) { q.fx = ox + dx * fx; q.fy = oy + dy * fy; }          // fit to Rectangle
+                                else if (EditedBox == 2) { q.fx = ox + dx * fx; q.fy = oy + dy * fx; }     // fit to X-axis
+                                else if (EditedBox == 3) { q.fx = ox + dx * fy; q.fy = oy + dy * fy; }     // fit to Y-axis
+                                else if (EditedBox == 4)                                                  // fit Parallelogram
                                 {
                                     float ex = a1.fx - a0.fx, ey = a1.fy - a0.fy, gx = a2.fx - a0.fx, gy = a2.fy - a0.fy, det = ex * gy - ey * gx;
                                     if (det == 0) break;
@@ -232,14 +232,14 @@ namespace imgmesh
                             }
                             break;
                         case 14:    // Reflection about the centre of the selection
-                            if (VectorClick != 1) x2 = -x;
-                            if (VectorClick != 0) y2 = -y;
+                            if (EditedBox != 1) x2 = -x;
+                            if (EditedBox != 0) y2 = -y;
                             break;
                     }
                     if (vr >= 13)       // the typed box is the rate of the copy or reflection
                     {
-                        x2 = x + v[VectorClick] * (x2 - x);
-                        y2 = y + v[VectorClick] * (y2 - y);
+                        x2 = x + v[EditedBox] * (x2 - x);
+                        y2 = y + v[EditedBox] * (y2 - y);
                     }
                     float wt = pm[k] / 100f;
                     pn[k].fx = po[k].fx + wt * (ox + x2 * c - y2 * s - po[k].fx);
@@ -261,10 +261,10 @@ namespace imgmesh
             mosmd = 4;
             operationenable();
             dspwait();
-            DisplayMeshChange.culmtrx(DisplayMesh);
+            DisplayCells.culmtrx(DisplayMesh);
             DisplayMesh.average();
             DisplayMesh.averagebox();
-            if (DeltaQ == 0) ((maincontroll)parentForm).transfrmca(DisplayData);
+            if (DisplayBank == 0) ((maincontroll)parentForm).transfrmca(DisplayData);
             ((maincontroll)parentForm).transfrma();
             setbufpos(1);
             mshbufcul(1);

@@ -24,9 +24,9 @@ namespace imgmesh
             ClickPositions = (posint*)Module1.alloc((uint)(2 * sizeof(posint)));
             arrow = (posflt*)Module1.alloc((uint)(2 * sizeof(posflt)));
             boxps = (posint*)Module1.alloc((uint)(2 * sizeof(posint)));
-            GridSizes = (posint*)Module1.alloc((uint)(2 * sizeof(posint)));
+            PointSizes = (posint*)Module1.alloc((uint)(2 * sizeof(posint)));
             mshbufst = 4;   // a grid point: [0] buffer position, [1] masks of its cell, [2] spare, [3] selection level (mort)
-            GridSizeFactor = 5;
+            PointSizeFactor = 5;
             WheelStep = 1f;
             WheelMagnification = 0.041666668f;
             Threshold = 1.00003f;
@@ -48,7 +48,7 @@ namespace imgmesh
             if (ch != 0)
             {
                 SizeF dphf = Module1.sizediv(ref dporg, ref two);
-                DisplayPoint = imagePositions[DeltaQ, DeltaP] - Module1.sizefloor(ref dphf);
+                DisplayPoint = imagePositions[DisplayBank, DisplayIndex] - Module1.sizefloor(ref dphf);
             }
             if (dspimg.FloatWidth <= dporg.Width)
             {
@@ -91,11 +91,11 @@ namespace imgmesh
             if (ch != 2)
             {
                 SizeF dphf = Module1.sizediv(ref dporg, ref two);
-                imagePositions[DeltaQ, DeltaP] = DisplayPoint + Module1.sizefloor(ref dphf);
+                imagePositions[DisplayBank, DisplayIndex] = DisplayPoint + Module1.sizefloor(ref dphf);
             }
             WheelStep = dporg.Height / 120 / 10;
-            GridSize1 = GridSizeFactor;
-            GridSize2 = GridSizeFactor + 2;
+            PointSize = PointSizeFactor;
+            SelectedPointSize = PointSizeFactor + 2;
         }
 
         // buffer positions, cell masks and selection levels of the grid points (c = 2: the levels in mshbuf changed)
@@ -173,7 +173,7 @@ namespace imgmesh
                 for (int k = 0; k < (w + 1) * (h + 1); k++)
                 {
                     posint* p = mshbuf + k * st;
-                    int sz = p[3].mort > 0 ? GridSize2 : GridSize1;
+                    int sz = p[3].mort > 0 ? SelectedPointSize : PointSize;
                     g.FillRectangle(p[3].mort > 0 ? bs : bp, p->mort - sz / 2, p->nort - sz / 2, sz, sz);
                 }
             }

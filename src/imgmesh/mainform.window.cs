@@ -61,7 +61,7 @@ namespace imgmesh
             }
             dppta = Module1.sizediv(ref dporg, ref two);
             dppta = Module1.sizefloor(ref dppta);
-            imagePositions[DeltaQ, DeltaP] = DisplayPoint + dppta;
+            imagePositions[DisplayBank, DisplayIndex] = DisplayPoint + dppta;
         }
         public int setbufpos(int c1)	//c1=0 after move img1 or img2; =1 after change bufsz; =2 after change magnf; =3 after move img0 or wdv0; rtn=1 if bufpos moved
         {
@@ -113,7 +113,7 @@ namespace imgmesh
             }
             half = Module1.sizediv(ref dporg, ref two);
             half = Module1.sizefloor(ref half);
-            imagePositions[DeltaQ, DeltaP] = DisplayPoint + half;
+            imagePositions[DisplayBank, DisplayIndex] = DisplayPoint + half;
             SizeF dif = DisplayPoint - ControlPoint;
             BufferPoint = Size.Round(Module1.sizemul(ref dif, ref displayMagnification));
             BufferBounds = new Rectangle((Point)BufferPoint, WindowSpacing);
@@ -122,12 +122,12 @@ namespace imgmesh
         {
             if (c1 == 1) mkbuffer(c3);
             CreateGraphics().DrawImage(BufferBitmap, WindowRectangle, BufferBounds, GraphicsUnit.Pixel);
-            if (c4 > 0) ((maincontroll)parentForm).redrawothersm(frameNumber, DeltaQ, DeltaP, c4);
+            if (c4 > 0) ((maincontroll)parentForm).redrawothersm(frameNumber, DisplayBank, DisplayIndex, c4);
         }
         public void clrmaxcom(int ch)
         {
-            if (ch > 0) dspsel.selclrmax(DisplayMeshChange);
-            if ((ch == 2) && (DeltaQ == 0)) tiles[1, 0].Mesh.ActiveSelection.selclrmax(tiles[1, 0].Mesh.Analyzer);
+            if (ch > 0) dspsel.selclrmax(DisplayCells);
+            if ((ch == 2) && (DisplayBank == 0)) tiles[1, 0].Mesh.ActiveSelection.selclrmax(tiles[1, 0].Mesh.Analyzer);
             if ((DisplayData.type != 2) && (tileOrder[0, 0] != 3) && (dspsel.SquareSum != 0))
             {
                 unsafe
@@ -183,12 +183,12 @@ namespace imgmesh
         public void redraweach(int q, int p, int c)	//c=1 after move, =2 after change
         {
             int ch = 0, cl;
-            cl = DeltaQ;
-            if (cl == q && DeltaP == p) ch = 2;
-                else if (cl == 1) { if (q == 1) ch = 2; else { if (DeltaP == 0) ch = 1; } }
+            cl = DisplayBank;
+            if (cl == q && DisplayIndex == p) ch = 2;
+                else if (cl == 1) { if (q == 1) ch = 2; else { if (DisplayIndex == 0) ch = 1; } }
             if (c == 2 && ch == 2)
             {
-                DisplayData = tiles[cl, DeltaP]; if (tileOrder[0, 0] > 1) dspimg = DisplayData.img; else dspimg = DisplayData.Display; DisplayMesh = DisplayData.Mesh.MeshData; dspsel = DisplayData.Mesh.ActiveSelection; DisplayMeshChange = DisplayData.Mesh.Analyzer;
+                DisplayData = tiles[cl, DisplayIndex]; if (tileOrder[0, 0] > 1) dspimg = DisplayData.img; else dspimg = DisplayData.Display; DisplayMesh = DisplayData.Mesh.MeshData; dspsel = DisplayData.Mesh.ActiveSelection; DisplayCells = DisplayData.Mesh.Analyzer;
             }
             else if (ch <= 0) return;
             setimgsize(1);
@@ -207,10 +207,10 @@ namespace imgmesh
             float two = 2f;
             if (c == 1)
             {
-                cl = DeltaQ;
-                if (cl == q && DeltaP == p) ch = 0;
+                cl = DisplayBank;
+                if (cl == q && DisplayIndex == p) ch = 0;
                 else if (q == 1 && cl == 1) ch = 0;
-                else { if ((cl == 1) && (DeltaP == 0)) ch = 0; }
+                else { if ((cl == 1) && (DisplayIndex == 0)) ch = 0; }
             }
             else if (c == 2)
             {
@@ -258,14 +258,14 @@ namespace imgmesh
                 if ((ch == 0) || (ds == 0))
                 {
                     ch = 0;
-                    DeltaQ = tileOrder[0, 0] % 2;
-                    DeltaP = tileOrder[1, 0];
+                    DisplayBank = tileOrder[0, 0] % 2;
+                    DisplayIndex = tileOrder[1, 0];
                     headppt = (SizeF)WindowSpacing;
                     headppt = Module1.sizediv(ref headppt, ref displayMagnification);
                     headppt = Module1.sizediv(ref headppt, ref two);
                     headppt = Module1.sizefloor(ref headppt);
-                    DisplayPoint = imagePositions[DeltaQ, DeltaP] - headppt;
-                    CommonMagnification = imageMagnifications[DeltaQ, DeltaP]; displayMagnification = (float)CommonMagnification;
+                    DisplayPoint = imagePositions[DisplayBank, DisplayIndex] - headppt;
+                    CommonMagnification = imageMagnifications[DisplayBank, DisplayIndex]; displayMagnification = (float)CommonMagnification;
                     numericUpDownMgnf.Value = CommonMagnification;
                     if (displayMagnification < 0.5f) numericUpDownMgnf.Increment = increment02;
                     else if (displayMagnification < 1.0) numericUpDownMgnf.Increment = increment05;
@@ -276,9 +276,9 @@ namespace imgmesh
             }
             if (ch <= 0)
             {
-                DisplayData = tiles[DeltaQ, DeltaP];
+                DisplayData = tiles[DisplayBank, DisplayIndex];
                 if (tileOrder[0, 0] > 1) dspimg = DisplayData.img; else dspimg = DisplayData.Display;
-                DisplayMesh = DisplayData.Mesh.MeshData; dspsel = DisplayData.Mesh.ActiveSelection; DisplayMeshChange = DisplayData.Mesh.Analyzer;
+                DisplayMesh = DisplayData.Mesh.MeshData; dspsel = DisplayData.Mesh.ActiveSelection; DisplayCells = DisplayData.Mesh.Analyzer;
             }
             writecombo();
 
@@ -298,8 +298,8 @@ namespace imgmesh
             unsafe
             {
                 int p, s, u; MeshDisplay dtt; decimal mgs;
-                DeltaQ = 1;
-                DeltaP = 0;
+                DisplayBank = 1;
+                DisplayIndex = 0;
                 Text = string.Format("imgmesh / No.{0,1} with Mesh", frameNumber + 1);
                 WindowPoint.Width = vScrollBar1.Right;
                 WindowPoint.Height = hScrollBar1.Bottom;
@@ -319,7 +319,7 @@ namespace imgmesh
                 }
                 mgs = (decimal)numericUpDownMgnf.Value;
                 CommonMagnification = mgs; displayMagnification = (float)CommonMagnification;
-                imageMagnifications[DeltaQ, DeltaP] = CommonMagnification;
+                imageMagnifications[DisplayBank, DisplayIndex] = CommonMagnification;
                 //==================================================================================================
                 tileOrder[0, 0] = 1;
                 tileOrder[1, 0] = 0;
@@ -331,8 +331,8 @@ namespace imgmesh
                 p++;
                 for (u = 0; u < Module1.imgmax; u++) { if (tiles[0, u] != null) { tileOrder[0, p] = 2; tileOrder[1, p] = u; p++; } }
 
-                dtt = tiles[DeltaQ, DeltaP];
-                DisplayData = dtt; dspimg = dtt.Display; DisplayMesh = dtt.Mesh.MeshData; dspsel = dtt.Mesh.ActiveSelection; DisplayMeshChange = dtt.Mesh.Analyzer;
+                dtt = tiles[DisplayBank, DisplayIndex];
+                DisplayData = dtt; dspimg = dtt.Display; DisplayMesh = dtt.Mesh.MeshData; dspsel = dtt.Mesh.ActiveSelection; DisplayCells = dtt.Mesh.Analyzer;
                 meshBufferWidth = dtt.Mesh.MeshData.Width; meshBufferHeight = dtt.Mesh.MeshData.Height;
                 mshbuf = (posint*)Module1.alloc((uint)((meshBufferWidth + 1) * mshbufst * (meshBufferHeight + 1) * sizeof(posint)));
                 oldmsh = new MeshData(meshBufferWidth, meshBufferHeight, 0);
@@ -525,7 +525,7 @@ namespace imgmesh
             {
                 CommonMagnification = dtb;
                 displayMagnification = (float)dta;
-                imageMagnifications[DeltaQ, DeltaP] = CommonMagnification;
+                imageMagnifications[DisplayBank, DisplayIndex] = CommonMagnification;
                 if (displayMagnification < 0.5f) numericUpDownMgnf.Increment = increment02;
                 else if (displayMagnification < 1.0) numericUpDownMgnf.Increment = increment05;
                 else if (displayMagnification < 2.0) numericUpDownMgnf.Increment = increment10;
@@ -548,7 +548,7 @@ namespace imgmesh
                 SizeF half = dporg;
                 half = Module1.sizediv(ref half, ref two);
                 half = Module1.sizefloor(ref half);
-                imagePositions[DeltaQ, DeltaP] = DisplayPoint + half;
+                imagePositions[DisplayBank, DisplayIndex] = DisplayPoint + half;
                 ck = setbufpos(0);
                 mshbufcul(ck);
                 dspformimg(ck, 0, 0);
@@ -565,7 +565,7 @@ namespace imgmesh
                 SizeF half = dporg;
                 half = Module1.sizediv(ref half, ref two);
                 half = Module1.sizefloor(ref half);
-                imagePositions[DeltaQ, DeltaP] = DisplayPoint + half;
+                imagePositions[DisplayBank, DisplayIndex] = DisplayPoint + half;
                 ck = setbufpos(0);
                 mshbufcul(ck);
                 dspformimg(ck, 0, 0);

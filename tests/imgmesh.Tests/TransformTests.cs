@@ -48,7 +48,7 @@ namespace imgmesh.Tests
             Call(mf, "trnsfend");
             Assert.Equal(4, Get<byte>(mf, "mosmd"));
             Assert.True(Get<ComboBox>(mf, "comboBoxTransType").Enabled);
-            Assert.Equal(130f, Get<MeshCells>(mf, "DisplayMeshChange").mshset[17].maxx, 3);
+            Assert.Equal(130f, Get<MeshCells>(mf, "DisplayCells").mshset[17].maxx, 3);
             mf.Dispose(); mc.Dispose();
         }
 

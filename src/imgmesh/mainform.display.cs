@@ -265,8 +265,6 @@ namespace imgmesh
         //バック選択メニューの反映
         private void backgroundmenusetting(int ch)
         {
-            byte Chku, Chkc, Chkm, Chky;
-
             if (ch == 1)  //  該当値無しの有効無効処理
             {
                 if (tiles[1, 1] == null)
@@ -294,42 +292,10 @@ namespace imgmesh
                     ref3ToolStripMenuItem.Enabled = true;
                 }
             }
-            if (Module1.dstimgnm == 0)
-            {
-                Chkm = 1;
-            }
-            else
-            {
-                Chkm = 0;
-            }
-            backToolStripMenuItem.Checked = (Chkm == 1);
-            if (Module1.dstimgnm == 1)
-            {
-                Chky = 1;
-            }
-            else
-            {
-                Chky = 0;
-            }
-            ref1ToolStripMenuItem.Checked = (Chky == 1);
-            if (Module1.dstimgnm == 2)
-            {
-                Chkc = 1;
-            }
-            else
-            {
-                Chkc = 0;
-            }
-            ref2ToolStripMenuItem.Checked = (Chkc == 1);
-            if (Module1.dstimgnm == 3)
-            {
-                Chku = 1;
-            }
-            else
-            {
-                Chku = 0;
-            }
-            ref3ToolStripMenuItem.Checked = (Chku == 1);
+            backToolStripMenuItem.Checked = (Module1.dstimgnm == 0);
+            ref1ToolStripMenuItem.Checked = (Module1.dstimgnm == 1);
+            ref2ToolStripMenuItem.Checked = (Module1.dstimgnm == 2);
+            ref3ToolStripMenuItem.Checked = (Module1.dstimgnm == 3);
         }
         //メッシュ種別の選択
         private void meshOnToolStripMenuItem_Click(object sender, EventArgs e)
@@ -401,53 +367,11 @@ namespace imgmesh
 
         private void meshoncheck(byte c)
         {
-            byte Chkf, Chki, Chkh, Chkj;
-
-            if (c == 10)
-            {
-                Chkf = 1;
-            }
-            else
-            {
-                Chkf = 0;
-            }
-            meshOnToolStripMenuItem.Checked = (Chkf == 1);
-            if (c == 4)
-            {
-                Chkj = 1;
-            }
-            else
-            {
-                Chkj = 0;
-            }
-            meshon4ToolStripMenuItem.Checked = (Chkj == 1);
-            if (c == 3)
-            {
-                Chkh = 1;
-            }
-            else
-            {
-                Chkh = 0;
-            }
-            meshon3ToolStripMenuItem.Checked = (Chkh == 1);
-            if (c == 2)
-            {
-                Chki = 1;
-            }
-            else
-            {
-                Chki = 0;
-            }
-            meshon2ToolStripMenuItem.Checked = (Chki == 1);
-            if (c == 1)
-            {
-                Chki = 1;
-            }
-            else
-            {
-                Chki = 0;
-            }
-            meshon1ToolStripMenuItem.Checked = (Chki == 1);
+            meshOnToolStripMenuItem.Checked = (c == 10);
+            meshon4ToolStripMenuItem.Checked = (c == 4);
+            meshon3ToolStripMenuItem.Checked = (c == 3);
+            meshon2ToolStripMenuItem.Checked = (c == 2);
+            meshon1ToolStripMenuItem.Checked = (c == 1);
         }
 
         /// <summary>
@@ -494,7 +418,6 @@ namespace imgmesh
         /// </summary>
         public void antialset(int c, int ch) //アンチエイリアス建ての状態
         {
-            byte Chkc;
             if (ch == 2)
             {
                 antialiasch = ((maincontroll)parentForm).antialch();
@@ -509,15 +432,7 @@ namespace imgmesh
                 antialiasch = (byte)(1 - antialiasch);
             }
 
-            if (antialiasch == 1)
-            {
-                Chkc = 1;
-            }
-            else
-            {
-                Chkc = 0;
-            }
-            antialiasToolStripMenuItem.Checked = (Chkc == 1);
+            antialiasToolStripMenuItem.Checked = (antialiasch == 1);
 
             if (ch == 1)
             {
@@ -540,7 +455,6 @@ namespace imgmesh
         /// </summary>
         public void thindifset(int c, int ch)//細線拡散などの状態
         {
-            byte Chkg;
             if (ch == 2)
             {
                 thindiffusionch = ((maincontroll)parentForm).thindifch();
@@ -555,15 +469,7 @@ namespace imgmesh
                 thindiffusionch = (byte)(1 - thindiffusionch);
             }
 
-            if (thindiffusionch == 1)
-            {
-                Chkg = 1;
-            }
-            else
-            {
-                Chkg = 0;
-            }
-            thinDifToolStripMenuItem.Checked = (Chkg == 1);
+            thinDifToolStripMenuItem.Checked = (thindiffusionch == 1);
             if (ch == 1)
             {
                 dspwait();
@@ -586,61 +492,16 @@ namespace imgmesh
         /// </summary>
         public void SetMaskWidth(int c, int ch) //膨張収縮挿入
         {
-            byte Chkh;
-            byte Chkf;
-            byte Chkx;
-            byte Chky;
-            byte Chkz;
             if (ch == 2)
             {
                 c = ((maincontroll)parentForm).GetMaskWidthValue();
             }
 
-            if (c == 0)
-            {
-                Chkx = 1;
-            }
-            else
-            {
-                Chkx = 0;
-            }
-            edge0ToolStripMenuItem.Checked = (Chkx == 1);
-            if (c == 1)
-            {
-                Chky = 1;
-            }
-            else
-            {
-                Chky = 0;
-            }
-            edge1ToolStripMenuItem.Checked = (Chky == 1);
-            if (c == 2)
-            {
-                Chkz = 1;
-            }
-            else
-            {
-                Chkz = 0;
-            }
-            edge2ToolStripMenuItem.Checked = (Chkz == 1);
-            if (c == 4)
-            {
-                Chkf = 1;
-            }
-            else
-            {
-                Chkf = 0;
-            }
-            edge4ToolStripMenuItem.Checked = (Chkf == 1);
-            if (c == 6)
-            {
-                Chkh = 1;
-            }
-            else
-            {
-                Chkh = 0;
-            }
-            edge6ToolStripMenuItem.Checked = (Chkh == 1);
+            edge0ToolStripMenuItem.Checked = (c == 0);
+            edge1ToolStripMenuItem.Checked = (c == 1);
+            edge2ToolStripMenuItem.Checked = (c == 2);
+            edge4ToolStripMenuItem.Checked = (c == 4);
+            edge6ToolStripMenuItem.Checked = (c == 6);
 
             if (ch == 1)
             {
@@ -729,11 +590,7 @@ namespace imgmesh
         {
             int n;
             float b;
-            MeshDisplay d;
-            int k, p;
-            MeshDisplay d0;
-            MeshDisplay d1;
-            int m;
+            int p;
             SizeF xc1, xc1_0, xc2, wd2, ydf, wd1, pts;
             float gg1 = 2;
             wd1 = Module1.sizediv(ref dporg, ref gg1);
@@ -752,25 +609,20 @@ namespace imgmesh
             tileOrder[1, 0] = DisplayIndex;
 
             //今回ペア切替
-            k = DisplayBank;
-            if (k > 1)
+            if (DisplayBank > 1)
             {
-                m = k % 2;
-                DisplayBank = m;
-                d1 = tiles[m, DisplayIndex];
-                DisplayData = d1;
-                dspimg = d1.img;
+                DisplayBank = DisplayBank % 2;
+                DisplayData = tiles[DisplayBank, DisplayIndex];
+                dspimg = DisplayData.img;
             }
             else
             {
-                d0 = tiles[k, DisplayIndex];
-                DisplayData = d0;
-                dspimg = d0.Display;
+                DisplayData = tiles[DisplayBank, DisplayIndex];
+                dspimg = DisplayData.Display;
             }
-            d = DisplayData;
-            DisplayMesh = d.Mesh.MeshData;
-            dspsel = d.Mesh.ActiveSelection;
-            DisplayCells = d.Mesh.Analyzer;
+            DisplayMesh = DisplayData.Mesh.MeshData;
+            dspsel = DisplayData.Mesh.ActiveSelection;
+            DisplayCells = DisplayData.Mesh.Analyzer;
 
             writecombo();
             switchcoordinate();

@@ -45,14 +45,14 @@ namespace imgmesh
             float max;
             SizeF dppta;
             float two = 2f;
-            max = (float)Math.Floor((float)(dspimg.FloatWidth - dporg.Width));
+            max = (float)Math.Floor(dspimg.FloatWidth - dporg.Width);
             if (dspimg.FloatWidth <= dporg.Width) DisplayPoint.Width = 0;
             else
             {
                 if (DisplayPoint.Width > max) DisplayPoint.Width = max; else if (DisplayPoint.Width < 0) DisplayPoint.Width = 0;
                 hScrollBar1.Value = (int)(DisplayPoint.Width);
             }
-            max = (float)Math.Floor((float)(dspimg.FloatHeight - dporg.Height));
+            max = (float)Math.Floor(dspimg.FloatHeight - dporg.Height);
             if (dspimg.FloatHeight <= dporg.Height) DisplayPoint.Height = 0;
             else
             {
@@ -134,19 +134,15 @@ namespace imgmesh
                 {
                     if (tileOrder[0, 0] == 2)
                     {
-                        HsvColor* clr;
-                        clr = dspsel.sclravg;
+                        HsvColor* clr = dspsel.sclravg;
                         labelVCOM0.Text = string.Format("B:{0:+###0;-###0},sd:{1:###0}", Module1.roundf(clr->V), (float)Math.Sqrt(clr->sVV));
-                        clr = dspsel.sclravg;
                         labelVCOM1.Text = string.Format("C:{0:F2},sd:{1:F2}", (float)Math.Sqrt((clr->u * clr->u) + (clr->v * clr->v)), (float)Math.Sqrt(clr->suu + clr->svv));
                         labelVCOM2.Text = Module1.huetext(dspsel.sclravg);
                     }
                     else
                     {
-                        HsvColor* clr;
-                        clr = (HsvColor*)((byte*)dspsel.sclravg + 32);
+                        HsvColor* clr = dspsel.sclravg + 1;
                         labelVCOM0.Text = string.Format("B:{0:+###0;-###0},sd:{1:###0}", (int)Module1.roundf(clr->V), (float)Math.Sqrt(clr->sVV));
-                        clr = (HsvColor*)((byte*)dspsel.sclravg + 32);
                         labelVCOM1.Text = string.Format("C:{0:F2},sd:{1:F2}", (float)Math.Sqrt((clr->u * clr->u) + (clr->v * clr->v)), (float)Math.Sqrt(clr->suu + clr->svv));
                         labelVCOM2.Text = Module1.huetext(clr);
                     }
@@ -182,13 +178,12 @@ namespace imgmesh
         //=========================================================================================
         public void redraweach(int q, int p, int c)	//c=1 after move, =2 after change
         {
-            int ch = 0, cl;
-            cl = DisplayBank;
-            if (cl == q && DisplayIndex == p) ch = 2;
-                else if (cl == 1) { if (q == 1) ch = 2; else { if (DisplayIndex == 0) ch = 1; } }
+            int ch = 0;
+            if (DisplayBank == q && DisplayIndex == p) ch = 2;
+                else if (DisplayBank == 1) { if (q == 1) ch = 2; else { if (DisplayIndex == 0) ch = 1; } }
             if (c == 2 && ch == 2)
             {
-                DisplayData = tiles[cl, DisplayIndex]; if (tileOrder[0, 0] > 1) dspimg = DisplayData.img; else dspimg = DisplayData.Display; DisplayMesh = DisplayData.Mesh.MeshData; dspsel = DisplayData.Mesh.ActiveSelection; DisplayCells = DisplayData.Mesh.Analyzer;
+                DisplayData = tiles[DisplayBank, DisplayIndex]; if (tileOrder[0, 0] > 1) dspimg = DisplayData.img; else dspimg = DisplayData.Display; DisplayMesh = DisplayData.Mesh.MeshData; dspsel = DisplayData.Mesh.ActiveSelection; DisplayCells = DisplayData.Mesh.Analyzer;
             }
             else if (ch <= 0) return;
             setimgsize(1);
@@ -297,7 +292,7 @@ namespace imgmesh
         {
             unsafe
             {
-                int p, s, u; MeshDisplay dtt; decimal mgs;
+                int p, s, u;
                 DisplayBank = 1;
                 DisplayIndex = 0;
                 Text = string.Format("imgmesh / No.{0,1} with Mesh", frameNumber + 1);
@@ -317,8 +312,7 @@ namespace imgmesh
                         }
                     }
                 }
-                mgs = (decimal)numericUpDownMgnf.Value;
-                CommonMagnification = mgs; displayMagnification = (float)CommonMagnification;
+                CommonMagnification = numericUpDownMgnf.Value; displayMagnification = (float)CommonMagnification;
                 imageMagnifications[DisplayBank, DisplayIndex] = CommonMagnification;
                 //==================================================================================================
                 tileOrder[0, 0] = 1;
@@ -331,9 +325,9 @@ namespace imgmesh
                 p++;
                 for (u = 0; u < Module1.imgmax; u++) { if (tiles[0, u] != null) { tileOrder[0, p] = 2; tileOrder[1, p] = u; p++; } }
 
-                dtt = tiles[DisplayBank, DisplayIndex];
-                DisplayData = dtt; dspimg = dtt.Display; DisplayMesh = dtt.Mesh.MeshData; dspsel = dtt.Mesh.ActiveSelection; DisplayCells = dtt.Mesh.Analyzer;
-                meshBufferWidth = dtt.Mesh.MeshData.Width; meshBufferHeight = dtt.Mesh.MeshData.Height;
+                DisplayData = tiles[DisplayBank, DisplayIndex];
+                dspimg = DisplayData.Display; DisplayMesh = DisplayData.Mesh.MeshData; dspsel = DisplayData.Mesh.ActiveSelection; DisplayCells = DisplayData.Mesh.Analyzer;
+                meshBufferWidth = DisplayMesh.Width; meshBufferHeight = DisplayMesh.Height;
                 mshbuf = (posint*)Module1.alloc((uint)((meshBufferWidth + 1) * mshbufst * (meshBufferHeight + 1) * sizeof(posint)));
                 oldmsh = new MeshData(meshBufferWidth, meshBufferHeight, 0);
                 *(ClickColor + 0) = 0.0f;
@@ -430,7 +424,7 @@ namespace imgmesh
         private void mainform_FormClosed(object sender, FormClosedEventArgs e)
         {
             unsafe
-            { Module1.free((void*)PreviousMagnification); }
+            { Module1.free(PreviousMagnification); }
             tileOrder = null;
             if (BufferBitmap != null) BufferBitmap.Dispose();
             ((maincontroll)parentForm).deletemain(frameNumber);
@@ -451,7 +445,6 @@ namespace imgmesh
         //=========================================================================================
         private void mainform_ResizeEnd(object sender, EventArgs e)
         {
-            Size sza = ClientSize;
             if (WindowSizeChanged == 5)
             {
                 checkwinsize(1);
@@ -467,10 +460,8 @@ namespace imgmesh
         {
             if (dspimg == null) return;     // the layout's own resize, before Load
             int ch = 0, cl;
-            Size sz1 = ClientSize;
-
-            Size sz2 = sz1;
-            if (WindowSize != sz1)
+            Size sz2 = ClientSize;
+            if (WindowSize != sz2)
             {
                 if (WindowSizeChanged > 3)
                 {
@@ -520,10 +511,10 @@ namespace imgmesh
         //=========================================================================================
         private void numericUpDownMgnf_ValueChanged(object sender, EventArgs e)
         {
-            decimal dta = (decimal)numericUpDownMgnf.Value, dtb = dta;
+            decimal dta = numericUpDownMgnf.Value;
             if (dta != CommonMagnification)
             {
-                CommonMagnification = dtb;
+                CommonMagnification = dta;
                 displayMagnification = (float)dta;
                 imageMagnifications[DisplayBank, DisplayIndex] = CommonMagnification;
                 if (displayMagnification < 0.5f) numericUpDownMgnf.Increment = increment02;

@@ -619,21 +619,15 @@ namespace imgmesh
 
         private unsafe void reftext()
         {
-            float value = *((float*) this.DisplayData.Bounds);
-            this.textBoxV1.Text = value.ToString("F0");
-            value = *((float*) (((byte*) this.DisplayData.Bounds) + 4));
-            this.textBoxV2.Text = value.ToString("F0");
-            value = *((float*) (((byte*) this.DisplayData.Bounds) + 8));
-            this.textBoxV3.Text = value.ToString("F0");
-            value = *((float*) (((byte*) this.DisplayData.Bounds) + 12));
-            this.textBoxV4.Text = value.ToString("F0");
-            MeshDisplay displayData = this.DisplayData;
-            byte* bounds = (byte*) displayData.Bounds;
-            float width = *((float*) (bounds + 8));
-            if (width != 0f)
+            magnfd* bounds = this.DisplayData.Bounds;
+            this.textBoxV1.Text = bounds->x.ToString("F0");
+            this.textBoxV2.Text = bounds->y.ToString("F0");
+            this.textBoxV3.Text = bounds->w.ToString("F0");
+            this.textBoxV4.Text = bounds->h.ToString("F0");
+            if (bounds->w != 0f)
             {
-                ImageBuffer img = displayData.img;
-                float ratio = (float) ((((float) img.Width) * (((double) *((float*) (bounds + 12))) / width)) / ((float) img.Height));
+                ImageBuffer img = this.DisplayData.img;
+                float ratio = (float) (img.Width * ((double) bounds->h / bounds->w) / img.Height);
                 this.textBoxV5.Text = ratio.ToString("F3");
             }
             else
@@ -651,8 +645,7 @@ namespace imgmesh
             {
                 fileEnabled = false;
             }
-            byte mosmd = this.mosmd;
-            if ((mosmd == 2) || (mosmd == 0x13))
+            if ((this.mosmd == 2) || (this.mosmd == 0x13))
             {
                 selectorEnabled = false;
             }

@@ -58,8 +58,8 @@ namespace imgmesh {
   SizeF ControlPoint;
   Size BufferPoint;  // start point of bitmap
   Rectangle BufferBounds;
-  Decimal CommonMagnification;
-  Decimal increment02,increment05,increment10,increment20,increment40; // magni 0.2,0.5,1,2,4
+  decimal CommonMagnification;
+  decimal increment02,increment05,increment10,increment20,increment40; // magni 0.2,0.5,1,2,4
   unsafe float* ClickColor;      // color of clicked area
   unsafe float* NumberColor;      // color of num.
   unsafe float* ColorValues;
@@ -71,7 +71,7 @@ namespace imgmesh {
   unsafe posint* boxps;
   unsafe posint* PointSizes;
   SizeF[,] imagePositions;
-  Decimal[,] imageMagnifications;
+  decimal[,] imageMagnifications;
   HScrollBar hScrollBar1;
   VScrollBar vScrollBar1;
   Button buttonMCL;

@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
 using System.Windows.Forms;
 
@@ -14,11 +13,11 @@ namespace imgmesh {
     private ImageBuffer dspimg;
     private Color lnclr = Color.Blue;
     private byte mosmd = 4, lnclrnm = 1;
-    private Int32 frmnm;
-    private Int32 dq, dp;
+    private int frmnm;
+    private int dq, dp;
     private float whlstp = 1;
     private float whlmgnf = 0.041666668F;
-    private Int32 wdszch = 0;
+    private int wdszch = 0;
     private Size wdsz, wdch, twdsz;
     private Size wdpt, wdsp;
     private Size bfsz;
@@ -30,14 +29,14 @@ namespace imgmesh {
     private Size bfpt;
     private Rectangle bfrc;
     private SizeF[,] imgps = new SizeF[2, Module1.imgmax];
-    private Decimal[,] imgmg = new Decimal[2, Module1.imgmax];
-    private Single dspmg;
-    private Decimal dcmmg;
-    private Decimal dc02 = 0.02M, dc05 = 0.05M, dc10 = 0.1M, dc20 = 0.2M, dc40 = 0.4M;
+    private decimal[,] imgmg = new decimal[2, Module1.imgmax];
+    private float dspmg;
+    private decimal dcmmg;
+    private decimal dc02 = 0.02M, dc05 = 0.05M, dc10 = 0.1M, dc20 = 0.2M, dc40 = 0.4M;
     private posint* clkps;
     private posflt* clkpsd;
 
-    public viewform(MeshDisplay[,] d, Int32 nm, Form cn) {
+    public viewform(MeshDisplay[,] d, int nm, Form cn) {
       bool r = false;
       try {
         InitializeComponent();
@@ -46,7 +45,7 @@ namespace imgmesh {
         pfrm = cn;
         clkpsd = (posflt*)Module1.alloc((uint)(2 * sizeof(posflt)));
         clkps = (posint*)Module1.alloc((uint)(2 * sizeof(posint)));
-        dtlst = new Int32[2, Module1.imgmax * 3 + 1];
+        dtlst = new int[2, Module1.imgmax * 3 + 1];
         StartPosition = FormStartPosition.CenterParent;
         r = true;
       }
@@ -79,7 +78,7 @@ namespace imgmesh {
       }
     }
 
-    public Int32 checkwinsize(Int32 c1) {
+    public int checkwinsize(int c1) {
       int c = 0;
       if ((WindowState != FormWindowState.Minimized)) {
         this.wdsz = base.ClientSize;
@@ -105,7 +104,7 @@ namespace imgmesh {
       return c;
     }
 
-    public void setimgsize(Int32 ch) {
+    public void setimgsize(int ch) {
       float two = 2.0F;
       SizeF bfsf = this.bfsz - new Size(4, 4);
       SizeF bfdv = Module1.sizediv(ref bfsf, ref dspmg);
@@ -127,7 +126,7 @@ namespace imgmesh {
       }
       else {
         hScrollBar1.Enabled = true;
-        Single ttl, rng, lgc, smc;
+        float ttl, rng, lgc, smc;
         ttl = (float)(Math.Floor(dspimg.FloatWidth - dporg.Width));
         rng = dporg.Width / 5.0F; lgc = (float)(Math.Floor(rng));
         if (ttl < lgc) smc = ttl; else smc = lgc;
@@ -147,7 +146,7 @@ namespace imgmesh {
       }
       else {
         vScrollBar1.Enabled = true;
-        Single ttl, rng, lgc, smc;
+        float ttl, rng, lgc, smc;
         ttl = (float)(Math.Floor(dspimg.FloatHeight - dporg.Height));
         rng = dporg.Height / 5.0F; lgc = (float)(Math.Floor(rng));
         if (ttl < lgc) smc = ttl; else smc = lgc;
@@ -165,16 +164,16 @@ namespace imgmesh {
         SizeF dphf = Module1.sizediv(ref dporg, ref two);
         imgps[dq, dp] = dppt + Module1.sizefloor(ref dphf);
       }
-      whlstp = (Single)(dporg.Height / 120 / 10);
+      whlstp = dporg.Height / 120 / 10;
     }
 
     public void setimgpos() {
-      Single ttl;
+      float ttl;
       if (dspimg.FloatWidth <= dporg.Width) {
         dppt.Width = 0;
       }
       else {
-        ttl = (Single)(Math.Floor(dspimg.FloatWidth - dporg.Width));
+        ttl = (float)(Math.Floor(dspimg.FloatWidth - dporg.Width));
         if (dppt.Width > ttl)
           dppt.Width = ttl;
         else if (dppt.Width < 0) dppt.Width = 0;
@@ -184,7 +183,7 @@ namespace imgmesh {
         dppt.Height = 0;
       }
       else {
-        ttl = (Single)(Math.Floor(dspimg.FloatHeight - dporg.Height));
+        ttl = (float)(Math.Floor(dspimg.FloatHeight - dporg.Height));
         if (dppt.Height > ttl) {
           dppt.Height = ttl;
         }
@@ -196,8 +195,8 @@ namespace imgmesh {
       imgps[dq, dp] = dppt + Module1.sizefloor(ref dphf);
     }
 
-    public Int32 setbufpos(Int32 c1) {
-      Int32 c = 0;
+    public int setbufpos(int c1) {
+      int c = 0;
       SizeF dfpt = dppt - cppt;
       SizeF dfrc = cppt + cporg - dppt - dporg;
       if (c1 == 1 || !(Module1.sizenonneg(ref dfpt) && Module1.sizenonneg(ref dfrc))) {
@@ -209,13 +208,13 @@ namespace imgmesh {
           cppt.Width = 0;
         }
         else if ((cppt.Width + cporg.Width) > dspimg.FloatWidth) {
-          cppt.Width = (Single)(dspimg.FloatWidth - cporg.Width);
+          cppt.Width = dspimg.FloatWidth - cporg.Width;
         }
         if (cppt.Height < 0) {
           cppt.Height = 0;
         }
         else if ((cppt.Height + cporg.Height) > dspimg.FloatHeight) {
-          cppt.Height = (Single)(dspimg.FloatHeight - cporg.Height);
+          cppt.Height = dspimg.FloatHeight - cporg.Height;
         }
         c = 1;
       }
@@ -225,18 +224,16 @@ namespace imgmesh {
       return c;
     }
 
-    public void dspformimg(Int32 c1, Int32 c2) {
+    public void dspformimg(int c1, int c2) {
       if (c1 == 1) {
         Graphics dg = Graphics.FromImage(bmpbf);
         if (c2 == 1) dg.Clear(Color.OldLace);
         dg.DrawImage(dspimg.img, bdrc, new RectangleF((PointF)(cppt), cporg), GraphicsUnit.Pixel);
         if (mosmd > 5) {
           Pen pen = new Pen(lnclr);
-          posflt* clkp;
-          clkp = clkpsd;
-          clkp += 1; SizeF fdhdf = new SizeF((*clkp).fx, (*clkp).fy); SizeF fdhdc = fdhdf - cppt; System.Drawing.PointF a1afs1 = (PointF)Module1.sizemul(ref fdhdc, ref dspmg);
-          clkp = clkpsd; fdhdf = new SizeF((*clkp).fx, (*clkp).fy); fdhdc = fdhdf - cppt; System.Drawing.PointF a2afs1 = (PointF)Module1.sizemul(ref fdhdc, ref dspmg);
-          dg.DrawLine(pen, a2afs1, a1afs1);
+          SizeF fdhdc = new SizeF(clkpsd[1].fx, clkpsd[1].fy) - cppt; PointF end = (PointF)Module1.sizemul(ref fdhdc, ref dspmg);
+          fdhdc = new SizeF(clkpsd[0].fx, clkpsd[0].fy) - cppt; PointF start = (PointF)Module1.sizemul(ref fdhdc, ref dspmg);
+          dg.DrawLine(pen, start, end);
           pen.Dispose();
         }
         dg.Dispose();
@@ -271,7 +268,7 @@ namespace imgmesh {
         else if (dq == 1 && (dp == 0 || q == 1)) j = 0;
       }
       else if (c == 2) {
-        j = (int)(Module1.imgprsnm * 2 + Module1.dstprsnm);
+        j = Module1.imgprsnm * 2 + Module1.dstprsnm;
         if (q != 1) {
           dtlst[0, j - 1] = q;
           dtlst[1, j - 1] = p;
@@ -349,7 +346,7 @@ namespace imgmesh {
     private void viewform_Load(object sender, EventArgs e) {
       dq = 1;
       dp = 0;
-      Text = string.Format("imgmesh / No.{0,1} Image Only", (int)(Module1.winmax + frmnm + 1));
+      Text = string.Format("imgmesh / No.{0,1} Image Only", Module1.winmax + frmnm + 1);
       wdpt.Width = vScrollBar1.Right;
       wdpt.Height = hScrollBar1.Bottom;
       checkwinsize(1);
@@ -483,7 +480,7 @@ namespace imgmesh {
     }
 
     private void numericUpDownMgnf_ValueChanged(object sender, EventArgs e) {
-      Decimal val = numericUpDownMgnf.Value;
+      decimal val = numericUpDownMgnf.Value;
       if (!(val == dcmmg)) {
         dcmmg = val;
         dspmg = (float)val;
@@ -509,9 +506,8 @@ namespace imgmesh {
     }
 
     private void hScrollBar1_Scroll(object sender, ScrollEventArgs e) {
-      Int32 ts = e.OldValue, tn = e.NewValue;
-      if (ts != tn) {
-        this.dppt.Width = tn;
+      if (e.OldValue != e.NewValue) {
+        this.dppt.Width = e.NewValue;
         float two = 2.0F;
         SizeF dphf = Module1.sizediv(ref dporg, ref two);
         this.imgps[dq, dp] = this.dppt + Module1.sizefloor(ref dphf);
@@ -520,9 +516,8 @@ namespace imgmesh {
     }
 
     private void vScrollBar1_Scroll(object sender, ScrollEventArgs e) {
-      Int32 ts = e.OldValue, tn = e.NewValue;
-      if (ts != tn) {
-        this.dppt.Height = tn;
+      if (e.OldValue != e.NewValue) {
+        this.dppt.Height = e.NewValue;
         float two = 2.0F;
         SizeF dphf = Module1.sizediv(ref dporg, ref two);
         this.imgps[dq, dp] = this.dppt + Module1.sizefloor(ref dphf);
@@ -568,7 +563,7 @@ namespace imgmesh {
       dp = dtlst[1, ch];
       j = ch;
       if (ch > 0) {
-        Int32 u;
+        int u;
         do {
           u = j - 1;
           dtlst[0, j] = dtlst[0, u];
@@ -579,9 +574,8 @@ namespace imgmesh {
         dtlst[1, 0] = dp;
       }
       if (dq > 1) {
-        int ut = dq % 2;
-        dq = ut;
-        dspdt = dt[ut, dp];
+        dq = dq % 2;
+        dspdt = dt[dq, dp];
         dspimg = dspdt.img;
       }
       else {
@@ -643,9 +637,8 @@ namespace imgmesh {
     }
 
     private void buttonMCL_Click(object sender, EventArgs e) {
-      byte d = (byte)(lnclrnm + 1);
-      lnclrnm = d;
-      if (d > 8) {
+      lnclrnm++;
+      if (lnclrnm > 8) {
         lnclrnm = 0;
       }
       switch (lnclrnm) {

@@ -158,7 +158,7 @@ namespace imgmesh
                 if (tmsh == null) return;
                 int n = (dmsh.Width + 1) * (dmsh.Height + 1);
                 Buffer.MemoryCopy(tmsh.Positions, dmsh.Positions, n * sizeof(posflt), n * sizeof(posflt));
-                if (dmsh.Mask != null) Buffer.MemoryCopy(tmsh.Mask, dmsh.Mask, n * 2, n * 2);
+                if (dmsh.Mask != null) Buffer.MemoryCopy(tmsh.Mask, dmsh.Mask, n * sizeof(posbyt), n * sizeof(posbyt));
                 dmsh.name = nm; dmsh.comm = textBoxCom1.Text;
                 dmsh.average(); dmsh.averagebox();
                 dm.Mesh.Analyzer.culmtrx(dmsh);

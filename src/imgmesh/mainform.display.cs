@@ -733,12 +733,12 @@ namespace imgmesh
             {
                 bg = trnsftype;
                 cm = n;
-                ca = (float)Math.Floor((double)((bg - 0.5F) / 2.5F));
-                cn = (float)Math.Floor((double)((cm - 0.5F) / 2.5F));
+                ca = (float)Math.Floor((bg - 0.5F) / 2.5F);
+                cn = (float)Math.Floor((cm - 0.5F) / 2.5F);
                 Chkx = (int)ca == (int)cn;
 
-                ca = (float)Math.Floor((double)((10 - bg) * 3 / 8F));
-                cn = (float)Math.Floor((double)((10 - cm) * 3 / 8F));
+                ca = (float)Math.Floor((10 - bg) * 3 / 8F);
+                cn = (float)Math.Floor((10 - cm) * 3 / 8F);
                 Chkt = (int)ca == (int)cn;
 
                 trnsftype = n;

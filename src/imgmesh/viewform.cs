@@ -416,7 +416,7 @@ namespace imgmesh {
       Module1.free(clkpsd);
       dtlst = null;
       if (this.bmpbf != null) this.bmpbf.Dispose();
-      ((maincontroll)(pfrm)).deleteview(frmnm);
+      ((maincontroll)pfrm).deleteview(frmnm);
     }
 
     private void viewform_Paint(object sender, PaintEventArgs e) {

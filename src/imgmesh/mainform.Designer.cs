@@ -74,7 +74,7 @@ namespace imgmesh
             this.right02toolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.right01ToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.rightm1ToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.shiftR1ToolStripMenuItem1 = new System.Windows.Forms.ToolStripMenuItem();
+            this.shiftR1ToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.upsideToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.upsideallToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.upside20ToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
@@ -82,7 +82,7 @@ namespace imgmesh
             this.upside02toolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.upside01ToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.upsidem1ToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.shiftR1ToolStripMenuItem2 = new System.Windows.Forms.ToolStripMenuItem();
+            this.shiftU1ToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.downsideToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.downsideallToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.downside20ToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
@@ -90,7 +90,7 @@ namespace imgmesh
             this.downside02toolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.downside01ToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.downsidem1ToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.shiftD1ToolStripMenuItem3 = new System.Windows.Forms.ToolStripMenuItem();
+            this.shiftD1ToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.unmaskedToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.copy2ndTo1stToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.displayToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
@@ -560,7 +560,7 @@ namespace imgmesh
                         this.right02toolStripMenuItem,
                         this.right01ToolStripMenuItem,
                         this.rightm1ToolStripMenuItem,
-                        this.shiftR1ToolStripMenuItem1});
+                        this.shiftR1ToolStripMenuItem});
             this.rightToolStripMenuItem.Name = "rightToolStripMenuItem";
             this.rightToolStripMenuItem.Size = new System.Drawing.Size(169, 22);
             this.rightToolStripMenuItem.Text = "Right";
@@ -588,10 +588,10 @@ namespace imgmesh
             this.rightm1ToolStripMenuItem.Size = new System.Drawing.Size(112, 22);
             this.rightm1ToolStripMenuItem.Text = "-1";
             this.rightm1ToolStripMenuItem.Click += new System.EventHandler(this.rightm1ToolStripMenuItem_Click);
-            this.shiftR1ToolStripMenuItem1.Name = "shiftR1ToolStripMenuItem1";
-            this.shiftR1ToolStripMenuItem1.Size = new System.Drawing.Size(112, 22);
-            this.shiftR1ToolStripMenuItem1.Text = "Shift 1";
-            this.shiftR1ToolStripMenuItem1.Click += new System.EventHandler(this.shiftR1ToolStripMenuItem1_Click);
+            this.shiftR1ToolStripMenuItem.Name = "shiftR1ToolStripMenuItem";
+            this.shiftR1ToolStripMenuItem.Size = new System.Drawing.Size(112, 22);
+            this.shiftR1ToolStripMenuItem.Text = "Shift 1";
+            this.shiftR1ToolStripMenuItem.Click += new System.EventHandler(this.shiftR1ToolStripMenuItem_Click);
             this.upsideToolStripMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
                         this.upsideallToolStripMenuItem,
                         this.upside20ToolStripMenuItem,
@@ -599,7 +599,7 @@ namespace imgmesh
                         this.upside02toolStripMenuItem,
                         this.upside01ToolStripMenuItem,
                         this.upsidem1ToolStripMenuItem,
-                        this.shiftR1ToolStripMenuItem2});
+                        this.shiftU1ToolStripMenuItem});
             this.upsideToolStripMenuItem.Name = "upsideToolStripMenuItem";
             this.upsideToolStripMenuItem.Size = new System.Drawing.Size(169, 22);
             this.upsideToolStripMenuItem.Text = "Upperside";
@@ -627,10 +627,10 @@ namespace imgmesh
             this.upsidem1ToolStripMenuItem.Size = new System.Drawing.Size(112, 22);
             this.upsidem1ToolStripMenuItem.Text = "-1";
             this.upsidem1ToolStripMenuItem.Click += new System.EventHandler(this.upsidem1ToolStripMenuItem_Click);
-            this.shiftR1ToolStripMenuItem2.Name = "shiftR1ToolStripMenuItem2";
-            this.shiftR1ToolStripMenuItem2.Size = new System.Drawing.Size(112, 22);
-            this.shiftR1ToolStripMenuItem2.Text = "Shift 1";
-            this.shiftR1ToolStripMenuItem2.Click += new System.EventHandler(this.shiftR1ToolStripMenuItem2_Click);
+            this.shiftU1ToolStripMenuItem.Name = "shiftU1ToolStripMenuItem";
+            this.shiftU1ToolStripMenuItem.Size = new System.Drawing.Size(112, 22);
+            this.shiftU1ToolStripMenuItem.Text = "Shift 1";
+            this.shiftU1ToolStripMenuItem.Click += new System.EventHandler(this.shiftU1ToolStripMenuItem_Click);
             this.downsideToolStripMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
                         this.downsideallToolStripMenuItem,
                         this.downside20ToolStripMenuItem,
@@ -638,7 +638,7 @@ namespace imgmesh
                         this.downside02toolStripMenuItem,
                         this.downside01ToolStripMenuItem,
                         this.downsidem1ToolStripMenuItem,
-                        this.shiftD1ToolStripMenuItem3});
+                        this.shiftD1ToolStripMenuItem});
             this.downsideToolStripMenuItem.Name = "downsideToolStripMenuItem";
             this.downsideToolStripMenuItem.Size = new System.Drawing.Size(169, 22);
             this.downsideToolStripMenuItem.Text = "Downside";
@@ -666,10 +666,10 @@ namespace imgmesh
             this.downsidem1ToolStripMenuItem.Size = new System.Drawing.Size(112, 22);
             this.downsidem1ToolStripMenuItem.Text = "-1";
             this.downsidem1ToolStripMenuItem.Click += new System.EventHandler(this.downsidem1ToolStripMenuItem_Click);
-            this.shiftD1ToolStripMenuItem3.Name = "shiftD1ToolStripMenuItem3";
-            this.shiftD1ToolStripMenuItem3.Size = new System.Drawing.Size(112, 22);
-            this.shiftD1ToolStripMenuItem3.Text = "Shift 1";
-            this.shiftD1ToolStripMenuItem3.Click += new System.EventHandler(this.shiftD1ToolStripMenuItem3_Click);
+            this.shiftD1ToolStripMenuItem.Name = "shiftD1ToolStripMenuItem";
+            this.shiftD1ToolStripMenuItem.Size = new System.Drawing.Size(112, 22);
+            this.shiftD1ToolStripMenuItem.Text = "Shift 1";
+            this.shiftD1ToolStripMenuItem.Click += new System.EventHandler(this.shiftD1ToolStripMenuItem_Click);
             this.unmaskedToolStripMenuItem.Name = "unmaskedToolStripMenuItem";
             this.unmaskedToolStripMenuItem.Size = new System.Drawing.Size(169, 22);
             this.unmaskedToolStripMenuItem.Text = "UnMasked area";

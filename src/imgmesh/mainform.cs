@@ -128,7 +128,7 @@ namespace imgmesh {
   private ToolStripMenuItem right02toolStripMenuItem;
   private ToolStripMenuItem right01ToolStripMenuItem;
   private ToolStripMenuItem rightm1ToolStripMenuItem;
-  private ToolStripMenuItem shiftR1ToolStripMenuItem1;
+  private ToolStripMenuItem shiftR1ToolStripMenuItem;
   private ToolStripMenuItem upsideToolStripMenuItem;
   private ToolStripMenuItem upsideallToolStripMenuItem;
   private ToolStripMenuItem upside20ToolStripMenuItem;
@@ -136,7 +136,7 @@ namespace imgmesh {
   private ToolStripMenuItem upside02toolStripMenuItem;
   private ToolStripMenuItem upside01ToolStripMenuItem;
   private ToolStripMenuItem upsidem1ToolStripMenuItem;
-  private ToolStripMenuItem shiftR1ToolStripMenuItem2;
+  private ToolStripMenuItem shiftU1ToolStripMenuItem;
   private ToolStripMenuItem downsideToolStripMenuItem;
   private ToolStripMenuItem downsideallToolStripMenuItem;
   private ToolStripMenuItem downside20ToolStripMenuItem;
@@ -144,7 +144,7 @@ namespace imgmesh {
   private ToolStripMenuItem downside02toolStripMenuItem;
   private ToolStripMenuItem downside01ToolStripMenuItem;
   private ToolStripMenuItem downsidem1ToolStripMenuItem;
-  private ToolStripMenuItem shiftD1ToolStripMenuItem3;
+  private ToolStripMenuItem shiftD1ToolStripMenuItem;
   private ToolStripMenuItem displayToolStripMenuItem;
   private ToolStripMenuItem redrawToolStripMenuItem;
   private ToolStripMenuItem meshonpToolStripMenuItem;

@@ -128,7 +128,7 @@ namespace imgmesh
             trnsfenable();
         }
 
-        private void shiftD1ToolStripMenuItem3_Click(object sender, EventArgs e)//上位下位共にシフト
+        private void shiftD1ToolStripMenuItem_Click(object sender, EventArgs e)//上位下位共にシフト
         {
             int l;
             posint* p;

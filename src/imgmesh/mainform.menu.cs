@@ -692,7 +692,7 @@ q.Mesh.MeshData.comm = q.Mesh.MeshData.comm + "(" + q.img.safe + ")";
 			trnsfenable();
 		}
 
-		private unsafe void shiftR1ToolStripMenuItem1_Click (object sender, EventArgs e) {
+		private unsafe void shiftR1ToolStripMenuItem_Click (object sender, EventArgs e) {
 			int z;
 			int j;
 			byte* l;
@@ -786,7 +786,7 @@ q.Mesh.MeshData.comm = q.Mesh.MeshData.comm + "(" + q.img.safe + ")";
 			trnsfenable();
 		}
 
-		private unsafe void shiftR1ToolStripMenuItem2_Click (object sender, EventArgs e) {
+		private unsafe void shiftU1ToolStripMenuItem_Click (object sender, EventArgs e) {
 			int h;
 			int j;
 			byte *l;

@@ -79,7 +79,7 @@ namespace imgmesh.Tests
             Assert.Equal(4, s.PointSumCount);
             Assert.Equal(1, s.SquareSum);
             Assert.Equal(4, s.SquareMap[6 * 16 + 8]);
-            Call(mf, "shiftR1ToolStripMenuItem1_Click", null, EventArgs.Empty);
+            Call(mf, "shiftR1ToolStripMenuItem_Click", null, EventArgs.Empty);
             Assert.Equal(4, s.PointSumCount);
             Assert.Equal(2, s.SquareMap[6 * 16 + 8]);
             Assert.Equal(4, s.SquareMap[6 * 16 + 9]);

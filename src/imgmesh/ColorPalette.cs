@@ -51,7 +51,6 @@ namespace imgmesh
 
 		public void LoadPalette()
 		{
-			int num = this.num;
 			if (num == 0)
 			{
 				StartColor = Color.Blue;

@@ -503,9 +503,8 @@ q.Mesh.MeshData.comm = q.Mesh.MeshData.comm + "(" + q.img.safe + ")";
 			int j,i;
 			byte* r;
 			int w=meshBufferWidth;
-			int dfst = mshbufst;
-			int em= (w+1) * dfst;
-			int sizebk = em+dfst+2;
+			int em= (w+1) * mshbufst;
+			int sizebk = em+mshbufst+2;
 			n = (byte*)mshbuf + 24;
 			for (j=0;j<=w;j++) {
 				*(int*)n = 0;
@@ -696,17 +695,15 @@ q.Mesh.MeshData.comm = q.Mesh.MeshData.comm + "(" + q.img.safe + ")";
 			int z;
 			int j;
 			byte* l;
-			int dfst = mshbufst;
-			l = (byte*)mshbuf + (((meshBufferWidth+1)*(meshBufferHeight+1))-1) * dfst * sizeof(posint) + 24;
+			l = (byte*)mshbuf + (((meshBufferWidth+1)*(meshBufferHeight+1))-1) * mshbufst * sizeof(posint) + 24;
 			for (j = meshBufferHeight;j >= 0;j--) {
 				for (z=meshBufferWidth; z >= 0; z--) {
 					if (z==0) {
 						*(int*)l = 0;
 					}else{
-						*(int*)l = *(int*)(l - dfst * sizeof(posint));
+						*(int*)l = *(int*)(l - mshbufst * sizeof(posint));
 					};
-					dfst = mshbufst;
-					l -= dfst * sizeof(posint);
+					l -= mshbufst * sizeof(posint);
 				}
 			}
 			setbufpos(1);

@@ -12,7 +12,7 @@ namespace imgmesh
         unsafe public byte* TriangleMap = null;
         unsafe public byte* SquareMap = null;		
         unsafe public byte* SquareIndexMap = null;
-        unsafe public byte* ResultMap = null;
+        unsafe public byte* SelectedTriangleMap = null;
         unsafe public byte* TriangleIndexMap = null;
         
         unsafe public int* PointSumX = null;
@@ -61,7 +61,7 @@ namespace imgmesh
                 SquareMap = (byte*)Module1.alloc((uint)(Height * Width));
                 SquareSumX = (int*)Module1.alloc((uint)(Width * sizeof(int)));
                 SquareSumY = (int*)Module1.alloc((uint)(Height * sizeof(int)));
-                ResultMap = (byte*)Module1.alloc((uint)(2 * Height * Width));
+                SelectedTriangleMap = (byte*)Module1.alloc((uint)(2 * Height * Width));
 
                 //create  a ptn matrix
                 TriangleIndexMap = (byte*)Module1.alloc((uint)((Height + 1) * (Width + 1)));
@@ -233,7 +233,7 @@ namespace imgmesh
                 SquareSum = d.SquareSum;
 
                 //tr ro draw
-                ResultMap = (byte*)Module1.alloc((uint)(2 * Width * Height));
+                SelectedTriangleMap = (byte*)Module1.alloc((uint)(2 * Width * Height));
 
 
 
@@ -258,7 +258,7 @@ namespace imgmesh
                 int* sqrsmy = SquareSumY;
                 int* dsqrsmy = d.SquareSumY;
 
-                byte* ptrds = ResultMap, ptdrs = d.ResultMap;
+                byte* ptrds = SelectedTriangleMap, ptdrs = d.SelectedTriangleMap;
 
                 for (i = 0; i < Height; i++)
                 {
@@ -362,7 +362,7 @@ namespace imgmesh
                 SquareSumY = (int*)Module1.alloc((uint)(Height * sizeof(int)));
                 
                 //tr ro draw
-                ResultMap = (byte*)Module1.alloc((uint)(2 * Width * Height));
+                SelectedTriangleMap = (byte*)Module1.alloc((uint)(2 * Width * Height));
 
                 //create  a ptn matrix
                 TriangleIndexMap = (byte*)Module1.alloc((uint)((Height + 1) * (Width + 1)));
@@ -400,7 +400,7 @@ namespace imgmesh
                 SquareSumY = (int*)Module1.alloc((uint)(Height * sizeof(int)));
                 
                 //tr ro draw
-                ResultMap = (byte*)Module1.alloc((uint)(2 * Width * Height));
+                SelectedTriangleMap = (byte*)Module1.alloc((uint)(2 * Width * Height));
 
                 //create  a ptn matrix
                 TriangleIndexMap = (byte*)Module1.alloc((uint)((Height + 1) * (Width + 1)));
@@ -419,7 +419,7 @@ namespace imgmesh
         {
             int np = (Width + 1) * (Height + 1), nc = Width * Height;
             for (int k = 0; k < np; k++) { PointMap[k] = 0; TriangleIndexMap[k] = 0; SquareIndexMap[k] = 0; }
-            for (int k = 0; k < nc; k++) { SquareMap[k] = 0; TriangleMap[2 * k] = 0; TriangleMap[2 * k + 1] = 0; ResultMap[2 * k] = 0; ResultMap[2 * k + 1] = 0; }
+            for (int k = 0; k < nc; k++) { SquareMap[k] = 0; TriangleMap[2 * k] = 0; TriangleMap[2 * k + 1] = 0; SelectedTriangleMap[2 * k] = 0; SelectedTriangleMap[2 * k + 1] = 0; }
             for (int k = 0; k <= Width; k++) PointSumX[k] = 0;
             for (int k = 0; k <= Height; k++) PointSumY[k] = 0;
             for (int k = 0; k < Width; k++) { TriangleSumX[k] = 0; SquareSumX[k] = 0; }
@@ -459,9 +459,9 @@ namespace imgmesh
                     TriangleMap[2 * k] = (byte)(a + b + c);
                     TriangleMap[2 * k + 1] = (byte)(e + c + b);
                     SquareMap[k] = (byte)(a + b + c + e);
-                    ResultMap[2 * k] = (byte)(TriangleMap[2 * k] == 3 ? 1 : 0);
-                    ResultMap[2 * k + 1] = (byte)(TriangleMap[2 * k + 1] == 3 ? 1 : 0);
-                    int t = ResultMap[2 * k] + ResultMap[2 * k + 1];
+                    SelectedTriangleMap[2 * k] = (byte)(TriangleMap[2 * k] == 3 ? 1 : 0);
+                    SelectedTriangleMap[2 * k + 1] = (byte)(TriangleMap[2 * k + 1] == 3 ? 1 : 0);
+                    int t = SelectedTriangleMap[2 * k] + SelectedTriangleMap[2 * k + 1];
                     TriangleSum += t; TriangleSumX[j] += t; TriangleSumY[i] += t;
                     if (SquareMap[k] == 4) { SquareSum++; SquareSumX[j]++; SquareSumY[i]++; }
                 }
@@ -515,9 +515,9 @@ namespace imgmesh
         // the maps and sums whose size the mesh sets; cleared, so that a second free frees nothing
         unsafe private void freemaps()
         {
-            Module1.free(PointMap); Module1.free(TriangleMap); Module1.free(SquareMap); Module1.free(SquareIndexMap); Module1.free(ResultMap); Module1.free(TriangleIndexMap);
+            Module1.free(PointMap); Module1.free(TriangleMap); Module1.free(SquareMap); Module1.free(SquareIndexMap); Module1.free(SelectedTriangleMap); Module1.free(TriangleIndexMap);
             Module1.free(PointSumX); Module1.free(PointSumY); Module1.free(TriangleSumX); Module1.free(TriangleSumY); Module1.free(SquareSumX); Module1.free(SquareSumY);
-            PointMap = TriangleMap = SquareMap = SquareIndexMap = ResultMap = TriangleIndexMap = null;
+            PointMap = TriangleMap = SquareMap = SquareIndexMap = SelectedTriangleMap = TriangleIndexMap = null;
             PointSumX = PointSumY = TriangleSumX = TriangleSumY = SquareSumX = SquareSumY = null;
         }
 
@@ -625,7 +625,7 @@ namespace imgmesh
                 SquareSum = d.SquareSum;
 
                 //tr ro draw
-                ResultMap = (byte*)Module1.alloc((uint)(2 * Width * Height));
+                SelectedTriangleMap = (byte*)Module1.alloc((uint)(2 * Width * Height));
 
 
 
@@ -650,7 +650,7 @@ namespace imgmesh
                 int* sqrsmy = SquareSumY;
                 int* dsqrsmy = d.SquareSumY;
 
-                byte* ptrds = ResultMap, ptdrs = d.ResultMap;
+                byte* ptrds = SelectedTriangleMap, ptdrs = d.SelectedTriangleMap;
 
                 for (i = 0; i < Height; i++)
                 {

@@ -159,8 +159,8 @@ namespace imgmesh
                         if (meshon == 1)
                         {
                             int k = i * w + j;
-                            if (dspsel.ResultMap[2 * k] != 0) g.FillPolygon(ba, new Point[] { a, b, d });
-                            if (dspsel.ResultMap[2 * k + 1] != 0) g.FillPolygon(ba, new Point[] { e, d, b });
+                            if (dspsel.SelectedTriangleMap[2 * k] != 0) g.FillPolygon(ba, new Point[] { a, b, d });
+                            if (dspsel.SelectedTriangleMap[2 * k + 1] != 0) g.FillPolygon(ba, new Point[] { e, d, b });
                         }
                     }
                     bool line = meshon >= 4 || meshon == 2;

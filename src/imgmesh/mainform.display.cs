@@ -368,6 +368,7 @@ namespace imgmesh
         private void meshoncheck(byte c)
         {
             meshOnToolStripMenuItem.Checked = (c == 10);
+            meshon5ToolStripMenuItem.Checked = (c == 5);
             meshon4ToolStripMenuItem.Checked = (c == 4);
             meshon3ToolStripMenuItem.Checked = (c == 3);
             meshon2ToolStripMenuItem.Checked = (c == 2);

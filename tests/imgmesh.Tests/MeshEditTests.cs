@@ -117,6 +117,8 @@ namespace imgmesh.Tests
             Type(mf, 2, "1");
             Assert.Equal(15, dt[1, 0].Mesh.MeshData.Mask[5 * 17 + 7].m1 + 0);
             Assert.Equal(Color.LawnGreen.ToArgb(), dt[1, 0].Display.img.GetPixel(320, 240).ToArgb());
+            Call(mf, "meshon5ToolStripMenuItem_Click", null, System.EventArgs.Empty);   // Display > Mesh partial > Grid and Mask
+            Assert.True(Get<ToolStripMenuItem>(mf, "meshon5ToolStripMenuItem").Checked);
             mf.Dispose(); mc.Dispose();
         }
     }

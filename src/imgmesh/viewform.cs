@@ -638,7 +638,7 @@ namespace imgmesh {
 
     private void buttonMCL_Click(object sender, EventArgs e) {
       lnclrnm++;
-      if (lnclrnm > 8) {
+      if (lnclrnm > 7) {
         lnclrnm = 0;
       }
       switch (lnclrnm) {

@@ -133,6 +133,8 @@ namespace imgmesh.Tests
             Assert.Equal(250f, c[1].fy, 3);
             Mouse(vf, "viewform_MouseMove", at(350, 250));
             Assert.Equal("<+0010,+0000>", Get<System.Windows.Forms.Label>(vf, "labelCodef").Text);
+            for (int k = 0; k < 8; k++) Call(vf, "buttonMCL_Click", null, EventArgs.Empty);
+            Assert.Equal(Color.Blue, Get<Color>(vf, "lnclr"));   // the line's eight colours go round
             vf.Dispose();
             mf.Dispose();
             mc.Dispose();

@@ -414,6 +414,7 @@ namespace imgmesh {
 
     private void viewform_FormClosed(object sender, FormClosedEventArgs e) {
       Module1.free(clkpsd);
+      Module1.free(clkps);
       dtlst = null;
       if (this.bmpbf != null) this.bmpbf.Dispose();
       ((maincontroll)pfrm).deleteview(frmnm);

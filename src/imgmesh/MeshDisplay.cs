@@ -105,15 +105,17 @@ namespace imgmesh {
             if (type==2) { Module1.free(Bounds); }
         }
         public void makeimd(ImageBuffer d) {
+            Display?.Dispose();
             Display = new ImageBuffer(d.Width, d.Height, this.img.Background);
             Display.tmp = 3;
             Display.name = string.Copy(this.img.name);
             Display.safe = string.Copy(this.img.safe);
         }
         public void makeimd() {
+            Display?.Dispose();
             Display = new ImageBuffer(this.img, 1, 1);
             Display.tmp = 3;
-            if (type==1) { Mask = new ImageBuffer(this.img,0,1); Mask.tmp = 3; }
+            if (type==1) { Mask?.Dispose(); Mask = new ImageBuffer(this.img,0,1); Mask.tmp = 3; }
         }
         unsafe public void refmake() {
             Graphics gf = Graphics.FromImage(this.Display.img);

@@ -52,9 +52,11 @@ namespace imgmesh.Tests
             viewform vf = Get<viewform[]>(mc, "vflst")[0];
             Get<ComboBox>(vf, "comboBoxImg").SelectedIndex = 2;         // [ref1] in the Image Only window
             Get<ComboBox>(mf, "comboBoxImg").SelectedIndex = 1;         // [Compsite]: a new background remakes every reference
+            ImageBuffer old = dt[1, 1].Display;
             Answer("filedlgs", g => { Call(g, "buttonTmpi_Click", null, null); Ok((filedlgs)g); });
             Call(mf, "loadImageToolStripMenuItem_Click", null, null);
             Assert.Same(dt[1, 1].Display, Get<ImageBuffer>(vf, "dspimg"));
+            Assert.Throws<System.ArgumentException>(() => old.img.Width);   // and lets the old one go
             vf.Dispose();
             mf.Dispose();
             mc.Dispose();

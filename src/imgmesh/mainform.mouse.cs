@@ -44,7 +44,7 @@ namespace imgmesh
             if (mosmd != 6) return;
             boxps[1].mort = e.X; boxps[1].nort = e.Y;
             dspformimg(0, 0, 0);
-            CreateGraphics().DrawRectangle(new Pen(MeshColor.EndColor), boxrect());
+            using (Graphics g = CreateGraphics()) using (Pen pen = new Pen(MeshColor.EndColor)) g.DrawRectangle(pen, boxrect());
         }
 
         // select the points in the box (a click: the point under the cursor); the rest is released

@@ -135,7 +135,7 @@ namespace imgmesh
             Graphics g = Graphics.FromImage(BufferBitmap);
             if (c == 1) g.Clear(Color.OldLace);
             g.DrawImage(dspimg.img, BufferRectangle, new RectangleF((PointF)ControlPoint, cporg), GraphicsUnit.Pixel);
-            if (meshon == 0) return;
+            if (meshon == 0) { g.Dispose(); return; }
             int w = meshBufferWidth, h = meshBufferHeight, st = mshbufst;
             Pen pl = new Pen(MeshColor.StartColor);
             Brush bp = new SolidBrush(MeshColor.MiddleColor), bs = new SolidBrush(MeshColor.EndColor);
@@ -177,6 +177,7 @@ namespace imgmesh
                     g.FillRectangle(p[3].mort > 0 ? bs : bp, p->mort - sz / 2, p->nort - sz / 2, sz, sz);
                 }
             }
+            g.Dispose(); pl.Dispose(); bp.Dispose(); bs.Dispose(); bm.Dispose(); ba.Dispose();
         }
 
         // the value boxes, buttons and panel for the current transform and selection

@@ -121,7 +121,7 @@ namespace imgmesh
         public void dspformimg(int c1, int c3, int c4)	//c1=1 if makenewbuf
         {
             if (c1 == 1) mkbuffer(c3);
-            CreateGraphics().DrawImage(BufferBitmap, WindowRectangle, BufferBounds, GraphicsUnit.Pixel);
+            using (Graphics g = CreateGraphics()) g.DrawImage(BufferBitmap, WindowRectangle, BufferBounds, GraphicsUnit.Pixel);
             if (c4 > 0) ((maincontroll)parentForm).redrawothersm(frameNumber, DisplayBank, DisplayIndex, c4);
         }
         public void clrmaxcom(int ch)
@@ -165,6 +165,7 @@ namespace imgmesh
             font = new Font("Arial", 64);
             br = new SolidBrush(MeshColor.EndColor);
             g.DrawString("Wait", font, br, -8f, -12f);
+            g.Dispose(); font.Dispose(); br.Dispose();
         }
         //=========================================================================================
         public void dspwait()
@@ -172,8 +173,10 @@ namespace imgmesh
             Size sz = new Size(20, 20);
             Graphics g = Graphics.FromImage(BufferBitmap);
             g.DrawImage(bmpwait, (Point)(BufferPoint + sz));
+            g.Dispose();
             g = CreateGraphics();
             g.DrawImage(bmpwait, (Point)(WindowPoint + sz));
+            g.Dispose();
         }
         //=========================================================================================
         public void redraweach(int q, int p, int c)	//c=1 after move, =2 after change
@@ -434,7 +437,7 @@ namespace imgmesh
         {
             if (BufferBitmap != null)
             {
-                CreateGraphics().DrawImage(BufferBitmap, WindowRectangle, BufferBounds, GraphicsUnit.Pixel);
+                e.Graphics.DrawImage(BufferBitmap, WindowRectangle, BufferBounds, GraphicsUnit.Pixel);
             }
         }
         //=========================================================================================

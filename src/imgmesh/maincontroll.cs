@@ -216,6 +216,7 @@ namespace imgmesh {
                 {
                     bw.Dispose();
                 }
+                gr.Dispose(); font.Dispose();
             }
             im.img2hsv();
 
@@ -290,7 +291,7 @@ namespace imgmesh {
 
         private void maincontroll_Paint(object sender, System.Windows.Forms.PaintEventArgs e) {
 
-            this.CreateGraphics().DrawImage(bmpbf, wnrc, 0, 0, bmpbf.Width, bmpbf.Height, GraphicsUnit.Pixel);
+            e.Graphics.DrawImage(bmpbf, wnrc, 0, 0, bmpbf.Width, bmpbf.Height, GraphicsUnit.Pixel);
 
 
         }
@@ -358,7 +359,9 @@ namespace imgmesh {
                 if (q == 0) s = string.Format("src{0,1}", p);
                 else if (p == 0) s = "back"; else s = string.Format("ref{0,1}", p);
                 gr.DrawString(s, font, br, wnwd * p, wnht * q);
+                font.Dispose(); br.Dispose();
             }
+            gr.Dispose();
             if (ch > 0) Invalidate();
         }
         public void dspimageall(int ch) {

@@ -43,6 +43,7 @@ namespace imgmesh
 			Graphics graphics = Graphics.FromImage(img);
 			graphics.Clear(Background);
 			graphics.DrawImage(im, 0, 0, Width, Height);
+			graphics.Dispose();
 			HsvRows = null;
 			tmp = 0;
 		}
@@ -60,7 +61,7 @@ namespace imgmesh
 			if (Height * Width != 0)
 			{
 				img = new Bitmap(Width, Height, PixelFormat.Format32bppRgb);
-				Graphics.FromImage(img).Clear(Background);
+				using (Graphics g = Graphics.FromImage(img)) g.Clear(Background);
 				HsvRows = null;
 				tmp = 1;
 			}
@@ -102,7 +103,7 @@ namespace imgmesh
 			tmp = im.tmp;
 			if (a == 1)
 			{
-				Graphics.FromImage(img).DrawImageUnscaled(im.img, 0, 0);
+				using (Graphics g = Graphics.FromImage(img)) g.DrawImageUnscaled(im.img, 0, 0);
 			}
 			if (b == 1)
 			{

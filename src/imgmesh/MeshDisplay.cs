@@ -124,6 +124,7 @@ namespace imgmesh {
                          (int)roundf(Bounds->y),
                          (int)roundf(Bounds->w),
                          (int)roundf(Bounds->h));
+            gf.Dispose();
             Display.img2hsv();
         }
         protected virtual void Dispose(bool disposing) {

@@ -697,6 +697,7 @@ namespace imgmesh
                     dspimg();
                     drawimg();
                 }
+                cd.Dispose();
             }
             
         }

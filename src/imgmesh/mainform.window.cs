@@ -390,6 +390,7 @@ namespace imgmesh
                 g.DrawString("minus", font1, br0, 4f, 94f, sf);
                 g.DrawString("hill", font1, br0, 33, 28f, sf);
                 g.DrawString("bowl", font1, br0, 33, 100f, sf);
+                g.Dispose(); p1.Dispose(); br1.Dispose(); font1.Dispose(); sf.Dispose(); br0.Dispose();
                 pictureBoxCNTL.Image = ControlBitmap;
                 bmpwait = new Bitmap(192, 72, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
                 makewait();

@@ -428,7 +428,10 @@ namespace imgmesh
         private void mainform_FormClosed(object sender, FormClosedEventArgs e)
         {
             unsafe
-            { Module1.free(PreviousMagnification); }
+            {
+                Module1.free(PreviousMagnification); Module1.free(ClickColor); Module1.free(NumberColor); Module1.free(ColorValues); Module1.free(ClickPositionF);
+                Module1.free(ClickPositions); Module1.free(arrow); Module1.free(boxps); Module1.free(PointSizes); Module1.free(mshbuf);
+            }
             tileOrder = null;
             if (BufferBitmap != null) BufferBitmap.Dispose();
             ((maincontroll)parentForm).deletemain(frameNumber);

@@ -383,7 +383,7 @@ namespace imgmesh {
             if (nm == 0) buttonWin0.BackColor = clroff;
             else if (nm == 1) buttonWin1.BackColor = clroff;
             else if (nm == 2) buttonWin2.BackColor = clroff;
-            this.CreateGraphics();
+            this.CreateGraphics().Dispose();
             main = mflst[nm];
             if (main != null) main.Dispose();
             mflst[nm] = null;
